@@ -1,0 +1,339 @@
+using System;
+using System.Threading;
+using System.Reflection;
+using System.Management;
+using System.Runtime.CompilerServices;
+
+namespace FuncLib
+{
+    /// <summary>
+    /// Provides with a capabilities to access and control the Services specified on a Remote machine using WMI queires.
+    /// <para>These command do not require WinRM to be Up, on the remote machine to be promiseful.</para>
+    /// <para>These functions rely only on the Invoker's (<see cref="FLibProvider"/>'s) credentials to authenticate and authorize access to the remote machine.</para>
+    /// <para>Using these functions, the user can -- <c>Pause</c>, <c>Resume</c>, change the <c>Startup Type</c> of, check the <c>Status</c> of, <c>Start</c> and <c>Stop</c> services on a remote machine.</para>
+    /// </summary>
+    public sealed class FLibService
+    {
+        readonly FLibProvider m_flibProvider;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FLibService"/> which is capable of querying and controlling the services over
+        /// a remote server using WMI queries.
+        /// <para>The client machine doesn't need to have WinRM up (Domain Computers are a security risk and must never start WinRM on startup, in AD Group Policy)</para>
+        /// </summary>
+        /// <param name="funcLibProvider"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FLibService(FLibProvider funcLibProvider)
+        {
+            m_flibProvider = funcLibProvider;
+        }
+
+
+        /// <summary>
+        /// Changes the Startup type of a service on the specified windows client or this will be primarily used in services called from another applcation running locally
+        /// <para>This method requires WMI to be enabled on a remote machine, and thus does not require for WinRM to be up and running on the Remote machine.</para>
+        /// <para>By default, a user running 'Get-Service' on a Remote machine uses WinRM to gather little-information on the services running on that remote machine. In a case where
+        /// more information about a service such as -- Startup was required, the cmdlet must check each Service manually, and pipe that data manually into other cmdlets.</para>
+        /// <para>This method uses WMI (Windows Management Instrumentation) to aggregate all needed data about the Service. The only requirement is the Remote machine must have WMI exposed (which is a security risk),
+        /// and the current account running this process must have access to the firewall, remote machine and WMI (through DCom)</para>
+        /// </summary>
+        /// <param name="ComputerName">Name of the machine this method should check for rights for, and then change the startup type of the service.<para>The machine must be Domain Joined</para></param>
+        /// <param name="ServiceName">Name of the Local windows Service whose startup type must be changed on the Remote machine (use Get-FLibService cmdlet to view the services and their names on a machine)</param>
+        /// <param name="StartupType">Startup Type that the Invoker is requesting for the Service to be set on the remote machine</param>
+        /// <returns>Lower level exception description of why this operation failed, or the success text if the operation was sucessful</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string ChangeStartupType(string ComputerName, string ServiceName, FLibServiceStartModes StartupType)
+        {
+            return ManageService(ComputerName, ServiceName, FLibServiceActions.ChangeStartMode, StartupType);
+        }
+
+
+        /// <summary>
+        /// Attempts to pause the specified windows service on the Specified computername over WMI. The current user should have enough permission to do so (requires Administrator Privileges on Remote machine, and DCom access.
+        /// <para>This method does not use WinRM to access the service, and therefore this method does not require for WinRM to be turned on, on the target computer. This method uses WMI/DCom to communicate</para>
+        /// </summary>
+        /// <param name="ComputerName">Name of the Computer on the network where this service is running (like 'WebServer01' or 'Databaseserver09')</param>
+        /// <param name="ServiceName">Name of the service on the computer 'ComputerName' that is to be paused.</param>
+        /// <returns>Lower level exception description of why this operation failed, or the success text if the operation was sucessful</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Pause(string ComputerName, string ServiceName)
+        {
+            return ManageService(ComputerName, ServiceName, FLibServiceActions.PauseService, FLibServiceStartModes.UNDEFINED);
+        }
+
+
+        /// <summary>
+        /// Attempts to resume the specified windows service on the Specified computername over WMI. The current user should have enough permission to do so (requires Administrator Privileges on Remote machine, and DCom access.
+        /// <para>This method does not use WinRM to access the service, and therefore this method does not require for WinRM to be turned on, on the target computer. This method uses WMI/DCom to communicate</para>
+        /// </summary>
+        /// <param name="ComputerName">Name of the Computer on the network where this service is running (like 'WebServer01' or 'Databaseserver09')</param>
+        /// <param name="ServiceName">Name of the service on the computer 'ComputerName' that is to be resumed.</param>
+        /// <returns>Lower level exception description of why this operation failed, or the success text if the operation was sucessful</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Resume(string ComputerName, string ServiceName)
+        {
+            return ManageService(ComputerName, ServiceName, FLibServiceActions.ResumeService, FLibServiceStartModes.UNDEFINED);
+        }
+
+
+        /// <summary>
+        /// Gets the status of the specified windows service on the Specified computername over WMI. The current user should have enough permission to do so (requires Administrator Privileges on Remote machine, and DCom access.
+        /// <para>This method does not use WinRM to access the service, and therefore this method does not require for WinRM to be turned on, on the target computer. This method uses WMI/DCom to communicate</para>
+        /// </summary>
+        /// <param name="ComputerName">Name of the Computer on the network where this service is running (like 'WebServer01' or 'Databaseserver09')</param>
+        /// <param name="ServiceName">Name of the service on the computer 'ComputerName' whose status is to be queried.</param>
+        /// <returns>Result of this service, or UNDEFINED if an error occurred (check the log for FLibProvider for more details)</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FLibServiceStates State(string ComputerName, string ServiceName)
+        {
+            var sf = MethodBase.GetCurrentMethod().MethodHandle;
+            try
+            {
+                new FLibComputer(m_flibProvider);
+                var wmimgr = new FLibWMIProvider(m_flibProvider);
+
+                if (ComputerName?.StartsWith(@"\\") is true)
+                {
+                    ComputerName = ComputerName.Replace(@"\\", default);
+                }
+                if (ComputerName is null || ComputerName.Trim().Length == 0)
+                {
+                    throw new Exception("^h>n;W1)?Ec9}<i{!i");
+                }
+                if (ServiceName is null || ServiceName.Trim().Length == 0)
+                {
+                    throw new Exception("Gt54=@L/2as\"m8$_[^IRB_EnZ");
+                }
+
+                if (wmimgr.Ping(ComputerName) != 0)
+                {
+                    throw new Exception("Gt54=@L/2as\"m8$_[^IRB_ElC;eJl#,H" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "Cpru*$I.2/");
+                }
+
+                var mObject = new ManagementObject(new ManagementPath() { Server = ComputerName, NamespacePath = "zwP7EzV)& y(=/YG[(ML-dqXk", RelativePath = "Z>6x}OG.8?" + ServiceName + "P^~\"m<s'#" });
+                string sState = System.Convert.ToString(mObject.GetPropertyValue("Q73SX0q)x;"));
+                m_flibProvider.Logging.LogInfo(sf, new object[] { ComputerName }, sState);
+                if (sState == "Cpru*$I.R")
+                {
+                    return FLibServiceStates.StopPending;
+                }
+
+                if (sState == "(>{!m<s'#")
+                {
+                    return FLibServiceStates.StartPending;
+                }
+                return (FLibServiceStates)FLibEnums.GetEnumValue(typeof(FLibServiceStates), FLibEnums.GetEnumDescription(typeof(FLibServiceStates), sState));
+            }
+            catch (Exception ex)
+            {
+                m_flibProvider.Logging.LogEvent(sf, ex.Message, ex.StackTrace, FLibErrorLevels.Error);
+                return FLibServiceStates.UNDEFINED;
+            }
+
+
+        }
+
+
+        /// <summary>
+        /// Attempts to Start the specified windows service on the Specified computername over WMI. The current user should have enough permission to do so (requires Administrator Privileges on Remote machine, and DCom access.
+        /// <para>This method does not use WinRM to access the service, and therefore this method does not require for WinRM to be turned on, on the target computer. This method uses WMI/DCom to communicate</para>
+        /// </summary>
+        /// <param name="ComputerName">Name of the Computer on the network where this service is running (like 'WebServer01' or 'Databaseserver09')</param>
+        /// <param name="ServiceName">Name of the service on the computer 'ComputerName' that is to be started.</param>
+        /// <returns>Lower level exception description of why this operation failed, or the success text if the operation was sucessful</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Start(string ComputerName, string ServiceName)
+        {
+            var c = ManageService(ComputerName, ServiceName, FLibServiceActions.StartService, FLibServiceStartModes.UNDEFINED);
+            if (c != "3&w;~MEKy2;!")
+            {
+                return c;
+            }
+
+            for (int i = 1; i <= 10; i++)
+            {
+                if (State(ComputerName, ServiceName) == FLibServiceStates.Running)
+                {
+                    break;
+                }
+
+                if (i == 10)
+                {
+                    c = "(){!r#>b{C-p(/(C^~~nD^" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1Llo}`~F" + ComputerName + ",`j<SYEg2&";
+                }
+                Thread.Sleep(1000);
+            }
+            return c;
+        }
+
+
+        /// <summary>
+        /// Attempts to stop the specified windows service on the Specified computername over WMI. The current user should have enough permission to do so (requires Administrator Privileges on Remote machine, and DCom access.
+        /// <para>This method does not use WinRM to access the service, and therefore this method does not require for WinRM to be turned on, on the target computer. This method uses WMI/DCom to communicate</para>
+        /// </summary>
+        /// <param name="ComputerName">Name of the Computer on the network where this service is running (like 'WebServer01' or 'Databaseserver09')</param>
+        /// <param name="ServiceName">Name of the service on the computer 'ComputerName' that is to be stopped.</param>
+        /// <returns>Lower level exception description of why this operation failed, or the success text if the operation was sucessful</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Stop(string ComputerName, string ServiceName)
+        {
+            var c = ManageService(ComputerName, ServiceName, FLibServiceActions.StopService, FLibServiceStartModes.UNDEFINED);
+            if (c != "3&w;~MEKy2;!")
+            {
+                return c;
+            }
+
+            for (int i = 1; i <= 10; i++)
+            {
+                if (State(ComputerName, ServiceName) == FLibServiceStates.Stopped)
+                {
+                    break;
+                }
+
+                if (i == 10)
+                {
+                    c = "3&w;~XUFy2;!ypb5,{)CYw1Ll+;b`~F" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1Llo}`~F" + ComputerName + ",`j<SYEg2&";
+                }
+                Thread.Sleep(1000);
+            }
+            return c;
+        }
+
+
+        /// <summary>
+        /// Performs the requested action on the specified windows service on the Specified computername over WMI. The current user should have enough permission to do so (requires Administrator Privileges on Remote machine, and DCom access.
+        /// <para>This method does not use WinRM to access the service, and therefore this method does not require for WinRM to be turned on, on the target computer. This method uses WMI/DCom to communicate</para>
+        /// </summary>
+        /// <param name="ComputerName">Name of the Computer on the network where this service is running (like 'WebServer01' or 'Databaseserver09')</param>
+        /// <param name="ServiceName">Name of the service on the computer 'ComputerName' on which the action is performed.</param>
+        /// <param name="fLibServiceAction">Action to perform on the service</param>
+        /// <param name="StartMode">Startup Type to set when the action is <c>ChangeStartMode</c></param>
+        /// <returns>Lower level exception description of why this operation failed, or the success text if the operation was sucessful</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string ManageService(string ComputerName, string ServiceName, FLibServiceActions fLibServiceAction, FLibServiceStartModes StartMode)
+        {
+            var sf = MethodBase.GetCurrentMethod().MethodHandle;
+            try
+            {
+                var cm = new FLibComputer(m_flibProvider);
+                var wmimgr = new FLibWMIProvider(m_flibProvider);
+                if (ComputerName?.StartsWith(@"\\") is true)
+                {
+                    ComputerName = ComputerName.Replace(@"\\", default);
+                }
+                if (ComputerName is null || ComputerName.Trim().Length == 0)
+                {
+                    throw new Exception("^h>n;W1)?Ec9}<i{!i");
+                }
+
+                ComputerName = cm.GetDNSHostName(ComputerName);
+                if (ComputerName.Trim().Length == 0)
+                {
+                    throw new Exception("Gt54=\\9.Wv|bm2yI|lGG]" + ComputerName + "Bh7S5q5;");
+                }
+                if (ServiceName is null || ServiceName.Trim().Length == 0)
+                {
+                    throw new Exception("Gt54=@L/2as\"m8$_[^IRB_EnZ");
+                }
+
+                if (wmimgr.Ping(ComputerName) != 0)
+                {
+                    throw new Exception("Gt54=@L/2as\"m8$_[^IRB_ElC;eJl#,H" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "Cpru*$I.2/");
+                }
+                var mPath = new ManagementPath();
+                mPath.Server = ComputerName;
+                mPath.NamespacePath = "zwP7EzV)& y(=/YG[(ML-dqXk";
+                mPath.RelativePath = "Z>6x}OG.8?" + ServiceName + "P^~\"m<s'#";
+                var mObject = wmimgr.GetManagementObject(mPath);
+                if (mObject is null)
+                {
+                    throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "e@NH3[~h[\\k");
+                }
+                var sState = (FLibServiceStates)FLibEnums.GetEnumValue(typeof(FLibServiceStates), FLibEnums.GetEnumDescription(typeof(FLibServiceStates), System.Convert.ToString(mObject.GetPropertyValue("Q73SX0q)x;"))));
+                var StartupType = (FLibServiceStartModes)FLibEnums.GetEnumValue(typeof(FLibServiceStartModes), FLibEnums.GetEnumDescription(typeof(FLibServiceStartModes), System.Convert.ToString(mObject.GetPropertyValue("j?Ypp)|y!>V+YjK\","))));
+                bool AcceptsPause = System.Convert.ToBoolean(mObject.GetPropertyValue("9@E}W0Xy!j2>s}-dW02"));
+                bool AcceptsStop = System.Convert.ToBoolean(mObject.GetPropertyValue("9@E}W0Xy!!1h~i})>f"));
+                string Method = FLibEnums.GetEnumDescription(fLibServiceAction);
+                string MethodParam = FLibEnums.GetEnumDescription(StartMode);
+                if (MethodParam.StartsWith("ehr!k"))
+                {
+                    MethodParam = "M61;b7z2v~";
+                }
+
+                if (fLibServiceAction == FLibServiceActions.ChangeStartMode)
+                {
+                    mObject.InvokeMethod(Method, new object[] { MethodParam });
+                }
+                else
+                {
+                    if (StartupType == FLibServiceStartModes.Disabled)
+                    {
+                        throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "_,h#-f_5r1}E?Y?E4|}Yb<}zqz");
+                    }
+                    if (sState == FLibServiceStates.Stopped)
+                    {
+                        if (fLibServiceAction == FLibServiceActions.StopService)
+                        {
+                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "gv|TQy?s{0i9e1{8&F_~0}%,Yh<;,");
+                        }
+                        else if (fLibServiceAction == FLibServiceActions.PauseService)
+                        {
+                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "9@E}@H/Y;17;a?^0}%,Yh<;,");
+                        }
+                        else if (fLibServiceAction == FLibServiceActions.ResumeService)
+                        {
+                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "j(d\"@\\~n9T2C3f=[~0}%,Yh<;,");
+                        }
+                    }
+
+                    if (sState == FLibServiceStates.Paused)
+                    {
+                        if (fLibServiceAction == FLibServiceActions.PauseService)
+                        {
+                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "TVi'sTe&4 i1Y81myx-^d");
+                        }
+                        else if (fLibServiceAction == FLibServiceActions.StartService)
+                        {
+                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "Te092=Tf}$ <0{{P?]f}!y|@d<`_<");
+                        }
+                    }
+
+                    if (sState == FLibServiceStates.Running)
+                    {
+                        if (fLibServiceAction == FLibServiceActions.StartService)
+                        {
+                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "gv|TQy?}N)9b75|dB4) ");
+                        }
+                        else if (fLibServiceAction == FLibServiceActions.PauseService)
+                        {
+                            if (AcceptsPause == false)
+                            {
+                                throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "P4D\",$wn>|P# ZE#h?pz%B#p~");
+                            }
+                        }
+                        else if (fLibServiceAction == FLibServiceActions.ResumeService)
+                        {
+                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "h<b|R:y%YWQ ZE#h?pz%B#p~");
+                        }
+
+                        if (fLibServiceAction == FLibServiceActions.StopService)
+                        {
+                            if (AcceptsStop == false)
+                            {
+                                throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "5.lAL[yht&r]?]E|/oMkw|%E");
+                            }
+                        }
+                    }
+                    mObject.InvokeMethod(Method, null, null);
+                }
+                m_flibProvider.Logging.LogInfo(sf, new string[] { ComputerName, ServiceName, fLibServiceAction.ToString(), StartMode.ToString() }, true);
+                return "3&w;~MEKy2;!";
+            }
+            catch (Exception ex)
+            {
+                m_flibProvider.Logging.LogEvent(sf, ex.Message, ex.StackTrace, FLibErrorLevels.Error);
+                return ex.Message;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using weldeDor.sccmTeleporter.DataContainer;
+using weldeDor.sccmTeleporter.Logic.Helper;
+using weldeDor.sccmTeleporter.Logic.Manager;
+using weldeDor.sccmTeleporter.View.Dialogs;
+using weldeDor.sccmTeleporter.View.Extended.GridView;
+using weldeDor.sccmTeleporter.View.Main;
+using weldeDor.sccmTeleporter.View.Models;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.GridView;

@@ -1,0 +1,65 @@
+using FuncLib;
+using weldeDor.sccmTeleporter.Logic.Helper;
+using System.Security.Cryptography;
+
+namespace weldeDor.sccmTeleporter.View.Controls
+{
+  public class SplashScreenViewModel
+  {
+    double _Opacity;
+    public double Opacity
+    {
+      get { return _Opacity; }
+      set
+      {
+        _Opacity = value;
+      }
+    }
+
+
+    string _Footer;
+    public string Footer
+    {
+      get { return _Footer; }
+      set { _Footer = value; }
+    }
+
+    string _Content;
+    public string Content
+    {
+      get { return _Content; }
+      set { _Content = value; }
+    }
+
+    string _ImagePath;
+    public string ImagePath
+    {
+      get { return _ImagePath; }
+      set { _ImagePath = value; }
+    }
+
+    double _ImageWidth;
+    public double ImageWidth
+    {
+      get { return _ImageWidth; }
+      set
+      {
+        _ImageWidth = value;
+      }
+    }
+    double _ImageHeight;
+    public double ImageHeight
+    {
+      get { return _ImageHeight; }
+      set { _ImageHeight = value; }
+    }
+
+
+
+    public SplashScreenViewModel()
+    {
+      
+    }
+
+  }
+}

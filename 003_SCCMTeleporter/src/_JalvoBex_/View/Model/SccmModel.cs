@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Collections;
+using System.Xml.Linq;
+using FuncLib;
+using Microsoft.ConfigurationManagement.ManagementProvider;
+using SCCM.Automation;
+using SCCM.Automation.DataContainer;
+using SCCM.Automation.DataContainer.Interfaces;
+using SCCM.Automation.Filter;
+using weldeDor.sccmTeleporerr.DataContainer;
+using weldeDor.sccmTeleporter.Model;
+using weldeDor.sccmTeleporter.View.Controls;
+
+namespace weldeDor.sccmTeleporter.Model {
+    public class SccmModel {
+        #region readonly fields
+        public static bool DebugMode = false;
+        public static AppDataFile AppDataFile = new AppDataFile("");
+        private static readonly SccmDistributionPointGroup noneDistributionPointGroup = new SccmDistributionPointGroup(Guid.Empty, "n.a.");
+        private static XDocument compatibilityXml;
+        #endregion
+        #region Properties
+
+        #region Autoproperties
+        public string TrialBranding;
+
+		#endregion
+        #region readonly Properties
+
+        /// <summary>
+        /// provides a default distributionPointGroup always exists
+        /// </summary>
+        public static SccmDistributionPointGroup NoneDistributionPointGroup {
+            get => noneDistributionPointGroup;
+        }
+        /// <summary>
+        /// Returns if MT is in Trialmode
+        /// </summary>
+        public bool IsTrial { get; }
+        /// <summary>
+        /// holds credentials for sourceSide if non default credentials are used
+        /// </summary>
+        public NetworkCredential SourceNetworkCredential { get => m_sourceNetCred; set => m_sourceNetCred = value; }
+        /// <summary>
+        /// holds credentials for targetSide if non default credentials are used
+        /// </summary>
+        public NetworkCredential TargetNetworkCredential { get => m_targetNetCred; set => m_targetNetCred = value; }
+        public bool HasExportPermissions { get; private set; }
+        public bool HasImportPermissions { get; private set; }
+        #endregion
+        #region readonly delegate Properties
+        public bool IsConnected {
+            get => m_license.IsValidated && m_sccmProvider?.IsConnected == true;
+        }
+        public string SiteServer { get => m_sccmProvider?.SiteServer; }
+        public string SiteName { get => m_sccmProvider?.SiteName; }
+        public string SiteVersion { get => m_sccmProvider?.SiteVersion; }
+        public string SiteCode { get => m_sccmProvider?.SiteCode; }
+        #endregion
+        public Dictionary<SCCMObjectContainerTypes, List<SccmFolder>> SccmFolderDictionary { get => m_sccmFolderDictionary; }
+        public Dictionary<SCCMObjectContainerTypes, List<SccmFolder>> SccmFolderHierarchicDictionary { get => m_sccmFolderHierarchicDictionary; }
+        public List<SccmDistributionPointGroup> SccmDistributionPointGroupList { get => m_sccmDistributionPointGroupList; }
+        public Dictionary<SCCMObjectContainerTypes, List<SccmCategory>> SccmCategoryDictionary { get => m_sccmCategoryDictionary; }
+        public ImportContentData MandatoryImportSettings { get; private set; } = null;
+        public ExportContentData MandatoryExportSettings { get; private set; } = null;
+        public bool IsRestrictedMode { get => IsImportAdminMode || IsExportAdminMode; }
+        public bool IsImportAdminMode { get; private set; } = true;
+        public bool IsExportAdminMode { get; private set; } = true;
+
+        #region private fields
+        private NetworkCredential m_targetNetCred;
+        private NetworkCredential m_sourceNetCred;
+        private License m_license;
+        private SCCMProvider m_sccmProvider;
+        private FLibProvider m_fLibProvider;
+        private FLibLogging m_fLibLogging;
+		private SCCMApplications m_sccmApplications;
+        private SCCMPackages m_sccmPackages;
+        private SCCMDriver m_sccmDriver;
+        private SCCMTaskSequence m_sccmTaskSequence;
+        private SCCMQuery m_sccmQuery;
+        private SCCMObjectContainerNodes m_sccmObjectContainerNodes;
+        private SCCMContentPackages m_sccmContentPackages;
+        private SCCMDistributionPoints m_sccmDistributionPoints;
+        private SCCMPermissions m_sccmPermissions;
+        private SCCMCollections m_sccmCollections;
+        private SCCMCategories m_sccmCategories;
+        private SCCMConfigurationItem m_sccmConfigurationItem;
+        private SCCMScripts m_sccmScripts;
+        private Dictionary<SCCMObjectContainerTypes, List<SccmFolder>> m_sccmFolderDictionary;
+        private Dictionary<SCCMObjectContainerTypes, List<SccmFolder>> m_sccmFolderHierarchicDictionary;
+        private Dictionary<SCCMObjectContainerTypes, List<SccmCategory>> m_sccmCategoryDictionary;
+        private List<SccmDistributionPointGroup> m_sccmDistributionPointGroupList;
+        private List<SccmCollection> m_userCollections;
+        private List<SccmCollection> m_deviceCollections;
+        private bool m_useTmpSccmFolder;
+
+        #endregion
+        #endregion
+        #region Constructor
+        public SccmModel(FLibProvider fLibProvider, License license) {
+        }
+        #endregion
+
+        #region Public Methods
+        public void Connect(string server, ContentControlMode mode) {
+        }
+        public void Connect(string server, string user, string pw, ContentControlMode mode) {
+        }
+        public void CheckPermissions() {
+        }
+        public bool CheckExportPermissions() => true;
+        public bool CheckImportPermissions() => true;
+        private bool CheckAndComparePermissionXmls(XDocument permissionXml, XDocument embeddedPermisionXml) {
+            return true;
+        }
+        /// <summary>
+        /// creates name filters for given contentList
+        /// </summary>
+        public List<Filter> CreateNameFilter(IEnumerable<SccmDataWrapper> contentList) => null;
+
+        public void Disconnect() {
+        }
+        public void GetExtendenObjectData(SccmDataWrapper sccmDataWrapper, bool reload = false) { }
+        public List<SccmDataWrapper> GetSccmContent(SCCMObjectContainerTypes sccmType) => null;
+
+        public List<SccmDataWrapper> GetSccmContent(List<Filter> filterList) => null;
+
+        private void InitDistributionPointGroups() { }
+
+        public void InitSccmCategories() { }
+
+        public void InitSccmFolder() {
+        }
+
+        private void InitMandatorySettings(NetworkCredential creds, ContentControlMode controlMode) {
+        }
+        private ExportContentData InitMandatoryExportSetting(string settingsFile) => null;
+        private ImportContentData InitMandatoryImportSetting(string settingsFile) => null;
+        private bool IsMandatorySettingsAdmin(string configShare, string userName) => true;
+
+        private SccmFolder FindParentSccmFolder(List<SccmFolder> folderList, uint parentContainerNodeID) => null;
+        public IEnumerable<SccmDataWrapper> LoadSccmContentFromFile(string filePath) {
+            return null;
+        }
+        public void ExportSccmContentToFile(List<SccmDataWrapper> contentList, ExportContentData exportContentData) {
+        }
+        public void SetContentDirectoryName(SccmDataWrapper sccmDataWrapper, ExportContentData contentData) {
+        }
+        private void SetApplicationDirectoryName(ApplicationDataContainer applicationDataContainer, string sccmSourcePath) {
+        }
+        private void CopyApplicationContent(ISCCMData sccmData, List<string> exportedPathList, IContentData contentData, List<string> createdPathList, bool onlyContentDir) {
+        }
+        public void ExportTaskSequenceContent(SccmDataWrapper sccmDataWrapper, List<string> exportedPathList, ExportContentData exportContentData, bool forceSetDirectoryName = false, List<string> createdPathList = null) {
+        }
+        public List<SccmDataWrapper> CheckSccmCompatibility(List<SccmDataWrapper> contentList) => null;
+        public void ImportSccmContentToSccm(List<SccmDataWrapper> contentList, ImportContentData importContentData) {
+        }
+        public List<SccmCollection> GetUserCollections() => null;
+        public List<SccmCollection> GetCollections(CollectionType type, uint? parentFolderId = null) => null;
+        public List<SccmCollection> GetDeviceCollections() => null;
+        private uint CreateSccmFolderPath(uint parentFolderId, string folderPath, SCCMObjectContainerTypes containerType, List<uint> createdFolderList = null) => 0;
+        public void SetApplicationImportSettings(ApplicationDataContainer applicationDataContainer, ObjectImportSettings importSettings, ImportContentData importContentData) {
+        }
+        public void SetTaskSequenceImportSettings(TaskSequenceDataContainer taskSequenceDataContainer, ObjectImportSettings taskSequenceImportSettings, ObjectImportSettings applicationImportSettings, ObjectImportSettings packageImportSettings, ImportContentData importContentDataCopy, List<string> importedPathsList, List<string> createdPathList) {
+        }
+        private void RenameApplication(ApplicationDataContainer applicationDataContainer, string search, string replace, bool isRegex) {
+        }
+        private string RenameContent(string name, string search, string replace, bool isRegex) => null;
+        private void CopyContentDir(string identifier, string sourcePath, string targetPath, bool overwrite, bool onlyContentDir, List<string> exportedPathList, List<string> createdPathList) {
+        }
+        public void CheckLicense() {
+        }
+        #endregion
+    }
+}
