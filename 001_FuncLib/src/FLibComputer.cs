@@ -58,12 +58,12 @@ namespace FuncLib
 
                 // ERROR HANDLING - COMPUTERNAME EMPTY
                 if (ComputerName == null || ComputerName.Trim().Length == 0)
-                    throw new Exception(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(17786));
+                    throw new Exception("ComputerName must not be empty.");
 
                 // GET HANDLE TO REGISTRY
                 RegistryKey key = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ComputerName);
-                RegistryKey subKey = key.OpenSubKey(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(17852), false);
-                ouput = subKey.GetValue(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(17946)).ToString().ToUpper();
+                RegistryKey subKey = key.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Nls\Language", false);
+                ouput = subKey.GetValue("Default").ToString().ToUpper();
                 return ouput;
             }
             catch (Exception ex)
@@ -103,7 +103,7 @@ namespace FuncLib
                 }
                 else
                 {
-                    output = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ComputerName).OpenSubKey(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(17964), false).GetValue(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18074)).ToString();
+                    output = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ComputerName).OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\Winlogon", false).GetValue("DefaultUserName").ToString();
                     m_flibProvider.Logging.LogInfo(currentMethod, new[] { ComputerName }, output);
                     return output;
                 }
@@ -162,24 +162,24 @@ namespace FuncLib
             try
             {
                 if (ComputerName == null || ComputerName.Trim().Length == 0)
-                    throw new Exception(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18108));
+                    throw new Exception("Parameter ComputerName is empty.");
 
-                DirectoryEntry _entry = new DirectoryEntry(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18176));
-                string currentDomain = _entry.Invoke(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18208), new object[] { vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18218) }).ToString();
-                DirectoryEntry currentDomainRoot = new DirectoryEntry(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18244) + currentDomain);
+                DirectoryEntry _entry = new DirectoryEntry("LDAP://RootDSE");
+                string currentDomain = _entry.Invoke("Get", new object[] { "dnsHostName" }).ToString();
+                DirectoryEntry currentDomainRoot = new DirectoryEntry("LDAP://" + currentDomain);
                 DirectorySearcher searcher = new DirectorySearcher(currentDomainRoot);
                 string filterName = ComputerName.Replace("\\", "\\5c").Replace("*", "\\2a").Replace("(", "\\28").Replace(")", "\\29").Replace("\0", "\\00");
-                searcher.Filter = vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18262) + filterName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18372);
+                searcher.Filter = "(&(objectCategory=computer)(objectClass=computer)(cn=" + filterName + "))";
                 searcher.SearchScope = SearchScope.Subtree;
                 SearchResult result = searcher.FindOne();
                 if (result == null)
                 {
-                    throw new Exception(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18380) + ComputerName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18512));
+                    throw new Exception("No computer object was found in Active Directory for the computer " + ComputerName + ".");
                 }
-                string output = result.GetDirectoryEntry().Invoke(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18208), new object[] { vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18518) }).ToString();
+                string output = result.GetDirectoryEntry().Invoke("Get", new object[] { "dNSHostName" }).ToString();
                 if (!FLibValidation.IsString(output))
                 {
-                    throw new Exception(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18544) + ComputerName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18512));
+                    throw new Exception("The DNS host name is empty in Active Directory for the computer " + ComputerName + ".");
                 }
                 else
                 {
@@ -226,17 +226,17 @@ namespace FuncLib
         {
             var currentMethod = MethodBase.GetCurrentMethod().MethodHandle;
             TimeZoneInfo output = default(TimeZoneInfo);
-            ComputerName = ComputerName.Replace(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18674), null);
+            ComputerName = ComputerName.Replace(@"\\", null);
             try
             {
-                FLibWMIProvider wmi = new FLibWMIProvider(m_flibProvider, vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18674) + ComputerName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18682));
+                FLibWMIProvider wmi = new FLibWMIProvider(m_flibProvider, @"\\" + ComputerName + @"\root\cimv2");
 
 
-                ManagementObjectCollection data = wmi.ExecuteQuery(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18708));
+                ManagementObjectCollection data = wmi.ExecuteQuery("SELECT * FROM Win32_TimeZone");
                 foreach (ManagementObject Timezone in data)
                 {
-                    output.Description = Timezone[vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18768)].ToString();
-                    output.Bias = int.Parse(Timezone[vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18794)].ToString());
+                    output.Description = Timezone["Description"].ToString();
+                    output.Bias = int.Parse(Timezone["Bias"].ToString());
                     break;
                 }
 
@@ -273,18 +273,18 @@ namespace FuncLib
             {
                 var output = string.Empty;
 
-                FLibWMIProvider wmi = new FLibWMIProvider(m_flibProvider, vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18674) + ComputerName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18682));
-                ManagementObjectCollection coll = wmi.ExecuteQuery(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18806));
+                FLibWMIProvider wmi = new FLibWMIProvider(m_flibProvider, @"\\" + ComputerName + @"\root\cimv2");
+                ManagementObjectCollection coll = wmi.ExecuteQuery("SELECT * FROM Win32_OperatingSystem");
                 foreach (ManagementObject mo in coll)
                 {
-                    output = (string)mo.GetPropertyValue(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18880));
+                    output = (string)mo.GetPropertyValue("WindowsDirectory");
                     break;
                 }
 
                 if (output.Trim().Length > 3)
                 {
-                    output = output.Replace(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18916), vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18922));
-                    output = vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18674) + ComputerName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(16358) + output;
+                    output = output.Replace(":", "$");
+                    output = @"\\" + ComputerName + @"\" + output;
                 }
 
                 m_flibProvider.Logging.LogInfo(currentMethod, new[] { ComputerName }, output);
@@ -317,12 +317,12 @@ namespace FuncLib
             try
             {
                 bool output = false;
-                ComputerName = ComputerName.Replace(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18674), null);
-                FLibWMIProvider wmi = new FLibWMIProvider(m_flibProvider, vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18674) + ComputerName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18682));
-                ManagementObject wmiObject = wmi.GetManagementObject(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18928) + ComputerName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(9276));
+                ComputerName = ComputerName.Replace(@"\\", null);
+                FLibWMIProvider wmi = new FLibWMIProvider(m_flibProvider, @"\\" + ComputerName + @"\root\cimv2");
+                ManagementObject wmiObject = wmi.GetManagementObject("Win32_ComputerSystem.Name='" + ComputerName + "'");
                 if (wmiObject != null)
                 {
-                    output = Convert.ToBoolean(wmiObject.GetPropertyValue(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(18986)));
+                    output = Convert.ToBoolean(wmiObject.GetPropertyValue("PartOfDomain"));
                 }
                 else
                 {

@@ -709,7 +709,7 @@ namespace FuncLib
 			{
 
 				// ignore if logging is disabled
-				if (m_LoggingLevel == FLibLoggingLevels.None || m_EventLoggingLevel == FLibLoggingLevels.None || DisableLogging)
+				if (m_LoggingLevel == FLibLoggingLevels.None || DisableLogging)
 					return;
 
 
@@ -801,7 +801,7 @@ namespace FuncLib
 
 				OnLogged(Message, StackTrace, Level);
 
-				string LineDelimiter = @"\n";
+				string LineDelimiter = "\n";
 				// used to help me unravel data in a logfile
 				if (m_use2012Format)
 					LineDelimiter = "\r\n";

@@ -122,14 +122,14 @@ namespace FuncLib
         {
             try
             {
-                if (hex.Length % 2 != 0)
+                if (hex.Length % 4 != 0)
                 {
                     throw new Exception("HexStringToString failed: hex string not valid");
                 }
 
                 StringBuilder sb = new StringBuilder();
-                for (int i = 0; i < hex.Length / 2; i++)
-                    sb.Append((char)Convert.ToUInt16(hex.Substring(i * 2, 2), 16));
+                for (int i = 0; i < hex.Length / 4; i++)
+                    sb.Append((char)Convert.ToUInt16(hex.Substring(i * 4, 4), 16));
 
                 return sb.ToString();
             }

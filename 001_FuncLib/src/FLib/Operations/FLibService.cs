@@ -110,15 +110,15 @@ namespace FuncLib
                     throw new Exception("Gt54=@L/2as\"m8$_[^IRB_ElC;eJl#,H" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "Cpru*$I.2/");
                 }
 
-                var mObject = new ManagementObject(new ManagementPath() { Server = ComputerName, NamespacePath = "zwP7EzV)& y(=/YG[(ML-dqXk", RelativePath = "Z>6x}OG.8?" + ServiceName + "P^~\"m<s'#" });
-                string sState = System.Convert.ToString(mObject.GetPropertyValue("Q73SX0q)x;"));
+                var mObject = new ManagementObject(new ManagementPath() { Server = ComputerName, NamespacePath = @"root\cimv2", RelativePath = "Win32_Service.Name='" + ServiceName + "'" });
+                string sState = System.Convert.ToString(mObject.GetPropertyValue("State"));
                 m_flibProvider.Logging.LogInfo(sf, new object[] { ComputerName }, sState);
-                if (sState == "Cpru*$I.R")
+                if (sState == "Stop Pending")
                 {
                     return FLibServiceStates.StopPending;
                 }
 
-                if (sState == "(>{!m<s'#")
+                if (sState == "Start Pending")
                 {
                     return FLibServiceStates.StartPending;
                 }
@@ -242,22 +242,22 @@ namespace FuncLib
                 }
                 var mPath = new ManagementPath();
                 mPath.Server = ComputerName;
-                mPath.NamespacePath = "zwP7EzV)& y(=/YG[(ML-dqXk";
-                mPath.RelativePath = "Z>6x}OG.8?" + ServiceName + "P^~\"m<s'#";
+                mPath.NamespacePath = @"root\cimv2";
+                mPath.RelativePath = "Win32_Service.Name='" + ServiceName + "'";
                 var mObject = wmimgr.GetManagementObject(mPath);
                 if (mObject is null)
                 {
                     throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "e@NH3[~h[\\k");
                 }
-                var sState = (FLibServiceStates)FLibEnums.GetEnumValue(typeof(FLibServiceStates), FLibEnums.GetEnumDescription(typeof(FLibServiceStates), System.Convert.ToString(mObject.GetPropertyValue("Q73SX0q)x;"))));
-                var StartupType = (FLibServiceStartModes)FLibEnums.GetEnumValue(typeof(FLibServiceStartModes), FLibEnums.GetEnumDescription(typeof(FLibServiceStartModes), System.Convert.ToString(mObject.GetPropertyValue("j?Ypp)|y!>V+YjK\","))));
-                bool AcceptsPause = System.Convert.ToBoolean(mObject.GetPropertyValue("9@E}W0Xy!j2>s}-dW02"));
-                bool AcceptsStop = System.Convert.ToBoolean(mObject.GetPropertyValue("9@E}W0Xy!!1h~i})>f"));
+                var sState = (FLibServiceStates)FLibEnums.GetEnumValue(typeof(FLibServiceStates), FLibEnums.GetEnumDescription(typeof(FLibServiceStates), System.Convert.ToString(mObject.GetPropertyValue("State"))));
+                var StartupType = (FLibServiceStartModes)FLibEnums.GetEnumValue(typeof(FLibServiceStartModes), FLibEnums.GetEnumDescription(typeof(FLibServiceStartModes), System.Convert.ToString(mObject.GetPropertyValue("StartMode"))));
+                bool AcceptsPause = System.Convert.ToBoolean(mObject.GetPropertyValue("AcceptPause"));
+                bool AcceptsStop = System.Convert.ToBoolean(mObject.GetPropertyValue("AcceptStop"));
                 string Method = FLibEnums.GetEnumDescription(fLibServiceAction);
                 string MethodParam = FLibEnums.GetEnumDescription(StartMode);
-                if (MethodParam.StartsWith("ehr!k"))
+                if (MethodParam.StartsWith("Auto"))
                 {
-                    MethodParam = "M61;b7z2v~";
+                    MethodParam = "Automatic";
                 }
 
                 if (fLibServiceAction == FLibServiceActions.ChangeStartMode)

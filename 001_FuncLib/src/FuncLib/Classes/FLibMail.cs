@@ -1,4 +1,3 @@
-using FuncLib.SysConfiguration;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -200,7 +199,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 return false;
             }
 
@@ -265,7 +264,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 return false;
             }
         }

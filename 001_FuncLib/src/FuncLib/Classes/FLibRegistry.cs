@@ -56,7 +56,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 return false;
             }
         }
@@ -103,7 +103,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 return null;
             }
         }
@@ -149,7 +149,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 return null;
             }
         }
@@ -197,7 +197,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 strRegistryValue = string.Empty;
             }
 
@@ -235,7 +235,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 return RegistryValueKind.Unknown;
             }
         }
@@ -294,7 +294,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 return false;
             }
         }
@@ -334,7 +334,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 return false;
             }
         }
@@ -382,7 +382,7 @@ namespace FuncLib
             }
             catch (Exception e)
             {
-                m_flibProvider.Logging.LogEvent(methodBase, e.Message, e.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(methodBase.MethodHandle, e.Message, e.StackTrace, FLibErrorLevels.Error);
                 boResult = false;
             }
 

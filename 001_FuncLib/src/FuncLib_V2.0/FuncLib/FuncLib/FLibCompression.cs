@@ -177,7 +177,7 @@ namespace FuncLib
             byte[] properties = new byte[5];
             mstreamIn.Seek(0, SeekOrigin.Begin);
             if (mstreamIn.Read(properties, 0, 5) != 5)
-                throw (new Exception(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(17696)));
+                throw (new Exception("input .lzma is too short"));
 
             MemoryStream mstreamOut = new MemoryStream();
             long outSize = 0;
@@ -185,7 +185,7 @@ namespace FuncLib
             {
                 int v = mstreamIn.ReadByte();
                 if (v < 0)
-                    throw (new Exception(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(17748)));
+                    throw (new Exception("Can't read size."));
                 outSize |= ((long) (byte) v) << (8 * i);
             }
 

@@ -30,7 +30,7 @@ namespace FuncLib.DataLinkLayerService
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
          {
             this.databaseConnectionStringField = value;
-            this.RaisePropertyChanged(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(30188));
+            this.RaisePropertyChanged(nameof(DatabaseConnectionString));
          }
       }
       
@@ -45,7 +45,7 @@ namespace FuncLib.DataLinkLayerService
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
          {
             this.databaseTypeField = value;
-            this.RaisePropertyChanged(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(30240));
+            this.RaisePropertyChanged(nameof(DatabaseType));
          }
       }
       
@@ -60,7 +60,7 @@ namespace FuncLib.DataLinkLayerService
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
          {
             this.databaseTypeFieldSpecified = value;
-            this.RaisePropertyChanged(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(30268));
+            this.RaisePropertyChanged(nameof(DatabaseTypeSpecified));
          }
       }
       
@@ -75,7 +75,7 @@ namespace FuncLib.DataLinkLayerService
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
          {
             this.nameField = value;
-            this.RaisePropertyChanged(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(30314));
+            this.RaisePropertyChanged(nameof(Name));
          }
       }
       
@@ -142,7 +142,7 @@ namespace FuncLib.DataLinkLayerService
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
          {
             this.databaseConnectionListField = value;
-            this.RaisePropertyChanged(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(30326));
+            this.RaisePropertyChanged(nameof(DatabaseConnectionList));
          }
       }
       
@@ -214,7 +214,7 @@ namespace FuncLib.DataLinkLayerService
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
          {
             this.dataSetTableNameField = value;
-            this.RaisePropertyChanged(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(30374));
+            this.RaisePropertyChanged(nameof(DataSetTableName));
          }
       }
       
@@ -229,7 +229,7 @@ namespace FuncLib.DataLinkLayerService
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
          {
             this.databaseConnectionField = value;
-            this.RaisePropertyChanged(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(30410));
+            this.RaisePropertyChanged(nameof(DatabaseConnection));
          }
       }
       
@@ -244,7 +244,7 @@ namespace FuncLib.DataLinkLayerService
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
          {
             this.databaseQueryField = value;
-            this.RaisePropertyChanged(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(30450));
+            this.RaisePropertyChanged(nameof(DatabaseQuery));
          }
       }
       

@@ -1,0 +1,25 @@
+#pragma warning disable 1591
+
+namespace FuncLib.DataLinkLayerService {
+    using System.ServiceModel;
+    using System.Xml.Serialization;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [MessageContract(WrapperName="GetDatabaseConnection", WrapperNamespace="http://localhost/datalinklayer/", IsWrapped=true)]
+    public class GetDatabaseConnectionRequest {
+        
+        [MessageBodyMember(Namespace="http://localhost/datalinklayer/", Order=0)]
+        [XmlElement(IsNullable=true)]
+        public string Name;
+        
+        public GetDatabaseConnectionRequest() {
+        }
+        
+        public GetDatabaseConnectionRequest(string Name) {
+            this.Name = Name;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+#pragma warning disable 1591
+
+namespace FuncLib.DataLinkLayerService {
+    using System.ServiceModel;
+    using System.Xml.Serialization;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [MessageContract(WrapperName="GetDatabaseConnections", WrapperNamespace="http://localhost/datalinklayer/", IsWrapped=true)]
+    public class GetDatabaseConnectionsRequest {
+        
+        public GetDatabaseConnectionsRequest() {
+        }
+    }
+}
