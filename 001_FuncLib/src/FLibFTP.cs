@@ -26,7 +26,7 @@ namespace FuncLib
 
                 if (UserName == null)
                 {
-                    request.Credentials = CredentialCache.DefaultCredentials;
+                    request.Credentials = new NetworkCredential("anonymous", "anonymous@");
                 }
                 else
                 {

@@ -112,7 +112,6 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static XmlDocument Serialize(object Object, Formatting formatting)
         {
-            var Serializer = new XmlSerializer(Object.GetType());
             var MSerializedObject = new MemoryStream();
             var XmlTextWriter = new XmlTextWriter(MSerializedObject, new UTF8Encoding());
 
@@ -125,6 +124,7 @@ namespace FuncLib
 
             try
             {
+                var Serializer = new XmlSerializer(Object.GetType());
                 Serializer.Serialize(XmlTextWriter, Object);
 
                 XmlDocument xmlDocument = new XmlDocument();

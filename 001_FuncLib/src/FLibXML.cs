@@ -59,11 +59,16 @@ namespace FuncLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static int GetNodePosition(XmlNode xmlNode)
 		{
+			int position = 0;
 			for (int i = 0; i < xmlNode.ParentNode.ChildNodes.Count; i++)
 			{
+				if (xmlNode.ParentNode.ChildNodes[i].Name == xmlNode.Name)
+				{
+					position++;
+				}
 				if (xmlNode.ParentNode.ChildNodes[i] == xmlNode)
 				{
-					return i + 1;
+					return position;
 				}
 			}
 			throw new InvalidOperationException("Node not found in its parent's collection");

@@ -582,11 +582,11 @@ namespace FuncLib
                 {
                     if (parameter.Direction == ParameterDirection.Output)
                     {
-                        output += "\r\n\t@" + parameter.ParameterName + "=" + parameter.ParameterName + " OUTPUT,";
+                        output += "\r\n\t" + parameter.ParameterName + "=" + parameter.ParameterName + " OUTPUT,";
                     }
                     else
                     {
-                        output += "\r\n\t@" + parameter.ParameterName + "=" + parameter.Value + ",";
+                        output += "\r\n\t" + parameter.ParameterName + "=" + parameter.Value + ",";
                     }
                 }
                 output = output.TrimEnd(new char[] { ',' });
@@ -954,7 +954,7 @@ namespace FuncLib
                 {
                     return $"'{Value.ToString().Replace(".", ",")}'";
                 }
-                return $"'{FLibHelper.EscapeQuotes(Value.ToString())}'";
+                return $"'{Value.ToString().Replace("'", "''")}'";
             }
 
             /// <summary>
@@ -1050,7 +1050,7 @@ namespace FuncLib
             {
                 StringBuilder stringBuilder = new StringBuilder();
                 stringBuilder.AppendLine($"SELECT [{columnName}] FROM");
-                stringBuilder.AppendLine($"(");
+                stringBuilder.AppendLine($"(VALUES");
                 for (int i = 0; i < values.Length; i++)
                 {
                     if (i < values.Length - 1)

@@ -142,6 +142,7 @@ namespace FuncLib
                 }
                 var sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, 1000);
+                sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, true);
                 var ep = new IPEndPoint(ipAddress, Port);
                 sock.Connect(ep);
                 for (var s = 0; s < 6; s++)

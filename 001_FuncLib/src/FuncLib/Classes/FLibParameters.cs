@@ -62,14 +62,14 @@ namespace FuncLib
         /// <returns>XmlDocument.</returns>
         public XmlDocument DictionaryToXml()
         {
-            XmlDocument xmldocument = FLibXML.XMLDocumentNew("<Settings></Settings>");
+            XmlDocument xmldocument = FLibXML.XMLDocumentNew("Settings");
 
             int index = 1;
             foreach (KeyValuePair<string, object> pair in this.Dictionary)
             {
-                FLibXML.XMLNodeAdd(ref xmldocument, "Settings", "Source", FLibXMLModes.Append);
-                FLibXML.XMLNodeAdd(ref xmldocument, "Settings/Source" + index.ToString() + "/", "SettingKey", pair.Key, false, FLibXMLModes.Append);
-                FLibXML.XMLNodeAdd(ref xmldocument, "Settings/Source" + index.ToString() + "/", "SettingValue", pair.Value.ToString(), false, FLibXMLModes.Append);
+                FLibXML.XMLNodeAdd(ref xmldocument, "Settings", "Source" + index.ToString(), FLibXMLModes.Append);
+                FLibXML.XMLNodeAdd(ref xmldocument, "Settings/Source" + index.ToString(), "SettingKey", pair.Key, false, FLibXMLModes.Append);
+                FLibXML.XMLNodeAdd(ref xmldocument, "Settings/Source" + index.ToString(), "SettingValue", pair.Value.ToString(), false, FLibXMLModes.Append);
                 index++;
             }
 
@@ -97,7 +97,7 @@ namespace FuncLib
 
             Dictionary<string, string> parameterDictionary = new Dictionary<string, string>();
 
-            while (FLibXML.XMLNodeExist(ref xmlDocument, strCheckPath))
+            while (FLibXML.XMLNodeExist(ref xmlDocument, strCheckPath.TrimEnd('/')))
             {
                 parameterDictionary.Add(FLibXML.XMLNodeGetInnerText(ref xmlDocument, strCheckPath + "SettingKey"), FLibXML.XMLNodeGetInnerText(ref xmlDocument, strCheckPath + "SettingValue"));
 

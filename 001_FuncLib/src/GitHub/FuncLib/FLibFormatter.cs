@@ -37,17 +37,18 @@ namespace FuncLib
         {
             switch (MemoryType)
             {
-                case "1": return "Unknown.";
-                case "2": return "Other.";
-                case "3": return "DRAM (Dynamic Random Access Memory).";
-                case "4": return "Synchronous DRAM (SDRAM).";
-                case "5": return "Cache Dram.";
-                case "6": return "EDO.";
-                case "7": return "EDRAM.";
-                case "8": return "VRAM (Video Random Access Memory).";
-                case "9": return "SRAM (Static Random Access Memory).";
-                case "10": return "RAM.";
-                case "11": return "ROM.";
+                case "0": return "Unknown.";
+                case "1": return "Other.";
+                case "2": return "DRAM (Dynamic Random Access Memory).";
+                case "3": return "Synchronous DRAM (SDRAM).";
+                case "4": return "Cache Dram.";
+                case "5": return "EDO.";
+                case "6": return "EDRAM.";
+                case "7": return "VRAM (Video Random Access Memory).";
+                case "8": return "SRAM (Static Random Access Memory).";
+                case "9": return "RAM.";
+                case "10": return "ROM.";
+                case "11": return "Flash.";
                 case "12": return "EEPROM (Electrically Erasable Programmable Read-Only Memory).";
                 case "13": return "FEPROM (Flash ROM).";
                 case "14": return "EPROM (Erasable Programmable Read-Only Memory).";
