@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using FuncLib;
-using weldeDor.sccmTeleporter.View.Windows;
 using System.Runtime.CompilerServices;
 
 namespace weldeDor.sccmTeleporter.Model

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using System.Windows.Input;
-using weldeDor.sccmTeleporer.Common;
+using weldeDor.sccmTeleporter.Common;
 using weldeDor.sccmTeleporter.Control.Command;
 using weldeDor.sccmTeleporter.Log;
 using weldeDor.sccmTeleporter.Model;

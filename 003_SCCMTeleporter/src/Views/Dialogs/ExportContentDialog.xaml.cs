@@ -1,5 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Data;
+using SCCM.Automation;
 using Telerik.Windows.Controls;
 using weldeDor.sccmTeleporter.Common;
+using weldeDor.sccmTeleporter.Model;
 
 
 
@@ -10,9 +16,52 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 	/// </summary>
 	public partial class ExportContentDialog : RadWindow
 	{
+		private readonly ExportDataPackageContent m_exportDataPackageContent = new ExportDataPackageContent();
+
 		public ExportContentDialog()
 		{
 			this.InitializeComponent();
+			this.ExportGridView.SetBinding(RadGridView.ItemsSourceProperty, new Binding { Source = this.m_exportDataPackageContent.CollectionViewSource });
+		}
+
+		/// <summary>
+		/// The content shown for export.
+		/// </summary>
+		public ExportDataPackageContent ExportDataPackageContent => this.m_exportDataPackageContent;
+
+		/// <summary>
+		/// True if the content shown holds applications.
+		/// </summary>
+		public bool IsContentApplicationSelected => this.m_exportDataPackageContent.ContentItem?.Any(c => c.ObjectType == SCCMObjectContainerTypes.Application) == true;
+
+		/// <summary>
+		/// True if lines are selected in the grid.
+		/// </summary>
+		public bool HasSelectedContent => this.ExportGridView.SelectedItems.Count > 0;
+
+		/// <summary>
+		/// Shows the given content for export.
+		/// </summary>
+		public void LoadContentWrapperDataAsync(List<SccmDataWrapper> contentList)
+		{
+			var contentItem = new ContentItem(Strings.Export);
+			contentItem.ReplaceImportContent(contentList, null, ContentItem.GetContentItemType(contentList));
+			this.Dispatcher.BeginInvoke(new Action(() => this.m_exportDataPackageContent.CollectionViewSource.Source = contentItem));
+		}
+	}
+
+	/// <summary>
+	/// The content an export shows: a view over a <see cref="ContentItem"/>; disposing it drops the content.
+	/// </summary>
+	public class ExportDataPackageContent : IDisposable
+	{
+		public CollectionViewSource CollectionViewSource { get; } = new CollectionViewSource();
+
+		public ContentItem ContentItem => this.CollectionViewSource.Source as ContentItem;
+
+		public void Dispose()
+		{
+			this.CollectionViewSource.Source = null;
 		}
 	}
 }

@@ -5,11 +5,34 @@ namespace weldeDor.sccmTeleporerr.DataContainer
     {
         public string Name { get; set; }
 
-        public string Server { get; set; }
+        public string SccmServer { get; set; }
 
-        public string User { get; set; }
+        public string SccmUser { get; set; }
 
-        public string Password {get; set;}
+        public string SccmPassword {get; set;}
+
+        public CredentialType SelectedContextType { get; set; }
+
+        public string UncShare { get; set; }
+
+        public string SiteCode { get; set; }
+
+        /// <summary>
+        /// Folder filters per object type (applications, driver and content packages, update packages,
+        /// queries, task sequences, scripts)
+        /// </summary>
+        public string AppFolderFilter { get; set; }
+        public string DpFolderFilter { get; set; }
+        public string CpFolderFilter { get; set; }
+        public string UpFolderFilter { get; set; }
+        public string QInFolderFilter { get; set; }
+        public string QUsFolderFilter { get; set; }
+        public string QStFolderFilter { get; set; }
+        public string QAlFolderFilter { get; set; }
+        public string QMsFolderFilter { get; set; }
+        public string QSuFolderFilter { get; set; }
+        public string TaFolderFilter { get; set; }
+        public string ScFolderFilter { get; set; }
 
         public override bool Equals(object obj)
         {
@@ -17,7 +40,7 @@ namespace weldeDor.sccmTeleporerr.DataContainer
             
             if (secondSccmConnectionData == null) { return false; }
             
-            return this.Server == secondSccmConnectionData.Server && this.User == secondSccmConnectionData.User;
+            return this.SccmServer == secondSccmConnectionData.SccmServer && this.SccmUser == secondSccmConnectionData.SccmUser;
         }
     }
 }

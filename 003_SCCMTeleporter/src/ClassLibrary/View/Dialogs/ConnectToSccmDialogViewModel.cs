@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Serialization;
 using System.Windows.Input;
-using weldeDor.sccmTeleporerr.Common;
+using weldeDor.sccmTeleporter.Common;
 using weldeDor.sccmTeleporerr.DataContainer;
 using weldeDor.sccmTeleporter.Control.Command;
 using weldeDor.sccmTeleporter.Log;
@@ -325,6 +325,14 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 			{
 				this.Closed(this, new EventArgs());
 			}
+		}
+
+		/// <summary>
+		/// Tells the user that custom credentials need a password
+		/// </summary>
+		private void PasswordMustBeSetted()
+		{
+			this.ErrorMessage = "Please enter the password of the user.";
 		}
 
 		private void PwBox_PasswordChanged(object sender, RoutedEventArgs args)

@@ -64,6 +64,11 @@ namespace weldeDor.sccmTeleporter.View.Controls
         #endregion
         #region properties
         /// <summary>
+        /// Gets the serializer of content and filter files (the program's).
+        /// </summary>
+        private static Serializer Serializer => App.Serializer;
+
+        /// <summary>
         /// Gets or sets the control mode.
         /// </summary>
         public ContentControlMode ControlMode
@@ -260,7 +265,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
         /// </summary>
         public bool IsDirectoryColumnVisible => m_exportContentDialog?.IsContentApplicationSelected == true;
 
-        public bool IsCloseTabEnabled => SccmWrapper.IsConnected;
+        public bool IsCloseTabEnabled => m_sccmModel.IsConnected;
 
         public string InfoPanelErrorText
         {
@@ -407,8 +412,6 @@ namespace weldeDor.sccmTeleporter.View.Controls
             FirePropertyChanged(nameof(ConnectedButtonTooltip));
             FirePropertyChanged(nameof(ConnectedStringFontWeight));
             FirePropertyChanged(nameof(ConnectedString));
-
-            SccmWrapper.SccmConnectionChanged += (s, e) => this.FirePropertyChangedAndDoOtherStuffForSccmConnectionRelated();
         }
 
         #region command callbacks
@@ -433,8 +436,11 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
         private void OnPromptAddTabClosed(object sender, WindowClosedEventArgs e)
         {
+            if (((PromptDialog)sender).PromptResult != DialogResult.OK)
+                return;
+
             // construct a name for the new tab.
-            string header = ((PromptDialog)sender).PromptResult == DialogResult.OK ? ((PromptDialog)sender).TextValue : $"{Strings.Content} {ContentList.Count + 1}";
+            string header = string.IsNullOrWhiteSpace(((PromptDialog)sender).TextValue) == false ? ((PromptDialog)sender).TextValue : $"{Strings.Content} {ContentList.Count + 1}";
 
             ContentList.Add(new ContentItem(header, ContentItemType.Unknown));
         }
@@ -513,15 +519,15 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
                     break;
                 case ContentControlMode.Export:
-                    _lastImportContentData = Serializer.LoadContent(fd.FileName, ContentControlMode.Export);
+                    contentItem = Serializer.LoadContent(fd.FileName, ContentControlMode.Export);
 
-                    if (_lastImportContentData != null)
-                        m_exportContentDialog.LoadContentWrapperDataAsync(_lastImportContentData.ContentWrapperData.ToList());
+                    if (contentItem != null)
+                        m_exportContentDialog.LoadContentWrapperDataAsync(contentItem.Content.ToList());
                     else
                         InfoPanelErrorText = $"{Strings.InvalidContentPack}";
                     
                     break;
-                case ContentControlMode.Unknown:
+                case ContentControlMode.None:
                 default:
                     throw new NotSupportedException($"{Strings.InvalidContentControlMode}.{nameof(ContentControlMode)}:{ControlMode}");
             }
@@ -534,7 +540,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
         {
             ShowConnectDialog();
 
-            if (SccmWrapper.IsConnectLifestyleToContentItem)
+            if (m_sccmModel.IsConnected)
             {
                 LoadFromSccmDialogViewModel loadFromSccmDialogViewModel = null;
 
@@ -548,7 +554,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
                         if (loadFromSccmDialogViewModel == null)
                         {
-                            SelectedContentItem.CallFasterDataNotification(() => SelectedContentItem.ReplaceImportContent(new List<SccmContentWrapper>(), null, ContentItemType.Unknown));
+                            SelectedContentItem.CallFasterDataNotification(() => SelectedContentItem.ReplaceImportContent(new List<SccmDataWrapper>(), null, ContentItemType.Unknown));
                             SelectedContentItem.ImportMessage.ErrorMessage = Strings.UnableToLoadDataFromSCCM;
                         }
                         else
@@ -582,7 +588,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                             InfoPanelErrorText = $"{Strings.NoContentAvailableSccm}";
                         
                         break;
-                    case ContentControlMode.Unknown:
+                    case ContentControlMode.None:
                     default:
                         throw new NotSupportedException($"{Strings.InvalidContentControlMode}.{nameof(ContentControlMode)}:{ControlMode}");
                 }
@@ -648,14 +654,8 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 {
                     progressViewModel.Message = $"{Strings.TransferContent}";
 
-                    // specail case to check if the contentClass matches the needed once. (sccmModel management webservice has a different contentclass naming for applications.
-                    // for applications use the AIWrapper
-                    if (contentToExport.All(x => x.GetType() == typeof(ApplicationWrapper)))
-                        m_sccmModel.ApplyApplicationWrapperContent((ICollection<ApplicationWrapper>)contentToExport);
-
-                    // for all other content use the SccmWrapper.
-                    else
-                        m_sccmModel.ApplyContentWrapperContent(contentToExport);
+                    // import the content with the last import settings (default settings if none were made).
+                    m_sccmModel.ImportSccmContentToSccm(contentToExport, _lastImportContentData ?? new ImportContentData());
                 }
             }, cancellationTokenSourceProgress.Token, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(t =>
             {
@@ -725,7 +725,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             {
                 progressViewModel.Message = $"{Strings.Exporting} {Strings.SelectedContent}";
 
-                if (gridView.SelectedItems.Count > 1 && gridView.SelectedItems.OfType<SccmLinkContentWrapper>().Any())
+                if (gridView.SelectedItems.Count > 1 && gridView.SelectedItems.OfType<SccmDataWrapper>().Any())
                     OnGridSelectionChanged(gridView);
                 else
                     gridView.ExportToExcelML(identifier, false, true);
@@ -756,7 +756,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 collectionColumn.DataMemberBinding = new Binding("SCCMObject.CollectionID");
                 
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)collectionColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(((SccmContentWrapper)selectedItem).SCCMObject.CollectionID);
+                    ((IColumnFilterDescriptor)collectionColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(collectionColumn.GetValueForItem(selectedItem));
             }
 
             // 2.1 seek PackageId and/or PackageID and filter it to the selected Ones. ( gridView.ExportToExcelML() will export only filtered lines.
@@ -766,7 +766,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 packageColumn.DataMemberBinding = new Binding("SCCMObject.PackageID");
 
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)packageColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(selectedItem is SccmDeploymentContentWrapper ? ((SccmDeploymentContentWrapper)selectedItem).SCCMObject.PackageID : selectedItem is SccmPackageContentWrapper ? ((SccmPackageContentWrapper)selectedItem).SCCMObject.PackageId : null);
+                    ((IColumnFilterDescriptor)packageColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(packageColumn.GetValueForItem(selectedItem));
             }
 
             // 2.2 seek for ModelName and filter it to the selected Ones. ( gridView.ExportToExcelML() will export only filtered lines.
@@ -776,7 +776,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 modelColumn.DataMemberBinding = new Binding("SCCMObject.ModelName");
 
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)modelColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(((SccmSecurityModelContentWrapper)selectedItem).SCCMObject.ModelName);
+                    ((IColumnFilterDescriptor)modelColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(modelColumn.GetValueForItem(selectedItem));
             }
 
             // 3. seek ContentId and filter it to the selected Ones. ( gridView.ExportToExcelML() will export only filtered lines.
@@ -784,7 +784,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             if (contentColumn != null)
             {
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)contentColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(((SccmDeploymentContentWrapper)selectedItem).SCCMObject.ContentID);
+                    ((IColumnFilterDescriptor)contentColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(contentColumn.GetValueForItem(selectedItem));
             }
 
             // 4. export the filtered items. This way Only the Items selected in the GridView will be exported and extracted!
@@ -921,20 +921,43 @@ namespace weldeDor.sccmTeleporter.View.Controls
         private void ShowConnectDialog()
         {
             // display the connect dialog.
-            var connectDialog = new ConnectSccmDialog();
+            var connectDialog = new ConnectToSccmDialog { ViewModel = { SccmModel = m_sccmModel, ContentControlViewModel = this } };
 
             // register a callback for a result of the dialog to be evaluated
             connectDialog.Closed += (sender, e) =>
             {
-                if (connectDialog.DialogResult == DialogResult.OK)
+                if (connectDialog.DialogResult == true)
                     connectDialog.OnConnectAsync();
             };
 
             connectDialog.ShowDialog();
         }
+
+        /// <summary>
+        /// Shows the load dialog over the pane's model; returns its view model with the loaded content, null if canceled.
+        /// </summary>
+        private LoadFromSccmDialogViewModel LoadContentFromSccm()
+        {
+            var loadFromSccmDialogViewModel = new LoadFromSccmDialogViewModel { ContentControlViewModel = this, SccmModel = m_sccmModel };
+            m_loadFromSccmDialog = new LoadFromSccmDialog { DataContext = loadFromSccmDialogViewModel, Owner = Application.Current?.MainWindow };
+
+            // the view model closes the dialog when the content is loaded
+            loadFromSccmDialogViewModel.Closed += (sender, e) => m_loadFromSccmDialog.DialogResult = true;
+
+            return m_loadFromSccmDialog.ShowDialog() == true ? loadFromSccmDialogViewModel : null;
+        }
         #endregion
 
         #region public methods
+        /// <summary>
+        /// Shows the connection state of the model after the connect dialog connected it.
+        /// </summary>
+        public void UpdateSccmModel(SccmModel sccmModel)
+        {
+            if (sccmModel == m_sccmModel)
+                FirePropertyChangedAndDoOtherStuffForSccmConnectionRelated();
+        }
+
         public void CancelAction(CancellationTokenSource tokenSource)
         {
             // callback if the user selects to terminate the timeout.
@@ -956,7 +979,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             FirePropertyChanged(nameof(ConnectedString));
 
             SccmModel.SccmManager.CleanUpCheckArea();
-            m_exportContentDialog?.ExportDataPackageContent?.Presenter?.Dispose();
+            m_exportContentDialog?.ExportDataPackageContent?.Dispose();
         }
     }
 }

@@ -1,5 +1,6 @@
 using weldeDor.sccmTeleporter.Model;
 using SCCM.Automation;
+using SccmCollection = weldeDor.sccmTeleporter.Model.SccmCollection;
 using SCCM.Automation.Filter;
 using System;
 using System.Collections.ObjectModel;

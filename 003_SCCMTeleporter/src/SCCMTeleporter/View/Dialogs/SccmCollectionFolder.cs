@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using weldeDor.sccmTeleporter.Model;
 using SCCM.Automation.Enum;
 using SCCM.Automation;
+using SccmCollection = weldeDor.sccmTeleporter.Model.SccmCollection;
 
 namespace weldeDor.sccmTeleporter.View.Dialogs
 {

@@ -12,6 +12,8 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using Telerik.Windows.Data;
+using SCCM.Automation;
+using SccmType = SCCM.Automation.Filter.SccmObjectType;
 
 namespace weldeDor.sccmTeleporter.View.Dialogs
 {
@@ -34,6 +36,8 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         private bool m_isOkEnabled;
         private ICommand m_okCommand;
         private EventHandler m_closed;
+        private List<SccmDataWrapper> m_displayContent;
+        private SccmModel m_sccmModel;
 
         public ObservableCollection<SCCM.Automation.Filter.Filter> AvailableFilterList
         {
@@ -46,6 +50,19 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             set
             {
                 m_contentControlViewModel = value;
+                NotifyPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// The model of the site the content is loaded from.
+        /// </summary>
+        public SccmModel SccmModel
+        {
+            get => m_sccmModel;
+            set
+            {
+                m_sccmModel = value;
                 NotifyPropertyChanged();
             }
         }
@@ -162,6 +179,30 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             }
         }
 
+        /// <summary>
+        /// The content the filters loaded from SCCM (null until loaded).
+        /// </summary>
+        public List<SccmDataWrapper> DisplayContent
+        {
+            get => m_displayContent;
+            private set
+            {
+                m_displayContent = value;
+                NotifyPropertyChanged();
+                NotifyPropertyChanged(nameof(ContentType));
+            }
+        }
+
+        /// <summary>
+        /// Where the content was loaded from (the site server).
+        /// </summary>
+        public string SourcePath => SccmModel?.SiteServer;
+
+        /// <summary>
+        /// The kind of the loaded content.
+        /// </summary>
+        public ContentItemType ContentType => m_displayContent == null ? ContentItemType.Unknown : ContentItem.GetContentItemType(m_displayContent);
+
         public ICommand AddSccmTypeCommand { get; }
 
         public ICommand AddFilterCommand { get; }
@@ -195,6 +236,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             ClearFilterCommand = new RelayCommand(o => OnClearFilter());
             LoadFilterCommand = new RelayCommand(o => OnLoadFilter());
             SaveFilterCommand = new RelayCommand(o => OnSaveFilter());
+            OkCommand = new RelayCommand(o => OnOk());
             CommandGroups = new[]
             {
                 new ButtonGroupCommand("Load from SCCM",OkCommand),
@@ -336,6 +378,16 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
                         AddFilter(filter);
                     }
                 });
+        }
+
+        /// <summary>
+        /// Load the content the filters select from SCCM and close the dialog
+        /// </summary>
+        private void OnOk()
+        {
+            MessageStatus = SccmModel.RunSccmWebOperation(() => DisplayContent = SccmModel.GetSccmContent(m_allFilterList.ToList()));
+            if (SccmModel.LastError == null)
+                Close();
         }
 
         /// <summary>

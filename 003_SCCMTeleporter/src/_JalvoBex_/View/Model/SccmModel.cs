@@ -2,12 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Security;
 using System.Xml.Linq;
+using System.Xml.Serialization;
 using FuncLib;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using SCCM.Automation;
 using SCCM.Automation.DataContainer;
 using SCCM.Automation.DataContainer.Interfaces;
+using SCCM.Automation.Enum;
 using SCCM.Automation.Filter;
 using weldeDor.sccmTeleporerr.DataContainer;
 using weldeDor.sccmTeleporter.Model;
@@ -18,13 +23,52 @@ namespace weldeDor.sccmTeleporter.Model {
         #region readonly fields
         public static bool DebugMode = false;
         public static AppDataFile AppDataFile = new AppDataFile("");
-        private static readonly SccmDistributionPointGroup noneDistributionPointGroup = new SccmDistributionPointGroup(Guid.Empty, "n.a.");
+        private static readonly SccmDistributionPointGroup noneDistributionPointGroup = new SccmDistributionPointGroup(Guid.Empty, "n.a.", string.Empty);
         private static XDocument compatibilityXml;
         #endregion
         #region Properties
 
         #region Autoproperties
         public string TrialBranding;
+
+        /// <summary>
+        /// connection settings the connect dialog fills
+        /// </summary>
+        public string SccmUser { get; set; }
+        public string SccmPassword { get; set; }
+        public CredentialType CredentialType { get; set; }
+        public string UncShare { get; set; }
+        public string SccmSiteCode { get; set; }
+
+        /// <summary>
+        /// folder filters per object type (applications, driver and content packages, update packages, queries,
+        /// task sequences, scripts)
+        /// </summary>
+        public string AppFolderFilter { get; set; }
+        public string DpFolderFilter { get; set; }
+        public string CpFolderFilter { get; set; }
+        public string UpFolderFilter { get; set; }
+        public string QInFolderFilter { get; set; }
+        public string QUsFolderFilter { get; set; }
+        public string QStFolderFilter { get; set; }
+        public string QAlFolderFilter { get; set; }
+        public string QMsFolderFilter { get; set; }
+        public string QSuFolderFilter { get; set; }
+        public string TaFolderFilter { get; set; }
+        public string ScFolderFilter { get; set; }
+
+        /// <summary>
+        /// filters of the load from SCCM (saved to and loaded from .tpf files)
+        /// </summary>
+        public LoadFromSccmData LoadFromSccmData { get; set; } = new LoadFromSccmData();
+        /// <summary>
+        /// export settings (saved to and loaded from .ini files)
+        /// </summary>
+        public ExportContentData ExportContentData { get; set; } = new ExportContentData();
+        /// <summary>
+        /// error of the last operation that failed (null: none failed)
+        /// </summary>
+        public Exception LastError { get; private set; }
 
 		#endregion
         #region readonly Properties
@@ -58,6 +102,23 @@ namespace weldeDor.sccmTeleporter.Model {
         public string SiteName { get => m_sccmProvider?.SiteName; }
         public string SiteVersion { get => m_sccmProvider?.SiteVersion; }
         public string SiteCode { get => m_sccmProvider?.SiteCode; }
+        public string ConnectedUser { get => m_sccmProvider?.ConnectedUser; }
+        /// <summary>
+        /// the server the model is connected to (<see cref="SiteServer"/>)
+        /// </summary>
+        public string Server { get => SiteServer; }
+        /// <summary>
+        /// the connection to the site (its managers' view)
+        /// </summary>
+        public SccmModel SccmManager { get => this; }
+        /// <summary>
+        /// the folder worker of the site
+        /// </summary>
+        public SCCMObjectContainerNodes SccmWorker { get => m_sccmObjectContainerNodes; }
+        /// <summary>
+        /// folder of the settings files (.tpf, .ini)
+        /// </summary>
+        public static string WorkingDirectory { get => AppDataFile.DirectoryPath; }
         #endregion
         public Dictionary<SCCMObjectContainerTypes, List<SccmFolder>> SccmFolderDictionary { get => m_sccmFolderDictionary; }
         public Dictionary<SCCMObjectContainerTypes, List<SccmFolder>> SccmFolderHierarchicDictionary { get => m_sccmFolderHierarchicDictionary; }
@@ -101,6 +162,14 @@ namespace weldeDor.sccmTeleporter.Model {
         #endregion
         #region Constructor
         public SccmModel(FLibProvider fLibProvider, License license) {
+            m_fLibProvider = fLibProvider;
+            m_fLibLogging = fLibProvider.Logging;
+            m_license = license;
+        }
+        /// <summary>
+        /// model with the program's FuncLib provider and licence
+        /// </summary>
+        public SccmModel() : this(Helper.FLibProvider, License.Instance) {
         }
         #endregion
 
@@ -108,6 +177,84 @@ namespace weldeDor.sccmTeleporter.Model {
         public void Connect(string server, ContentControlMode mode) {
         }
         public void Connect(string server, string user, string pw, ContentControlMode mode) {
+        }
+        /// <summary>
+        /// connects with the given credentials; true if connected
+        /// </summary>
+        public bool SccmConnect(string server, string user, SecureString password) {
+            Connect(server, user, Helper.ToInsecureString(password), ContentControlMode.None);
+            return IsConnected;
+        }
+        /// <summary>
+        /// drops the site data read from the connected site (folders, categories, DP groups, collections)
+        /// </summary>
+        public void CleanUpCheckArea() {
+            m_sccmFolderDictionary = null;
+            m_sccmFolderHierarchicDictionary = null;
+            m_sccmCategoryDictionary = null;
+            m_sccmDistributionPointGroupList = null;
+            m_userCollections = null;
+            m_deviceCollections = null;
+        }
+        /// <summary>
+        /// runs an operation; returns its state message (the error's message if it failed, see <see cref="LastError"/>)
+        /// </summary>
+        public string RunSccmWebOperation(Action operation) {
+            try {
+                operation();
+                LastError = null;
+                return "Done.";
+            }
+            catch (Exception ex) {
+                LastError = ex;
+                return ex.Message;
+            }
+        }
+        /// <summary>
+        /// loads the filters (<see cref="LoadSettingsMode.LoadFromSccm"/>) or the export settings from an XML file
+        /// </summary>
+        public bool LoadSettings(string file, LoadSettingsMode mode) {
+            RunSccmWebOperation(() => {
+                using (var stream = File.OpenRead(file)) {
+                    if (mode == LoadSettingsMode.LoadFromSccm)
+                        LoadFromSccmData = (LoadFromSccmData)new XmlSerializer(typeof(LoadFromSccmData)).Deserialize(stream);
+                    else
+                        ExportContentData = (ExportContentData)new XmlSerializer(typeof(ExportContentData)).Deserialize(stream);
+                }
+            });
+            return LastError == null;
+        }
+        /// <summary>
+        /// saves the filters (<see cref="WriteSettingsMode.Filter"/>) or the export settings to an XML file
+        /// </summary>
+        public bool SaveSettings(string file, WriteSettingsMode mode) {
+            RunSccmWebOperation(() => {
+                using (var stream = File.Create(file)) {
+                    if (mode == WriteSettingsMode.Filter)
+                        new XmlSerializer(typeof(LoadFromSccmData)).Serialize(stream, LoadFromSccmData);
+                    else
+                        new XmlSerializer(typeof(ExportContentData)).Serialize(stream, ExportContentData);
+                }
+            });
+            return LastError == null;
+        }
+        /// <summary>
+        /// adds the collections the include and exclude rules of the content's collections name (from the site of
+        /// <paramref name="siteCode"/>), recursively if <paramref name="recursive"/>
+        /// </summary>
+        public void ResolveCollectionIncludeExcludeRelations(string siteCode, ContentItem contentItem, bool recursive) {
+            if (contentItem == null || !IsConnected || siteCode != SiteCode)
+                return;
+            var collections = contentItem.ItemList.Select(w => w.SCCMObject).OfType<SCCM.Automation.SccmCollection>().ToList();
+            for (var i = 0; i < collections.Count; i++) {
+                foreach (var rule in collections[i].Rules.Where(r => r.RuleType == CollectionRuleType.Include || r.RuleType == CollectionRuleType.Exclude)) {
+                    if (contentItem.ItemList.Any(w => w.Id == rule.ReferenceCollectionID) || !(m_sccmProvider.GetObject(rule.ReferenceCollectionID) is SCCM.Automation.SccmCollection referenced))
+                        continue;
+                    contentItem.ItemList.Add(new SccmDataWrapper(referenced) { ExportState = ExportState.Marked });
+                    if (recursive)
+                        collections.Add(referenced);
+                }
+            }
         }
         public void CheckPermissions() {
         }

@@ -1,5 +1,4 @@
 using weldeDor.sccmTeleporter.DataContainer;
-using weldeDor.sccmTeleporter.Logic.Helper;
 using weldeDor.sccmTeleporter.Logic.Manager;
 using weldeDor.sccmTeleporter.View.Dialogs;
 using weldeDor.sccmTeleporter.View.Extended.GridView;

@@ -1,6 +1,5 @@
 using FuncLib;
 using weldeDor.sccmTeleporter.DataContainer;
-using weldeDor.sccmTeleporter.Logic.Helper;
 using weldeDor.sccmTeleporter.View.Main;
 using weldeDor.sccmTeleporter.View.Models;
 using System.Windows;

@@ -1,5 +1,4 @@
 using weldeDor.sccmTeleporter.DataContainer;
-using weldeDor.sccmTeleporter.Logic.Helper;
 using weldeDor.sccmTeleporter.Logic.Manager;
 using weldeDor.sccmTeleporter.View.Dialogs;
 using weldeDor.sccmTeleporter.View.Extended.GridView;
@@ -27,6 +26,9 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
     static void PropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
     {
+      //---- the control's mode is the mode of its view model
+      if ((dependencyObject as ContentControl)?.DataContext is ContentControlViewModel viewModel)
+        viewModel.ControlMode = (ContentControlMode)dependencyPropertyChangedEventArgs.NewValue;
     }
 
 
@@ -93,7 +95,8 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
     private void SccmObjectGridView_RequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
     {
-
+      //---- keep the grid where it is when a cell is clicked
+      e.Handled = true;
     }
   }
 }

@@ -1,5 +1,4 @@
 using FuncLib;
-using weldeDor.sccmTeleporter.Logic.Helper;
 using System.Security.Cryptography;
 
 namespace weldeDor.sccmTeleporter.View.Controls

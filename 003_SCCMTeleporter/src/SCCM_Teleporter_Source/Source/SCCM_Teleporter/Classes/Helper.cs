@@ -19,7 +19,6 @@ using SCCM.Automation;
 using SCCM.Automation.DataContainer;
 using SCCM.Automation.DataContainer.Collections;
 using SCCM.Automation.DataContainer.Interfaces;
-using weldeDor.sccmTeleporter.Controls;
 using weldeDor.sccmTeleporter.Model;
 
 namespace weldeDor.sccmTeleporter
@@ -299,6 +298,24 @@ namespace weldeDor.sccmTeleporter
             return paths;
         }
 
+        /// <summary>
+        /// The paths (grouped by their depth) that lie below none of the other paths.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static List<string> GetContentRootPaths(SortedDictionary<int, List<string>> dirPathSplitted)
+        {
+            var rootPaths = new List<string>();
+
+            foreach (var path in dirPathSplitted.SelectMany(d => d.Value))
+            {
+                if (rootPaths.Any(r => path.Equals(r, StringComparison.OrdinalIgnoreCase) || path.StartsWith(r.TrimEnd('\\') + @"\", StringComparison.OrdinalIgnoreCase))) { continue; }
+
+                rootPaths.Add(path);
+            }
+
+            return rootPaths;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetRootPath(List<string> contentList)
         {
@@ -562,6 +579,15 @@ namespace weldeDor.sccmTeleporter
             }
 
             return contentList;
+        }
+
+        /// <summary>
+        /// Adds the content of the container (and of the containers in it) to the list.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<ISCCMData> GetContentList(SCCMObjectContainer container, List<ISCCMData> contentList)
+        {
+            return GetContentList(container.Items, container.ContainerType, contentList);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -11,18 +11,18 @@ namespace weldeDor.sccmTeleporter
         public DataTemplate NewTabItemTemplate
         {
             get { return this.newTabItemTemplate; }
-            set { }
+            set { this.newTabItemTemplate = value; }
         }
 
         public DataTemplate TabItemTemplate
         {
             get { return this.tabItemTemplate; }
-            set { }
+            set { this.tabItemTemplate = value; }
         }
 
         public override System.Windows.DataTemplate SelectTemplate(object item, System.Windows.DependencyObject container)
         {
-            return null;
+            return (item as weldeDor.sccmTeleporter.Model.ContentItem)?.IsAddNewTab == true ? this.NewTabItemTemplate : this.TabItemTemplate;
         }
     }
 }

@@ -24,7 +24,7 @@ namespace weldeDor.sccmTeleporter
 
         public static ThemeManager Instance
         {
-            get { return null; }
+            get { return m_instance ?? (m_instance = new ThemeManager()); }
         }
 
         private ThemeManager()

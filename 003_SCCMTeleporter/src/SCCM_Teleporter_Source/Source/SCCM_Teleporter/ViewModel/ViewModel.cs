@@ -1,13 +1,19 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
 using System.Timers;
+using System.Windows;
 using System.Windows.Input;
+using System.Windows.Threading;
+using FuncLib;
 using SCCM.Automation;
 using SCCM.Automation.ConfigurationManagerConnector;
 using SCCM.Automation.Logging;
 using SCCM.Automation.UserSettings;
 using SCCMTeleporter.Properties;
-using weldeDor.sccmTeleporter.Controls;
 using weldeDor.sccmTeleporter.Model.Translation;
 using weldeDor.sccmTeleporter.View.Controls;
 using weldeDor.sccmTeleporter.View.Dialogs;
@@ -20,6 +26,10 @@ namespace weldeDor.sccmTeleporter
     {
         private bool m_isCloseCanceled;
         private readonly ObservableCollection<LogMessage> logList = new ObservableCollection<LogMessage>();
+        private readonly ObservableCollection<LogMessage> m_logListSelectedItems = new ObservableCollection<LogMessage>();
+        private readonly ObservableCollection<Language> m_languageList = new ObservableCollection<Language>(Language.Languages);
+        private readonly ContentControlViewModel m_leftContentControlViewModel;
+        private readonly ContentControlViewModel m_rightContentControlViewModel;
         private ICommand setThemeCommand;
         private ICommand setLanguageCommand;
         private ICommand showAboutDialogCommand;
@@ -30,110 +40,230 @@ namespace weldeDor.sccmTeleporter
         private ICommand previewClosedCommand;
         private ICommand initializedCommand;
 
+        /// <summary>
+        /// Page of the program's help (the product's site).
+        /// </summary>
+        public const string HelpUri = "https://www.product.example";
+
         public String ApplicationName { get { return weldeDor.sccmTeleporter.Helper.ApplicationInfo.ProductName; } }
+
+        /// <summary>
+        /// The pane of the source site (export).
+        /// </summary>
+        public ContentControlViewModel LeftContentControlViewModel
+        {
+            get { return this.m_leftContentControlViewModel; }
+        }
+
+        /// <summary>
+        /// The pane of the target site (import).
+        /// </summary>
+        public ContentControlViewModel RightContentControlViewModel
+        {
+            get { return this.m_rightContentControlViewModel; }
+        }
 
         public ContentControlMode LeftSideControlMode
         {
-            get { return default(ContentControlMode); }
+            get { return this.m_leftContentControlViewModel.ControlMode; }
         }
 
         public ContentControlMode RightSideControlMode
         {
-            get { return default(ContentControlMode); }
+            get { return this.m_rightContentControlViewModel.ControlMode; }
+        }
+
+        /// <summary>
+        /// The content selected in the source pane.
+        /// </summary>
+        public ContentItem SelectedContentItem
+        {
+            get { return this.m_leftContentControlViewModel.SelectedContentItem; }
         }
 
         public ObservableCollection<LogMessage> LogList
         {
-            get { return null; }
+            get { return this.logList; }
         }
 
         public ObservableCollection<LogMessage> LogListSelectedItems
         {
-            get { return null; }
+            get { return this.m_logListSelectedItems; }
         }
 
-        public string InformationCount { get { return null; } }
+        public string InformationCount { get { return this.CountOf(FLibErrorLevels.Information); } }
 
-        public string WarningCount { get { return null; } }
+        public string WarningCount { get { return this.CountOf(FLibErrorLevels.Warning); } }
 
-        public string ErrorCount { get { return null; } }
+        public string ErrorCount { get { return this.CountOf(FLibErrorLevels.Error); } }
 
         public ICommand SetThemeCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.setThemeCommand; }
+            private set { this.setThemeCommand = value; }
         }
 
         public ICommand SetLanguageCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.setLanguageCommand; }
+            private set { this.setLanguageCommand = value; }
         }
 
         public ICommand ShowAboutDialogCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.showAboutDialogCommand; }
+            private set { this.showAboutDialogCommand = value; }
         }
 
         public ICommand ShowHelpCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.showHelpCommand; }
+            private set { this.showHelpCommand = value; }
         }
 
         public ICommand ShowOptionsDialogCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.showOptionsDialogCommand; }
+            private set { this.showOptionsDialogCommand = value; }
         }
 
         public ICommand ShowLicenseDialogCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.showLicenseDialogCommand; }
+            private set { this.showLicenseDialogCommand = value; }
         }
 
         public ICommand ClearLogCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.clearLogCommand; }
+            private set { this.clearLogCommand = value; }
         }
 
         public ICommand PreviewClosedCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.previewClosedCommand; }
+            private set { this.previewClosedCommand = value; }
         }
 
         public ICommand InitializedCommand
         {
-            get { return null; }
-            private set { }
+            get { return this.initializedCommand; }
+            private set { this.initializedCommand = value; }
         }
 
         public System.Collections.ObjectModel.ObservableCollection<weldeDor.sccmTeleporter.Model.Translation.Language> LanguageList
         {
             get
             {
-                return null;                
+                return this.m_languageList;
             }
         }
 
         public ViewModel()
         {
+            this.m_leftContentControlViewModel = new ContentControlViewModel { ControlMode = ContentControlMode.Export };
+            this.m_rightContentControlViewModel = new ContentControlViewModel { ControlMode = ContentControlMode.Import };
+
+            this.SetThemeCommand = new RelayCommand(this.OnSetTheme);
+            this.SetLanguageCommand = new RelayCommand(this.OnSetLanguage);
+            this.ShowAboutDialogCommand = new RelayCommand(o => this.OnShowAboutDialog());
+            this.ShowHelpCommand = new RelayCommand(o => this.OnShowHelp());
+            this.ShowOptionsDialogCommand = new RelayCommand(o => this.OnShowOptionsDialog());
+            this.ShowLicenseDialogCommand = new RelayCommand(o => this.OnShowLicenseDialog());
+            this.ClearLogCommand = new RelayCommand(o => this.OnClearLog());
+            this.PreviewClosedCommand = new RelayCommand(this.OnPreviewClosed);
+            this.InitializedCommand = new RelayCommand(o => this.OnLoaded());
+
+            //---- Log: counts follow the list; messages of the SCCM library and of FuncLib go to it
+            this.logList.CollectionChanged += (s, e) =>
+            {
+                this.OnPropertyChanged(nameof(this.InformationCount));
+                this.OnPropertyChanged(nameof(this.WarningCount));
+                this.OnPropertyChanged(nameof(this.ErrorCount));
+            };
+            SccmLog.MessageWritten += message => this.AddLogMessage(message, FLibErrorLevels.Information);
+            Helper.FLibProvider.Logging.Logged += (message, stacktrace, level) => this.AddLogMessage(message, level);
         }
 
+        /// <summary>
+        /// Adds a message to the log list (from any thread).
+        /// </summary>
+        public void AddLogMessage(string message, FLibErrorLevels level)
+        {
+            Dispatcher dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
+                this.logList.Add(new LogMessage(message, level));
+            else
+                dispatcher.BeginInvoke(new Action(() => this.logList.Add(new LogMessage(message, level))));
+        }
+
+        private string CountOf(FLibErrorLevels level)
+        {
+            return this.logList.Count(l => l.Level == level).ToString(CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// Opens the saved tabs in the pane (one empty tab if none is saved).
+        /// </summary>
         private void InitContent(ViewData viewData, ContentControlViewModel viewModel)
         {
+            foreach (ViewTabData tabData in viewData.TabDataList)
+                viewModel.ContentList.Add(new ContentItem(tabData.TabName, ContentItemType.Unknown));
+            if (viewModel.ContentList.Count == 0)
+                viewModel.ContentList.Add(new ContentItem($"{Strings.Content} 1", ContentItemType.Unknown));
+
+            viewModel.SelectedContentItem = viewModel.ContentList[Math.Max(0, Math.Min(viewData.SelectedTabIndex, viewModel.ContentList.Count - 1))];
+            viewModel.UsedSccmConnectionData = viewData.SccmConnectionData;
         }
 
+        /// <summary>
+        /// The tabs of the pane to save.
+        /// </summary>
+        private static ViewData GetViewData(ContentControlViewModel viewModel)
+        {
+            return new ViewData
+            {
+                TabDataList = viewModel.ContentList.Select(c => new ViewTabData { TabName = c.Name }).ToList(),
+                SelectedTabIndex = viewModel.ContentList.IndexOf(viewModel.SelectedContentItem),
+                SccmConnectionData = viewModel.UsedSccmConnectionData
+            };
+        }
+
+        /// <summary>
+        /// Restores the tabs of both panes and the layout of the main window.
+        /// </summary>
         public void OnLoaded()
         {
+            this.InitContent(Settings.Default.ExportViewData ?? new ViewData(), this.m_leftContentControlViewModel);
+            this.InitContent(Settings.Default.ImportViewData ?? new ViewData(), this.m_rightContentControlViewModel);
+
+            LayoutData layoutData = Settings.Default.LayoutData;
+            Window window = Application.Current?.MainWindow;
+            if (layoutData != null && window != null)
+            {
+                window.Top = layoutData.Top;
+                window.Left = layoutData.Left;
+                window.Width = layoutData.Width;
+                window.Height = layoutData.Height;
+                window.WindowState = layoutData.State;
+            }
         }
 
+        /// <summary>
+        /// Saves the tabs of both panes and the layout of the main window (given, or the application's).
+        /// </summary>
         void OnPreviewClosed(object o)
         {
+            Settings.Default.ExportViewData = GetViewData(this.m_leftContentControlViewModel);
+            Settings.Default.ImportViewData = GetViewData(this.m_rightContentControlViewModel);
+
+            Window window = o as Window ?? Application.Current?.MainWindow;
+            if (window != null)
+            {
+                Rect bounds = window.RestoreBounds;
+                Settings.Default.LayoutData = new LayoutData { Top = (int)bounds.Top, Left = (int)bounds.Left, Width = (int)bounds.Width, Height = (int)bounds.Height, State = window.WindowState };
+            }
+            Settings.Default.Save();
         }
 
         public void DoAnimation(bool enabled)
@@ -146,36 +276,41 @@ namespace weldeDor.sccmTeleporter
 
         void OnSetTheme(object o)
         {
+            ThemeManager.Instance.SetTheme(o as Theme);
         }
 
         void OnSetLanguage(object o)
         {
-
+            if (o is Language language)
+            {
+                CultureInfo.DefaultThreadCurrentUICulture = language.Culture;
+                Thread.CurrentThread.CurrentUICulture = language.Culture;
+            }
         }
 
         void OnShowAboutDialog()
         {
-
+            new AboutDialog { Owner = Application.Current?.MainWindow }.ShowDialog();
         }
 
         void OnShowHelp()
         {
-
+            Process.Start(new ProcessStartInfo(HelpUri));
         }
 
         void OnShowOptionsDialog()
         {
-
+            new OptionsDialog { Owner = Application.Current?.MainWindow }.ShowDialog();
         }
 
         void OnShowLicenseDialog()
         {
-
+            new LicenseInformationDialog { Owner = Application.Current?.MainWindow }.ShowDialog();
         }
 
         void OnClearLog()
         {
-
+            this.logList.Clear();
         }
     }
 }

@@ -1,0 +1,42 @@
+using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using FuncLib;
+
+namespace weldeDor.sccmTeleporter
+{
+    /// <summary>
+    /// The program's licence: the licence file FuncLib checks for the program's GUID.
+    /// </summary>
+    public sealed class License
+    {
+        private static License m_instance;
+        private readonly FLibLicense m_fLibLicense;
+
+        /// <summary>
+        /// Gets the licence (checked once).
+        /// </summary>
+        public static License Instance => m_instance ?? (m_instance = new License());
+
+        /// <summary>
+        /// Gets whether a valid licence file was found.
+        /// </summary>
+        public bool IsValidated => m_fLibLicense.IsValid;
+
+        private License()
+        {
+            var guid = typeof(License).Assembly.GetCustomAttribute<GuidAttribute>().Value;
+            m_fLibLicense = new FLibLicense(new Guid(guid), Helper.ApplicationInfo.Title);
+        }
+    }
+
+    /// <summary>
+    /// An action was refused for want of a valid licence.
+    /// </summary>
+    public class LicenseException : Exception
+    {
+        public LicenseException(string message) : base(message)
+        {
+        }
+    }
+}
