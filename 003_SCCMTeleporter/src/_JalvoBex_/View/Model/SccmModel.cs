@@ -175,8 +175,45 @@ namespace weldeDor.sccmTeleporter.Model {
 
         #region Public Methods
         public void Connect(string server, ContentControlMode mode) {
+            Connect(server, null, null, mode);
         }
         public void Connect(string server, string user, string pw, ContentControlMode mode) {
+            CheckLicense();
+            ConnectToSite(server, user, pw, mode);
+        }
+        /// <summary>
+        /// connects to the site of <paramref name="server"/> and reads its folders, categories and DP groups (behind the licence check of <see cref="Connect(string, string, string, ContentControlMode)"/>)
+        /// </summary>
+        internal void ConnectToSite(string server, string user, string pw, ContentControlMode mode) {
+            Disconnect();
+            var sccmProvider = new SCCMProvider();
+            sccmProvider.Connect(server, user, pw);
+            m_sccmProvider = sccmProvider;
+            m_sccmApplications = new SCCMApplications(sccmProvider);
+            m_sccmPackages = new SCCMPackages(sccmProvider);
+            m_sccmDriver = new SCCMDriver(sccmProvider);
+            m_sccmTaskSequence = new SCCMTaskSequence(sccmProvider);
+            m_sccmQuery = new SCCMQuery(sccmProvider);
+            m_sccmObjectContainerNodes = new SCCMObjectContainerNodes(sccmProvider);
+            m_sccmContentPackages = new SCCMContentPackages(sccmProvider);
+            m_sccmDistributionPoints = new SCCMDistributionPoints(sccmProvider);
+            m_sccmPermissions = new SCCMPermissions(sccmProvider);
+            m_sccmCollections = new SCCMCollections(sccmProvider);
+            m_sccmCategories = new SCCMCategories(sccmProvider);
+            m_sccmConfigurationItem = new SCCMConfigurationItem(sccmProvider);
+            m_sccmScripts = new SCCMScripts(sccmProvider);
+            if (!string.IsNullOrEmpty(user)) {
+                var credential = new NetworkCredential(user, pw);
+                if (mode == ContentControlMode.Import)
+                    m_targetNetCred = credential;
+                else
+                    m_sourceNetCred = credential;
+            }
+            m_fLibLogging.LogEvent("SccmModel.Connect", "Connected to site " + SiteCode + " (" + SiteName + ") on " + SiteServer + ".", FLibErrorLevels.Information);
+            CheckPermissions();
+            InitSccmFolder();
+            InitSccmCategories();
+            InitDistributionPointGroups();
         }
         /// <summary>
         /// connects with the given credentials; true if connected
@@ -257,9 +294,11 @@ namespace weldeDor.sccmTeleporter.Model {
             }
         }
         public void CheckPermissions() {
+            HasExportPermissions = CheckExportPermissions();
+            HasImportPermissions = CheckImportPermissions();
         }
-        public bool CheckExportPermissions() => true;
-        public bool CheckImportPermissions() => true;
+        public bool CheckExportPermissions() => m_sccmPermissions?.HasRights(SccmRights.Read) == true;
+        public bool CheckImportPermissions() => m_sccmPermissions?.HasRights(SccmRights.Read | SccmRights.Create | SccmRights.Delete) == true;
         private bool CheckAndComparePermissionXmls(XDocument permissionXml, XDocument embeddedPermisionXml) {
             return true;
         }
@@ -269,17 +308,51 @@ namespace weldeDor.sccmTeleporter.Model {
         public List<Filter> CreateNameFilter(IEnumerable<SccmDataWrapper> contentList) => null;
 
         public void Disconnect() {
+            if (m_sccmProvider == null)
+                return;
+            m_sccmProvider.Disconnect();
+            m_sccmProvider = null;
+            m_sourceNetCred = null;
+            m_targetNetCred = null;
+            HasExportPermissions = false;
+            HasImportPermissions = false;
+            CleanUpCheckArea();
         }
         public void GetExtendenObjectData(SccmDataWrapper sccmDataWrapper, bool reload = false) { }
         public List<SccmDataWrapper> GetSccmContent(SCCMObjectContainerTypes sccmType) => null;
 
         public List<SccmDataWrapper> GetSccmContent(List<Filter> filterList) => null;
 
-        private void InitDistributionPointGroups() { }
+        private void InitDistributionPointGroups() {
+            m_sccmDistributionPointGroupList = new List<SccmDistributionPointGroup> { NoneDistributionPointGroup };
+            m_sccmDistributionPointGroupList.AddRange(m_sccmDistributionPoints.GetDistributionPointGroups().Select(g => new SccmDistributionPointGroup(g.GroupID, g.Name, g.Description)));
+        }
 
-        public void InitSccmCategories() { }
+        public void InitSccmCategories() {
+            m_sccmCategoryDictionary = new Dictionary<SCCMObjectContainerTypes, List<SccmCategory>> {
+                { SCCMObjectContainerTypes.Application, m_sccmCategories.GetCategories(SCCMObjectContainerTypes.Application) },
+                { SCCMObjectContainerTypes.Driver, m_sccmCategories.GetCategories(SCCMObjectContainerTypes.Driver) }
+            };
+        }
 
         public void InitSccmFolder() {
+            m_sccmFolderDictionary = new Dictionary<SCCMObjectContainerTypes, List<SccmFolder>>();
+            m_sccmFolderHierarchicDictionary = new Dictionary<SCCMObjectContainerTypes, List<SccmFolder>>();
+            foreach (SCCMObjectContainerTypes type in Enum.GetValues(typeof(SCCMObjectContainerTypes))) {
+                if (SccmObjectTypes.Normalize(type) != type || type == SCCMObjectContainerTypes.SmsCollections || type == SCCMObjectContainerTypes.Deployment)
+                    continue;
+                var folderList = m_sccmObjectContainerNodes.GetFolders(type);
+                var rootList = new List<SccmFolder>();
+                foreach (var folder in folderList) {
+                    var parent = FindParentSccmFolder(folderList, folder.ParentContainerNodeID);
+                    if (parent == null)
+                        rootList.Add(folder);
+                    else
+                        parent.SubFolders.Add(folder);
+                }
+                m_sccmFolderDictionary[type] = folderList;
+                m_sccmFolderHierarchicDictionary[type] = rootList;
+            }
         }
 
         private void InitMandatorySettings(NetworkCredential creds, ContentControlMode controlMode) {
@@ -288,7 +361,7 @@ namespace weldeDor.sccmTeleporter.Model {
         private ImportContentData InitMandatoryImportSetting(string settingsFile) => null;
         private bool IsMandatorySettingsAdmin(string configShare, string userName) => true;
 
-        private SccmFolder FindParentSccmFolder(List<SccmFolder> folderList, uint parentContainerNodeID) => null;
+        private SccmFolder FindParentSccmFolder(List<SccmFolder> folderList, uint parentContainerNodeID) => parentContainerNodeID == CASYS.PARAM_ROOTID ? null : folderList.FirstOrDefault(f => f.ContainerNodeID == parentContainerNodeID);
         public IEnumerable<SccmDataWrapper> LoadSccmContentFromFile(string filePath) {
             return null;
         }
@@ -319,6 +392,8 @@ namespace weldeDor.sccmTeleporter.Model {
         private void CopyContentDir(string identifier, string sourcePath, string targetPath, bool overwrite, bool onlyContentDir, List<string> exportedPathList, List<string> createdPathList) {
         }
         public void CheckLicense() {
+            if (!m_license.IsValidated)
+                throw new LicenseException(m_license.ErrorMessage);
         }
         #endregion
     }

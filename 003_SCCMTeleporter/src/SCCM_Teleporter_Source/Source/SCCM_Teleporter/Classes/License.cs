@@ -23,6 +23,11 @@ namespace weldeDor.sccmTeleporter
         /// </summary>
         public bool IsValidated => m_fLibLicense.IsValid;
 
+        /// <summary>
+        /// Gets why the licence is not valid (the licence check's message).
+        /// </summary>
+        public string ErrorMessage => "SCCM Teleporter is not licensed: " + m_fLibLicense.Exception?.Message;
+
         private License()
         {
             var guid = typeof(License).Assembly.GetCustomAttribute<GuidAttribute>().Value;
