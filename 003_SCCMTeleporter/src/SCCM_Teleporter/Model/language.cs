@@ -9,9 +9,9 @@ namespace weldeDor.sccmTeleporter.Model.Translation
     public class Language
     {
         /// <summary>
-        /// The languages the program has texts in.
+        /// The languages the user can pick (they set the culture the program shows dates and numbers in).
         /// </summary>
-        public static readonly IReadOnlyList<Language> Languages = new[] { new Language(CultureInfo.GetCultureInfo("en")) };
+        public static readonly IReadOnlyList<Language> Languages = new[] { new Language(CultureInfo.GetCultureInfo("en")), new Language(CultureInfo.GetCultureInfo("de")) };
 
         public CultureInfo Culture { get; }
 

@@ -1,5 +1,10 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Xml.Serialization;
 using SCCM.Automation.Filter;
 using weldeDor.sccmTeleporter.DataContainer;
+using SccmCollection = weldeDor.sccmTeleporter.Model.SccmCollection;
 
 namespace weldeDor.sccmTeleporerr.DataContainer
 {
@@ -31,22 +36,46 @@ namespace weldeDor.sccmTeleporerr.DataContainer
         public string UserCollectionSccmFolderPattern { get; set; }
 
         public SccmFolder ApplicationUserCollectionSccmFolder { get; set; }
-        public string ApplicationUserCollectionSccmFolderPattern { get { return this.ApplicationSccmFolderPattern; } }
+        private string m_applicationUserCollectionSccmFolderPattern;
+        /// <summary>
+        /// folder pattern of the collections the deployments need (default: the pattern of the deployed objects)
+        /// </summary>
+        public string ApplicationUserCollectionSccmFolderPattern { get { return m_applicationUserCollectionSccmFolderPattern ?? this.ApplicationSccmFolderPattern; } set { m_applicationUserCollectionSccmFolderPattern = value; } }
 
         public SccmFolder PackageUserCollectionSccmFolder { get; set; }
-        public string PackageUserCollectionSccmFolderPattern { get { return this.PackageSccmFolderPattern; } }
+        private string m_packageUserCollectionSccmFolderPattern;
+        /// <summary>
+        /// folder pattern of the collections the deployments need (default: the pattern of the deployed objects)
+        /// </summary>
+        public string PackageUserCollectionSccmFolderPattern { get { return m_packageUserCollectionSccmFolderPattern ?? this.PackageSccmFolderPattern; } set { m_packageUserCollectionSccmFolderPattern = value; } }
 
         public SccmFolder TasksequenceUserCollectionSccmFolder { get; set; }
-        public string TasksequenceUserCollectionSccmFolderPattern { get { return this.TasksequenceSccmFolderPattern; } }
+        private string m_tasksequenceUserCollectionSccmFolderPattern;
+        /// <summary>
+        /// folder pattern of the collections the deployments need (default: the pattern of the deployed objects)
+        /// </summary>
+        public string TasksequenceUserCollectionSccmFolderPattern { get { return m_tasksequenceUserCollectionSccmFolderPattern ?? this.TasksequenceSccmFolderPattern; } set { m_tasksequenceUserCollectionSccmFolderPattern = value; } }
 
         public SccmFolder ApplicationDeviceCollectionSccmFolder { get; set; }
-        public string ApplicationDeviceCollectionSccmFolderPattern { get { return this.ApplicationSccmFolderPattern; } }
+        private string m_applicationDeviceCollectionSccmFolderPattern;
+        /// <summary>
+        /// folder pattern of the collections the deployments need (default: the pattern of the deployed objects)
+        /// </summary>
+        public string ApplicationDeviceCollectionSccmFolderPattern { get { return m_applicationDeviceCollectionSccmFolderPattern ?? this.ApplicationSccmFolderPattern; } set { m_applicationDeviceCollectionSccmFolderPattern = value; } }
 
         public SccmFolder PackageDeviceCollectionSccmFolder { get; set; }
-        public string PackageDeviceCollectionSccmFolderPattern { get { return this.PackageSccmFolderPattern; } }
+        private string m_packageDeviceCollectionSccmFolderPattern;
+        /// <summary>
+        /// folder pattern of the collections the deployments need (default: the pattern of the deployed objects)
+        /// </summary>
+        public string PackageDeviceCollectionSccmFolderPattern { get { return m_packageDeviceCollectionSccmFolderPattern ?? this.PackageSccmFolderPattern; } set { m_packageDeviceCollectionSccmFolderPattern = value; } }
 
         public SccmFolder TasksequenceDeviceCollectionSccmFolder { get; set; }
-        public string TasksequenceDeviceCollectionSccmFolderPattern { get { return this.TasksequenceSccmFolderPattern; } }
+        private string m_tasksequenceDeviceCollectionSccmFolderPattern;
+        /// <summary>
+        /// folder pattern of the collections the deployments need (default: the pattern of the deployed objects)
+        /// </summary>
+        public string TasksequenceDeviceCollectionSccmFolderPattern { get { return m_tasksequenceDeviceCollectionSccmFolderPattern ?? this.TasksequenceSccmFolderPattern; } set { m_tasksequenceDeviceCollectionSccmFolderPattern = value; } }
 
 
         public bool IsImportApplicationDeployments { get; set; }
@@ -142,6 +171,71 @@ namespace weldeDor.sccmTeleporerr.DataContainer
         public bool IsImportScriptWithHeigherVersion { get; set; }
         public bool IsImportScriptAutoApprove { get; set; }
 
+        /// <summary>
+        /// read-only state of the folder settings (set by mandatory settings)
+        /// </summary>
+        public bool IsApplicationSccmFolderReadOnly { get; set; }
+        public bool IsApplicationSccmFolderPatternReadOnly { get; set; }
+        public bool IsPackageSccmFolderReadOnly { get; set; }
+        public bool IsPackageSccmFolderPatternReadOnly { get; set; }
+        public bool IsDriverSccmFolderReadOnly { get; set; }
+        public bool IsDriverSccmFolderPatternReadOnly { get; set; }
+        public bool IsDriverPackageSccmFolderReadOnly { get; set; }
+        public bool IsDriverPackageSccmFolderPatternReadOnly { get; set; }
+        public bool IsOSImageSccmFolderReadOnly { get; set; }
+        public bool IsOSImageSccmFolderPatternReadOnly { get; set; }
+        public bool IsTasksequenceSccmFolderReadOnly { get; set; }
+        public bool IsTasksequenceSccmFolderPatternReadOnly { get; set; }
+        public bool IsDeviceCollectionSccmFolderReadOnly { get; set; }
+        public bool IsDeviceCollectionSccmFolderPatternReadOnly { get; set; }
+        public bool IsUserCollectionSccmFolderReadOnly { get; set; }
+        public bool IsUserCollectionSccmFolderPatternReadOnly { get; set; }
+        public bool IsCollectionSccmFolderReadOnly { get; set; }
+        public bool IsCollectionSccmFolderPatternReadOnly { get; set; }
+
+        /// <summary>
+        /// import the direct rules (members) of the collections the deployments of applications / packages need
+        /// </summary>
+        public bool IsImportApplicationCollectionMembers { get; set; }
+        public bool IsImportPackageCollectionMembers { get; set; }
+
+        /// <summary>
+        /// content comes straight from the source site (no content file): its content must be copied
+        /// </summary>
+        public bool IsDirectTeleportApplications { get; set; }
+        public bool IsDirectTeleportPackages { get; set; }
+        public bool IsDirectTeleportDriver { get; set; }
+        public bool IsDirectTeleportOsImage { get; set; }
+
+        /// <summary>
+        /// deploy to the picked collections (<see cref="SelectedCollectionIds"/> for devices, <see cref="SelectedUserCollectionId"/> for users)
+        /// instead of the collections of the source deployments
+        /// </summary>
+        public bool IsImportForOneCollection { get; set; }
+        [XmlIgnore]
+        public List<SccmCollection> SelectedCollectionIds { get; set; }
+        [XmlIgnore]
+        public SccmCollection SelectedUserCollectionId { get; set; }
+
+        /// <summary>
+        /// the summary shows the objects with their dependencies (else one flat list)
+        /// </summary>
+        public bool IsSelectedHierarchy { get; set; }
+
+        /// <summary>
+        /// choices of the target site and of the dialog (not saved)
+        /// </summary>
+        [XmlIgnore]
+        public ObservableCollection<SccmCollection> DeviceCollections { get; set; } = new ObservableCollection<SccmCollection>();
+        [XmlIgnore]
+        public ObservableCollection<SccmCollection> UserCollections { get; set; } = new ObservableCollection<SccmCollection>();
+        [XmlIgnore]
+        public ObservableCollection<SccmDistributionPointGroup> DistributionPointGroupList { get; set; } = new ObservableCollection<SccmDistributionPointGroup>();
+        [XmlIgnore]
+        public List<ErrorBehavior> ErrorBehaviorList { get; set; } = new List<ErrorBehavior> { ErrorBehavior.Continue, ErrorBehavior.Rollback };
+        [XmlIgnore]
+        public List<CopyBehavior> CopyBehaviorList { get; set; } = new List<CopyBehavior> { CopyBehavior.NoCopy, CopyBehavior.CopyContent, CopyBehavior.CopyOnlyContentDir };
+
         public ImportContentData()
         {
             OnImportError = ErrorBehavior.Rollback; // Set default value
@@ -186,5 +280,51 @@ namespace weldeDor.sccmTeleporerr.DataContainer
             UserCollectionSccmFolderPattern = "{Source}"; // Set default value
             DeviceCollectionSccmFolderPattern = "{Source}"; // Set default value
         }
+
+        /// <summary>
+        /// a copy of the settings (what <see cref="SaveTeleporterSettings"/> writes)
+        /// </summary>
+        public ImportContentData Clone()
+        {
+            using (var stream = new MemoryStream())
+            {
+                new XmlSerializer(typeof(ImportContentData)).Serialize(stream, this);
+                stream.Position = 0;
+                return (ImportContentData)new XmlSerializer(typeof(ImportContentData)).Deserialize(stream);
+            }
+        }
+
+        /// <summary>
+        /// reads import settings from an XML file
+        /// </summary>
+        public ImportContentData LoadTeleporterSettings(string file)
+        {
+            using (var stream = File.OpenRead(file))
+            {
+                return (ImportContentData)new XmlSerializer(typeof(ImportContentData)).Deserialize(stream);
+            }
+        }
+
+        /// <summary>
+        /// writes the import settings to an XML file
+        /// </summary>
+        public void SaveTeleporterSettings(string file)
+        {
+            using (var stream = File.Create(file))
+            {
+                new XmlSerializer(typeof(ImportContentData)).Serialize(stream, this);
+            }
+        }
+    }
+
+    /// <summary>
+    /// How the content of a type is copied (sets the copy flags of <see cref="BasicContentData"/>).
+    /// </summary>
+    [System.Serializable()]
+    public enum CopyBehavior
+    {
+        NoCopy,
+        CopyContent,
+        CopyOnlyContentDir
     }
 }

@@ -21,7 +21,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 			this.InitializeComponent();
 
 			this.m_viewModel = new ConnectToSccmDialogViewModel { PasswordBox = this.PasswordBox };
-			this.m_viewModel.Closed += (sender, e) => { if (this.IsVisible) this.Close(); };
+			this.m_viewModel.Closed += (sender, e) => { if (this.IsVisible) this.DialogResult = true; };
 			this.DataContext = this.m_viewModel;
 			this.Owner = Application.Current?.MainWindow;
 		}
@@ -30,13 +30,5 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 		/// The view model of the dialog (its caller gives it the model and the pane to connect).
 		/// </summary>
 		public ConnectToSccmDialogViewModel ViewModel => this.m_viewModel;
-
-		/// <summary>
-		/// Connects with the dialog's input once the caller's current work is done.
-		/// </summary>
-		public void OnConnectAsync()
-		{
-			this.Dispatcher.BeginInvoke(new System.Action(() => this.m_viewModel.ConnectCommand.Execute(null)));
-		}
 	}
 }

@@ -67,8 +67,9 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 				if (value != null)
 				{
 					this.Server							= value.SccmServer;
-					this.m_sccmModel.SccmUser			= value.SccmUser;
+					this.User							= value.SccmUser;
 					this.m_sccmModel.SccmPassword		= value.SccmPassword;
+					this.PasswordBox.Password			= value.SccmPassword ?? string.Empty;
 					this.m_sccmModel.CredentialType		= value.SelectedContextType;
 					this.m_sccmModel.UncShare			= value.UncShare;
 					this.m_sccmModel.SccmSiteCode		= value.SiteCode;
@@ -130,6 +131,8 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 			set
 			{
 				this.m_user = value;
+				this.m_sccmModel.SccmUser = value;
+				this.m_sccmModel.CredentialType = string.IsNullOrEmpty(value) ? CredentialType.CredCurrentUser : CredentialType.CredCustom;
 				this.OnPropertyChanged(m=>m.User);
 			}
 		}
@@ -151,7 +154,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 					m_initialSet = true;
 				}
 
-				this.OnPropertyChanged(m => m.IsRememberConnection);
+				this.OnPropertyChanged(m => m.PasswordBox);
 			}
 		}
 
@@ -201,7 +204,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 			this.ConnectCommand			= new DelegateCommand(o => this.OnConnect());
 			this.RemoveConnectionCommand	= new DelegateCommand(this.OnRemoveConnection);
 
-			this.m_sccmConnectionList		= new ObservableCollection<SccmConnectionData>();
+			this.m_sccmConnectionList		= new ObservableCollection<SccmConnectionData>(SccmConnection.ReadSccmConnectionList());
 		}
 
 		/// <summary>
@@ -219,6 +222,50 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 			}
 
 
+			try
+			{
+				if (this.m_sccmModel.SccmConnect(this.Server, this.User, this.PasswordBox.SecurePassword, this.m_contentControlViewModel.ControlMode) == true)
+				{
+					this.RememberConnection();
+
+					//---- Update ViewModels
+					this.m_contentControlViewModel.UpdateSccmModel(this.m_sccmModel);
+
+					//---- Close Dialog
+					this.Close();
+				}
+				else
+				{
+					this.ErrorMessage = "Couldn't connect to SCCM server. Please check parameters and try again.";
+				}
+			}
+			catch (LicenseException ex)
+			{
+				this.ErrorMessage = ex.Message;
+
+				//---- Display error message
+				Telerik.Windows.Controls.RadWindow.Alert(new Telerik.Windows.Controls.DialogParameters
+															{ 
+																Content = ex.Message, 
+																Header = "License error", 
+																OkButtonContent = "Ok"
+															});
+			}
+			catch (Exception ex)
+			{
+				bool? dialogResult = null;
+
+				this.ErrorMessage = ex.Message;
+
+				Telerik.Windows.Controls.RadWindow.Confirm("Fehler bei der Verbindung mit SCCM.\n" + ex.Message + "\n" + ex.StackTrace + "\n\nMöchten Sie die Verbindung trotzdem herstellen?", (sender, args) => dialogResult = args.DialogResult);
+			}
+		}
+
+		/// <summary>
+		/// Remembers the connection (if wanted) with the site code of the connected site
+		/// </summary>
+		private void RememberConnection()
+		{
 			try
 			{
 				if (this.IsRememberConnection == true)
@@ -265,40 +312,6 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 			{
 					//---- Write Log files
 					FileLogger.Instance.WriteException(e.Message + "\n\n" + e.StackTrace, 2);
-			}
-
-
-
-			try
-			{
-				if (this.m_sccmModel.SccmConnect(this.Server, this.User, this.PasswordBox.SecurePassword) == true)
-				{
-					//---- Update ViewModels
-					this.m_contentControlViewModel.UpdateSccmModel(this.m_sccmModel);
-
-					//---- Close Dialog
-					this.Close();
-				}
-				else
-				{
-					this.ErrorMessage = "Couldn't connect to SCCM server. Please check parameters and try again.";
-				}
-			}
-			catch (LicenseException ex)
-			{
-				//---- Display error message
-				Telerik.Windows.Controls.RadWindow.Alert(new Telerik.Windows.Controls.DialogParameters
-															{ 
-																Content = ex.Message, 
-																Header = "License error", 
-																OkButtonContent = "Ok"
-															});
-			}
-			catch (Exception ex)
-			{
-				bool? dialogResult = null;
-
-				Telerik.Windows.Controls.RadWindow.Confirm("Fehler bei der Verbindung mit SCCM.\n" + ex.Message + "\n" + ex.StackTrace + "\n\nMöchten Sie die Verbindung trotzdem herstellen?", (sender, args) => dialogResult = args.DialogResult);
 			}
 		}
 

@@ -637,7 +637,8 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 return;
 
             var cancellationTokenSourceProgress = new CancellationTokenSource();
-            var progressViewModel = new ProgressViewModel(Strings.Export, Strings.ResolvingRelations, delegate { CancelAction(cancellationTokenSourceProgress); });
+            // the pane's Stop and the progress dialog's Cancel stop the import.
+            var progressViewModel = new ProgressViewModel(Strings.Export, Strings.ResolvingRelations, m_stopActionDelegate = delegate { CancelAction(cancellationTokenSourceProgress); });
             var exportProgressDialog = new ProgressDialog(progressViewModel);
 
             // use a async task to resolve the includeExclude relations.
@@ -650,7 +651,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 // this list represents the content to export.
                 var contentToExport = CollectionViewUtilities.GetMarkedContent((ContentItem)m_exportContentDialog.ExportDataPackageContent?.CollectionViewSource.View.SourceCollection, SelectedContentItem.ExportMessage);
 
-                if (contentToExport.Any())
+                if (contentToExport.Any() && !cancellationTokenSourceProgress.IsCancellationRequested)
                 {
                     progressViewModel.Message = $"{Strings.TransferContent}";
 
@@ -659,6 +660,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 }
             }, cancellationTokenSourceProgress.Token, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(t =>
             {
+                m_stopActionDelegate = null;
                 exportProgressDialog.Close();
             }, TaskScheduler.FromCurrentSynchronizationContext());
 
@@ -671,7 +673,11 @@ namespace weldeDor.sccmTeleporter.View.Controls
         /// </summary>
         private void OnConnectButton()
         {
-            ShowConnectDialog();
+            // the button says Disconnect while the pane is connected.
+            if (m_sccmModel.IsConnected)
+                m_sccmModel.Disconnect();
+            else
+                ShowConnectDialog();
 
             FirePropertyChanged(nameof(SiteCode));
             FirePropertyChanged(nameof(SiteServerInfoVisibility));
@@ -717,7 +723,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
         private void OnExportList(RadGridView gridView, string identifier)
         {
             var cancellationTokenSource = new CancellationTokenSource();
-            var progressViewModel = new ProgressViewModel(Strings.Export, Strings.ResolvingRelations, delegate { CancelAction(cancellationTokenSource); });
+            var progressViewModel = new ProgressViewModel(Strings.Export, Strings.ResolvingRelations, m_stopActionDelegate = delegate { CancelAction(cancellationTokenSource); });
 
             var progressDialog = new ProgressDialog(progressViewModel);
 
@@ -731,6 +737,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                     gridView.ExportToExcelML(identifier, false, true);
             }, cancellationTokenSource.Token, TaskCreationOptions.None,TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(t =>
             {
+                m_stopActionDelegate = null;
                 progressDialog.Close();
             }, TaskScheduler.FromCurrentSynchronizationContext());
 
@@ -920,15 +927,11 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
         private void ShowConnectDialog()
         {
-            // display the connect dialog.
-            var connectDialog = new ConnectToSccmDialog { ViewModel = { SccmModel = m_sccmModel, ContentControlViewModel = this } };
+            if (m_sccmModel.IsConnected)
+                return;
 
-            // register a callback for a result of the dialog to be evaluated
-            connectDialog.Closed += (sender, e) =>
-            {
-                if (connectDialog.DialogResult == true)
-                    connectDialog.OnConnectAsync();
-            };
+            // display the connect dialog (it connects the model and updates this pane before it closes).
+            var connectDialog = new ConnectToSccmDialog { ViewModel = { SccmModel = m_sccmModel, ContentControlViewModel = this } };
 
             connectDialog.ShowDialog();
         }

@@ -1,8 +1,6 @@
 using SCCM.Automation;
 using weldeDor.sccmTeleporerr.DataContainer;
 using weldeDor.sccmTeleporter.DataContainer;
-using weldeDor.sccmTeleporter.ExceptionHandling;
-using weldeDor.sccmTeleporter.Logging;
 using weldeDor.sccmTeleporter.Model;
 using weldeDor.sccmTeleporter.WindowManager;
 using System;
@@ -1274,14 +1272,95 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
                 }
             }
         }
+
+        /// <summary>
+        /// Gets the content of the dialog and its export.
+        /// </summary>
+        public TeleporterModel TeleporterModel { get; } = new TeleporterModel();
+
+        /// <summary>
+        /// Gets whether the dialog has content.
+        /// </summary>
+        public bool HasItems
+        {
+            get { return m_containerList != null && m_containerList.Count > 0; }
+        }
+
+        /// <summary>
+        /// Gets the chooser of the content settings file.
+        /// </summary>
+        public SettingsChooser SettingsChooser { get; }
         #endregion
         #region constructor
         public BasicContentDialogViewModel(): base()
         {
+            SettingsChooser = new SettingsChooser(() => { UpdateContentSettings(); return m_contentData; }, data => InitMandatorySettingsPropeties((BasicContentData)data), () => FileFilter);
         }
         #endregion
 
         #region public methods
+        /// <summary>
+        /// Sets the content the dialog works on and which object types (with content) it holds.
+        /// </summary>
+        public void SetContent(ContentItem content)
+        {
+            TeleporterModel.Content = content;
+            ContentList = content?.ItemList.ToList() ?? new List<SccmDataWrapper>();
+            ObjectTypes = new ObservableCollection<SCCMObjectContainerTypes>(ContentList.Select(c => SccmObjectTypes.Normalize(c.ObjectType)).Distinct());
+
+            ContainsApplications = ObjectTypes.Contains(SCCMObjectContainerTypes.Application);
+            ContainsApplicationsWithContent = ContentList.Any(c => c.SCCMObject is SCCM.Automation.ApplicationContainers.SccmApplication a && a.DeploymentTypes.Any(d => !String.IsNullOrEmpty(d.ContentLocation)));
+            ContainsPackages = ObjectTypes.Contains(SCCMObjectContainerTypes.Package);
+            ContainsPackagesWithContent = ContentList.Any(c => c.ObjectType == SCCMObjectContainerTypes.Package && !String.IsNullOrEmpty(c.SourcePath));
+            ContainsDrivers = ObjectTypes.Contains(SCCMObjectContainerTypes.Driver);
+            ContainsDriverPackages = ObjectTypes.Contains(SCCMObjectContainerTypes.DriverPackage);
+            ContainsOSImages = ObjectTypes.Contains(SCCMObjectContainerTypes.OSImage);
+            ContainsTasksequence = ObjectTypes.Contains(SCCMObjectContainerTypes.TaskSequence);
+            ContainsDeviceCollection = ObjectTypes.Contains(SCCMObjectContainerTypes.DeviceCollection);
+            ContainsUserCollection = ObjectTypes.Contains(SCCMObjectContainerTypes.UserCollection);
+            ContainsStatusQuery = ObjectTypes.Contains(SCCMObjectContainerTypes.StatusQuery);
+            ContainsSystemQuery = ObjectTypes.Contains(SCCMObjectContainerTypes.Query);
+            ContainsScripts = ObjectTypes.Contains(SCCMObjectContainerTypes.Script);
+
+            OnPropertyChanged("ObjectTypes");
+            OnPropertyChanged("HasItems");
+            OnPropertyChanged("HasContent");
+        }
+
+        /// <summary>
+        /// Writes the content settings shown into the dialog's content data.
+        /// </summary>
+        public void UpdateContentSettings()
+        {
+            if (m_contentData == null)
+                return;
+
+            m_contentData.IsApplicationCopyContent = IsApplicationCopyContent;
+            m_contentData.IsApplicationCopyOnlyContentDir = IsApplicationCopyContentOnlyContentDir;
+            m_contentData.IsApplicationOverwriteExistingContent = IsApplicationOverwriteExistingContent;
+            m_contentData.ApplicationSource = ApplicationSource;
+            m_contentData.ApplicationTarget = ApplicationTarget;
+
+            m_contentData.IsPackageCopyContent = IsPackageCopyContent;
+            m_contentData.IsPackageCopyContentOnlyContentDir = IsPackageCopyContentOnlyContentDir;
+            m_contentData.IsPackageOverwriteExistingContent = IsPackageOverwriteExistingContent;
+            m_contentData.PackageSource = PackageSource;
+            m_contentData.PackageTarget = PackageTarget;
+
+            m_contentData.IsDriverCopyContent = IsDriverCopyContent;
+            m_contentData.IsDriverCopyContentOnlyContentDir = IsDriverCopyContentOnlyContentDir;
+            m_contentData.IsDriverOverwriteExistingContent = IsDriverOverwriteExistingContent;
+            m_contentData.DriverSource = DriverSource;
+            m_contentData.DriverTarget = DriverTarget;
+            m_contentData.DriverPackageTarget = DriverPackageTarget;
+
+            m_contentData.IsOsImageCopyContent = IsOsImageCopyContent;
+            m_contentData.IsOsImageCopyContentOnlyContentDir = IsOsImageCopyContentOnlyContentDir;
+            m_contentData.IsOsImageOverwriteExistingContent = IsOsImageOverwriteExistingContent;
+            m_contentData.OSImageSource = OSImageSource;
+            m_contentData.OSImageTarget = OSImageTarget;
+        }
+
         public void Init()
         {
             
@@ -1683,7 +1762,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
             if (WindowManager.WindowManager.Current != null)
             {
-                for (int i = WindowManager.WindowManager.Current.Windows.Count - 1; i > 0; i--)
+                for (int i = WindowManager.WindowManager.Current.Windows.Count - 1; i >= 0; i--)
                 {
                     if (WindowManager.WindowManager.Current.Windows[i] is IContentDialog)
                     {
@@ -1956,6 +2035,20 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         {
             get { return m_okCommand; }
             set { m_okCommand = value; }
+        }
+
+        private ICommand m_actionCommand = null;
+        public ICommand ActionCommand
+        {
+            get { return m_actionCommand; }
+            set { m_actionCommand = value; }
+        }
+
+        private ICommand m_cancelCommand = null;
+        public ICommand CancelCommand
+        {
+            get { return m_cancelCommand; }
+            set { m_cancelCommand = value; }
         }
 
         private ICommand m_previousCommand = null;

@@ -11,14 +11,18 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         // Class to expose ExportContentData as a ViewModel
 
         // Attributes
-        private ExportContentData m_exportContentData;
+        private ExportContentData m_exportContentData = new ExportContentData();
         private bool m_showFileSelection;
 
         // Properties
         public string File
         {
             get => m_exportContentData.File;
-            set => m_exportContentData.File = value;
+            set
+            {
+                m_exportContentData.File = value;
+                NotifyPropertyChanged();
+            }
         }
 
         public bool ShowFileSelection
@@ -34,13 +38,22 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         public override SccmModel SccmModel
         {
             get => m_exportContentData.SccmModel;
-            set => m_exportContentData.SccmModel = value;
+            set
+            {
+                // the dialog shows and changes the export settings of the model (loaded from and saved to .ini files)
+                m_exportContentData = value.ExportContentData;
+                m_exportContentData.SccmModel = value;
+                m_contentData = m_exportContentData;
+                InitMandatorySettingsPropeties(m_exportContentData);
+                NotifyPropertyChanged(nameof(File));
+            }
         }
 
         public ICommand StartExportCommand { get; set; }
 
         public ExportContentDialogViewModel()
         {
+            m_contentData = m_exportContentData;
             StartExportCommand = new RelayCommand(a => OnOk());
             OkCommand = new RelayCommand(a => OnOpenFileDialog());
             ActionCommand = new RelayCommand(a => OnLoadSettings())
@@ -60,12 +73,12 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         /// </summary>
         private void OnOpenFileDialog()
         {
-            var dialog = new OpenFileDialog
+            var dialog = new SaveFileDialog
             {
                 Title = "Select project folder and filename of the export",
                 CheckPathExists = true,
-                DefaultExt = ".ini",
-                Filter = ".ini (Configuration files)|*.ini|.oed (Obsolete Export Data)|*.oed",
+                DefaultExt = ".smc",
+                Filter = "SCCMTeleporter files (*.smc)|*.smc",
                 FilterIndex = 1
             };
             if (dialog.ShowDialog() == true)
@@ -87,6 +100,8 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             if (fd.ShowDialog() == true)
                 if (!SccmModel.LoadSettings(fd.FileName, LoadSettingsMode.ExportContent))
                     throw new Exception(SccmModel.LastError.Message);
+                else
+                    SccmModel = SccmModel;
         }
 
         /// <summary>
@@ -103,6 +118,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             if (sd.ShowDialog() == true)
             {
                 ph = sd.FileName;
+                UpdateContentSettings();
                 if (!SccmModel.SaveSettings(ph, WriteSettingsMode.Project))
                     throw new Exception(SccmModel.LastError.Message);
             }
@@ -111,8 +127,9 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         private void OnOk()
         {
             MessageStatus = "Start exporting content...";
+            UpdateContentSettings();
             TeleporterModel.ExportContent(m_exportContentData);
-            MessageStatus = SccmModel.LastError.Message;
+            MessageStatus = SccmModel.LastError?.Message ?? $"{Strings.Export} {Strings.CompletedSuccessful}: {File}";
         }
     }
 }

@@ -25,7 +25,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         private readonly ObservableCollection<SCCM.Automation.Filter.Filter> m_allFilterList;
         private readonly RadObservableCollection<FilterWrapper> m_selectedFilterList;
         private SCCM.Automation.Filter.Filter m_selectedFilter;
-        private SCCM.Automation.SCCMObjectContainerTypes m_selectedSccmType;
+        private SCCM.Automation.SCCMObjectContainerTypes m_selectedSccmType = SCCM.Automation.SCCMObjectContainerTypes.Application;
         private object m_selectedTreeViewItem;
         private bool m_isRelationEnabled;
         private bool m_isTextBoxInput;
@@ -260,12 +260,11 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         private void GenerateAvailableFilterList()
         {
             m_availableFilterList.Clear();
-            // Add or remove filters from m_availableFilterList if a SccmType is not in the selected list
+            // Offer a filter on each simple property of the site's objects of the types in the selected list
             foreach (var s in m_selectedFilterList)
-                foreach (var f in m_allFilterList
-                    .Where(f => f.SccmType.ScriptName == s.SccmType.ScriptName)
-                    .ToList())
-                    m_availableFilterList.Add(f);
+                foreach (var p in (SccmModel.GetSccmContent(s.SccmType.SccmType).FirstOrDefault()?.SCCMObject.GetType() ?? typeof(SccmObject)).GetProperties()
+                    .Where(p => p.PropertyType == typeof(string) || p.PropertyType.IsValueType || p.PropertyType == typeof(List<string>)))
+                    m_availableFilterList.Add(new SCCM.Automation.Filter.Filter { SccmType = s.SccmType, PropertyName = p.Name });
         }
 
         /// <summary>
@@ -282,6 +281,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             {
                 Preview = "Please select a filter";
             }
+            IsOkEnabled = m_allFilterList.Any();
         }
 
         /// <summary>
@@ -289,8 +289,19 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         /// </summary>
         private void OnAddSccmType(object o)
         {
-            if (SccmTypeList.All(s => s.SccmType != SelectedSccmType))
-                SccmTypeList.Add(new SccmType(SelectedSccmType));
+            AddSccmType(SelectedSccmType);
+        }
+
+        /// <summary>
+        /// Add a type to the filter list (once) with a tree node for its filters
+        /// </summary>
+        private void AddSccmType(SCCM.Automation.SCCMObjectContainerTypes sccmType)
+        {
+            if (SccmTypeList.All(s => s.SccmType != sccmType))
+            {
+                SccmTypeList.Add(new SccmType(sccmType));
+                m_selectedFilterList.Add(new FilterWrapper(new SccmType(sccmType)));
+            }
         }
 
         /// <summary>
@@ -300,7 +311,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         private void OnAddFilter(object o)
         {
             if (SelectedFilter != null)
-                AddFilter(SelectedFilter);
+                AddFilter(new SCCM.Automation.Filter.Filter { SccmType = new SccmType(SelectedFilter.SccmType.SccmType), PropertyName = SelectedFilter.PropertyName });
             if (SelectedTreeViewItem is IList selectedItems && selectedItems.Count > 1)
                 throw new Exception("Please select one filter to use!");
         }
@@ -317,6 +328,8 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             filter.RelationFilter = true;
             filter.GlobalParentForField = false;
             filter.PropertyChanged += FilterOnPropertyChanged;
+            m_selectedFilterList.FirstOrDefault(w => w.SccmType.SccmType == filter.SccmType.SccmType)?.FilterList.Add(filter);
+            GeneratePreview();
         }
 
         /// <summary>
@@ -339,11 +352,20 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         /// </summary>
         private void OnRemoveFilter(object o)
         {
-            m_selectedFilterList.Remove(m_selectedFilterList.FirstOrDefault(f => f == SelectedTreeViewItem));
-            if (m_allFilterList.Count != 0)
-                GeneratePreview();
-            else
-                Preview = "";
+            // a filter: drop it; a type: drop the type with its filters
+            var wrapper = SelectedTreeViewItem as FilterWrapper;
+            foreach (var filter in wrapper != null ? wrapper.FilterList.ToList() : m_allFilterList.Where(f => Equals(f, SelectedTreeViewItem)).ToList())
+            {
+                m_allFilterList.Remove(filter);
+                foreach (var w in m_selectedFilterList)
+                    w.FilterList.Remove(filter);
+            }
+            if (wrapper != null)
+            {
+                m_selectedFilterList.Remove(wrapper);
+                SccmTypeList.RemoveAll(s => s.SccmType == wrapper.SccmType.SccmType);
+            }
+            GeneratePreview();
         }
 
         /// <summary>
@@ -370,11 +392,10 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
                         throw new Exception(SccmModel.LastError.Message);
                     // If task on Loading Settings is successfully:
                     // Connect all object to this class to show the preview correct
-                    SccmTypeList.Clear();
-                    m_allFilterList.Clear();
+                    OnClearFilter();
                     foreach (var filter in SccmModel.LoadFromSccmData.FilterTree.Filter)
                     {
-                        SccmTypeList.Add(new SccmType(filter.SccmType.SccmType));
+                        AddSccmType(filter.SccmType.SccmType);
                         AddFilter(filter);
                     }
                 });
@@ -396,6 +417,8 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         public void OnClearFilter()
         {
             m_selectedFilterList.Clear();
+            m_allFilterList.Clear();
+            SccmTypeList.Clear();
             SelectedFilter = null;
             GeneratePreview();
         }
@@ -418,6 +441,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
                 //Invoke the wait cursor method
                 MessageStatus = SccmModel.RunSccmWebOperation(() =>
                 {
+                    SccmModel.LoadFromSccmData.FilterTree.Filter = m_allFilterList.ToList();
                     if (!SccmModel.SaveSettings(sd.FileName, WriteSettingsMode.Filter))
                         throw new Exception(SccmModel.LastError.Message);
                 });

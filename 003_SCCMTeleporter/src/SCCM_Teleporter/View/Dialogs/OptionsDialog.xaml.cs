@@ -1,4 +1,6 @@
+using System.Windows;
 using Telerik.Windows.Controls;
+using weldeDor.sccmTeleporter.View.Controls;
 
 namespace weldeDor.sccmTeleporter.View.Dialogs
 {
@@ -11,6 +13,12 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         {
             InitializeComponent();
             Header = "Options";
+        }
+
+        private void OkButton_Click(object sender, RoutedEventArgs e)
+        {
+            ((SaveLayoutControlViewModel)saveLayoutControl.DataContext).Save();
+            DialogResult = true;
         }
     }
 }

@@ -22,6 +22,9 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
 		public List<string> SiteCodes { get { return this.m_siteCodes; } }
 
+		/// <summary>Why the program is not licensed (null if it is)</summary>
+		public string ErrorMessage { get { return License.Instance.IsValidated ? null : License.Instance.ErrorMessage; } }
+
 		public LicenseInformationDialogViewModel()
 		{
 			//---- Get License information

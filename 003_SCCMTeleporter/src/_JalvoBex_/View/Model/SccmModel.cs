@@ -5,6 +5,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Security;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using FuncLib;
@@ -25,6 +26,9 @@ namespace weldeDor.sccmTeleporter.Model {
         public static AppDataFile AppDataFile = new AppDataFile("");
         private static readonly SccmDistributionPointGroup noneDistributionPointGroup = new SccmDistributionPointGroup(Guid.Empty, "n.a.", string.Empty);
         private static XDocument compatibilityXml;
+        // order of an import: content before what uses it, deployments before the remaining collections (theirs follow the deployed type's rules)
+        private static readonly SCCMObjectContainerTypes[] importOrder = { SCCMObjectContainerTypes.Package, SCCMObjectContainerTypes.DriverPackage, SCCMObjectContainerTypes.OSImage, SCCMObjectContainerTypes.Driver,
+            SCCMObjectContainerTypes.Application, SCCMObjectContainerTypes.TaskSequence, SCCMObjectContainerTypes.Deployment, SCCMObjectContainerTypes.DeviceCollection, SCCMObjectContainerTypes.UserCollection };
         #endregion
         #region Properties
 
@@ -69,6 +73,10 @@ namespace weldeDor.sccmTeleporter.Model {
         /// error of the last operation that failed (null: none failed)
         /// </summary>
         public Exception LastError { get; private set; }
+        /// <summary>
+        /// collects what the export did (file written, content folders copied); null: nothing collected
+        /// </summary>
+        public DataCollector DataCollector { get; set; }
 
 		#endregion
         #region readonly Properties
@@ -116,6 +124,10 @@ namespace weldeDor.sccmTeleporter.Model {
         /// </summary>
         public SCCMObjectContainerNodes SccmWorker { get => m_sccmObjectContainerNodes; }
         /// <summary>
+        /// the site server connection (null while not connected)
+        /// </summary>
+        public SCCMProvider SccmServer { get => m_sccmProvider; }
+        /// <summary>
         /// folder of the settings files (.tpf, .ini)
         /// </summary>
         public static string WorkingDirectory { get => AppDataFile.DirectoryPath; }
@@ -157,6 +169,11 @@ namespace weldeDor.sccmTeleporter.Model {
         private List<SccmCollection> m_userCollections;
         private List<SccmCollection> m_deviceCollections;
         private bool m_useTmpSccmFolder;
+        // the running import: source id → id in the site, created objects and folders (for a rollback), objects still to import
+        private Dictionary<string, string> m_importedIdDictionary;
+        private List<string> m_importedIdList;
+        private List<uint> m_createdFolderList;
+        private Dictionary<string, ISCCMData> m_pendingImportDictionary;
 
         #endregion
         #endregion
@@ -209,6 +226,10 @@ namespace weldeDor.sccmTeleporter.Model {
                 else
                     m_sourceNetCred = credential;
             }
+            SccmSiteCode = SiteCode;
+            SccmUser = user;
+            SccmPassword = pw;
+            CredentialType = string.IsNullOrEmpty(user) ? CredentialType.CredCurrentUser : CredentialType.CredCustom;
             m_fLibLogging.LogEvent("SccmModel.Connect", "Connected to site " + SiteCode + " (" + SiteName + ") on " + SiteServer + ".", FLibErrorLevels.Information);
             CheckPermissions();
             InitSccmFolder();
@@ -216,20 +237,16 @@ namespace weldeDor.sccmTeleporter.Model {
             InitDistributionPointGroups();
         }
         /// <summary>
-        /// connects with the given credentials; true if connected
+        /// connects with the given credentials for a pane of <paramref name="mode"/>; true if connected
         /// </summary>
-        public bool SccmConnect(string server, string user, SecureString password) {
-            Connect(server, user, Helper.ToInsecureString(password), ContentControlMode.None);
+        public bool SccmConnect(string server, string user, SecureString password, ContentControlMode mode = ContentControlMode.None) {
+            Connect(server, user, Helper.ToInsecureString(password), mode);
             return IsConnected;
         }
         /// <summary>
-        /// drops the site data read from the connected site (folders, categories, DP groups, collections)
+        /// drops the collections read before (the pane calls it after a connect; folders, categories and DP groups of the site stay)
         /// </summary>
         public void CleanUpCheckArea() {
-            m_sccmFolderDictionary = null;
-            m_sccmFolderHierarchicDictionary = null;
-            m_sccmCategoryDictionary = null;
-            m_sccmDistributionPointGroupList = null;
             m_userCollections = null;
             m_deviceCollections = null;
         }
@@ -303,9 +320,10 @@ namespace weldeDor.sccmTeleporter.Model {
             return true;
         }
         /// <summary>
-        /// creates name filters for given contentList
+        /// creates name filters for given contentList (its lines marked for export and not ignored); each filter is an alternative
         /// </summary>
-        public List<Filter> CreateNameFilter(IEnumerable<SccmDataWrapper> contentList) => null;
+        public List<Filter> CreateNameFilter(IEnumerable<SccmDataWrapper> contentList) => contentList.Where(w => w.ExportState != ExportState.NotMarked && w.ImportState != ImportState.Ignore)
+            .Select(w => new Filter { Connector = Connector.None, PropertyName = "Name", TestValue = w.Name, FilterText = string.Empty, SccmType = new SccmObjectType(w.ObjectType) }).ToList();
 
         public void Disconnect() {
             if (m_sccmProvider == null)
@@ -316,12 +334,36 @@ namespace weldeDor.sccmTeleporter.Model {
             m_targetNetCred = null;
             HasExportPermissions = false;
             HasImportPermissions = false;
+            m_sccmFolderDictionary = null;
+            m_sccmFolderHierarchicDictionary = null;
+            m_sccmCategoryDictionary = null;
+            m_sccmDistributionPointGroupList = null;
             CleanUpCheckArea();
         }
-        public void GetExtendenObjectData(SccmDataWrapper sccmDataWrapper, bool reload = false) { }
-        public List<SccmDataWrapper> GetSccmContent(SCCMObjectContainerTypes sccmType) => null;
+        /// <summary>
+        /// loads the export data of the line (application / task sequence with its references / package) from the site, unless loaded
+        /// </summary>
+        public void GetExtendenObjectData(SccmDataWrapper sccmDataWrapper, bool reload = false) {
+            if (sccmDataWrapper.IsExtendedDataLoaded && !reload)
+                return;
+            sccmDataWrapper.Data = CreateSccmData((reload ? m_sccmProvider.GetObject(sccmDataWrapper.Id) : null) ?? sccmDataWrapper.SCCMObject);
+        }
+        private ISCCMData CreateSccmData(SccmObject sccmObject) {
+            if (sccmObject is SCCM.Automation.ApplicationContainers.SccmApplication application)
+                return new ApplicationDataContainer(application);
+            if (sccmObject is SccmTaskSequence taskSequence)
+                return new TaskSequenceDataContainer(taskSequence) { References = m_sccmTaskSequence.GetReferences(taskSequence).Select(CreateSccmData).ToList() };
+            return new ExportPackage(sccmObject);
+        }
+        /// <summary>
+        /// the objects of <paramref name="sccmType"/> on the site
+        /// </summary>
+        public List<SccmDataWrapper> GetSccmContent(SCCMObjectContainerTypes sccmType) => m_sccmProvider.GetObjects(sccmType).Select(o => new SccmDataWrapper(o)).ToList();
 
-        public List<SccmDataWrapper> GetSccmContent(List<Filter> filterList) => null;
+        /// <summary>
+        /// the objects on the site that pass <paramref name="filterList"/> (per type the filters name)
+        /// </summary>
+        public List<SccmDataWrapper> GetSccmContent(List<Filter> filterList) => m_sccmProvider.GetObjects(filterList).Select(o => new SccmDataWrapper(o)).ToList();
 
         private void InitDistributionPointGroups() {
             m_sccmDistributionPointGroupList = new List<SccmDistributionPointGroup> { NoneDistributionPointGroup };
@@ -375,20 +417,374 @@ namespace weldeDor.sccmTeleporter.Model {
         }
         public void ExportTaskSequenceContent(SccmDataWrapper sccmDataWrapper, List<string> exportedPathList, ExportContentData exportContentData, bool forceSetDirectoryName = false, List<string> createdPathList = null) {
         }
-        public List<SccmDataWrapper> CheckSccmCompatibility(List<SccmDataWrapper> contentList) => null;
+        /// <summary>
+        /// the lines of <paramref name="contentList"/> the connected site cannot take (scripts need release 1706 or later)
+        /// </summary>
+        public List<SccmDataWrapper> CheckSccmCompatibility(List<SccmDataWrapper> contentList) => contentList.Where(w => w.ObjectType == SCCMObjectContainerTypes.Script && m_sccmProvider.Version.CurrentVersion.Version < 1706).ToList();
+        /// <summary>
+        /// imports the lines to import (ImportState Import or Failed) into the connected site by the rules of <paramref name="importContentData"/>:
+        /// names, folders, content copy, collections, deployments, DP group, owner, duplicate drivers. On an error the import rolls back all it
+        /// created (OnImportError Rollback) or goes on (Continue). The lines tell their result (ImportState, OperationState), <see cref="LastError"/> the last error.
+        /// </summary>
         public void ImportSccmContentToSccm(List<SccmDataWrapper> contentList, ImportContentData importContentData) {
+            var importList = contentList.Where(w => w.ImportState == ImportState.Import || w.ImportState == ImportState.Failed).OrderBy(w => Array.IndexOf(importOrder, SccmObjectTypes.Normalize(w.ObjectType))).ToList();
+            var incompatibleList = CheckSccmCompatibility(importList);
+            var importedList = new List<SccmDataWrapper>();
+            var importedPathList = new List<string>();
+            var createdPathList = new List<string>();
+            m_importedIdDictionary = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            m_importedIdList = new List<string>();
+            m_createdFolderList = new List<uint>();
+            importList.ForEach(w => GetExtendenObjectData(w));
+            m_pendingImportDictionary = importList.GroupBy(w => w.Id, StringComparer.OrdinalIgnoreCase).ToDictionary(g => g.Key, g => g.First().Data, StringComparer.OrdinalIgnoreCase);
+            LastError = null;
+            foreach (var wrapper in importList) {
+                try {
+                    if (incompatibleList.Contains(wrapper))
+                        throw new NotSupportedException("Site " + SiteCode + " (release " + m_sccmProvider.Version.CurrentVersion.Version + ") cannot take " + wrapper.ObjectType + " '" + wrapper.Name + "'.");
+                    var importedId = ImportSccmData(wrapper.Data, null, importContentData, importedPathList, createdPathList);
+                    wrapper.OperationState = importedId == null ? "Not imported (import settings)." : "Imported as " + importedId + ".";
+                    if (importedId != null) {
+                        wrapper.ImportState = ImportState.Imported;
+                        importedList.Add(wrapper);
+                    }
+                }
+                catch (Exception ex) {
+                    LastError = ex;
+                    wrapper.ImportState = ImportState.Failed;
+                    wrapper.OperationState = ex.Message;
+                    m_fLibLogging.LogEvent("SccmModel.Import", "Import of " + wrapper.ObjectType + " '" + wrapper.Name + "' failed: " + ex.Message, FLibErrorLevels.Error);
+                    if (importContentData.OnImportError == ErrorBehavior.Rollback) {
+                        RollbackImport(createdPathList);
+                        foreach (var imported in importedList) {
+                            imported.ImportState = ImportState.Import;
+                            imported.OperationState = "Rolled back.";
+                        }
+                        break;
+                    }
+                }
+            }
+            m_userCollections = null;
+            m_deviceCollections = null;
+            InitSccmFolder();
         }
-        public List<SccmCollection> GetUserCollections() => null;
-        public List<SccmCollection> GetCollections(CollectionType type, uint? parentFolderId = null) => null;
-        public List<SccmCollection> GetDeviceCollections() => null;
-        private uint CreateSccmFolderPath(uint parentFolderId, string folderPath, SCCMObjectContainerTypes containerType, List<uint> createdFolderList = null) => 0;
+        /// <summary>
+        /// imports one object (a group: its items) unless this import did already; returns its id in the site (null: not to be imported).
+        /// The settings come from <paramref name="importSettings"/> (a template) or from the rules of the object's type.
+        /// </summary>
+        private string ImportSccmData(ISCCMData sccmData, ObjectImportSettings importSettings, ImportContentData importContentData, List<string> importedPathList, List<string> createdPathList) {
+            if (sccmData is SCCMObjectContainer container) {
+                container.Items.ForEach(i => ImportSccmData(i, null, importContentData, importedPathList, createdPathList));
+                return null;
+            }
+            if (m_importedIdDictionary.TryGetValue(sccmData.Object.Id, out var importedId))
+                return importedId;
+            m_pendingImportDictionary.Remove(sccmData.Object.Id);
+            var data = SCCMProvider.Clone(sccmData);
+            var sccmObject = data.Object;
+            var type = sccmObject.ObjectContainerType;
+            data.ImportSettings = importSettings = SCCMProvider.Clone(importSettings ?? CreateImportSettings(type, type, importContentData));
+            if (data is ApplicationDataContainer applicationDataContainer)
+                SetApplicationImportSettings(applicationDataContainer, importSettings, importContentData);
+            else if (data is TaskSequenceDataContainer taskSequenceDataContainer)
+                SetTaskSequenceImportSettings(taskSequenceDataContainer, importSettings, CreateImportSettings(SCCMObjectContainerTypes.Application, SCCMObjectContainerTypes.Application, importContentData),
+                    CreateImportSettings(SCCMObjectContainerTypes.Package, SCCMObjectContainerTypes.Package, importContentData), importContentData, importedPathList, createdPathList);
+            else {
+                var rename = GetRenameSettings(type, importContentData, false);
+                sccmObject.Name = importSettings.Name = RenameContent(sccmObject.Name, rename.search, rename.replace, importContentData.IsSearchNameRegex);
+            }
+            if (!SetObjectImportSettings(sccmObject, importSettings, importContentData, importedPathList, createdPathList))
+                return null;
+            importSettings.FolderPath = (importSettings.FolderPath ?? string.Empty).Replace("{Source}", sccmObject.Path ?? string.Empty);
+            sccmObject.FolderId = importSettings.FolderId = CreateSccmFolderPath(importSettings.FolderId, importSettings.FolderPath, type, m_createdFolderList);
+            SetImportContentPaths(data, importSettings, importContentData, importedPathList, createdPathList);
+            var created = m_sccmProvider.CreateObject(sccmObject);
+            importSettings.ImportedId = sccmData.ImportSettings.ImportedId = created.Id;
+            m_importedIdDictionary[sccmData.Object.Id] = created.Id;
+            m_importedIdList.Add(created.Id);
+            if (importSettings.DistributionPointGroupId != Guid.Empty && (type == SCCMObjectContainerTypes.Application || sccmObject is SccmPackage))
+                m_sccmDistributionPoints.Distribute(created.Id, importSettings.DistributionPointGroupId);
+            if (created is SccmScript && importContentData.IsImportScriptAutoApprove)
+                m_sccmScripts.Approve(created.Id, ConnectedUser);
+            m_fLibLogging.LogEvent("SccmModel.Import", "Imported " + type + " '" + created.Name + "' as " + created.Id + " into site " + SiteCode + ".", FLibErrorLevels.Information);
+            return created.Id;
+        }
+        /// <summary>
+        /// the import settings of an object of <paramref name="objectType"/> by the rules of <paramref name="settingsType"/> (the collections of
+        /// deployments follow the rules of the deployed type); FolderId is the folder the pattern in FolderPath starts from
+        /// </summary>
+        private ObjectImportSettings CreateImportSettings(SCCMObjectContainerTypes objectType, SCCMObjectContainerTypes settingsType, ImportContentData d) {
+            var isUser = objectType == SCCMObjectContainerTypes.UserCollection;
+            var isCollection = isUser || objectType == SCCMObjectContainerTypes.DeviceCollection;
+            var importSettings = new ObjectImportSettings { DistributionPointGroupId = d.DistributionPointGroup?.GroupId ?? Guid.Empty, IsClearOwner = d.IsClearOwner, Owner = d.NewOwner, IsDuplicateAllowed = d.IsDuplicateDriverAllowed };
+            void Rules(bool include, bool exclude, bool query, bool direct) {
+                importSettings.IsImportIncludeRules = include;
+                importSettings.IsImportExcludeRules = exclude;
+                importSettings.IsImportQueryRules = query;
+                importSettings.IsImportDirectRules = direct;
+            }
+            SccmFolder folder = null;
+            var pattern = "{Source}";
+            switch (SccmObjectTypes.Normalize(settingsType)) {
+                case SCCMObjectContainerTypes.Application:
+                    folder = !isCollection ? d.ApplicationSccmFolder : isUser ? d.ApplicationUserCollectionSccmFolder : d.ApplicationDeviceCollectionSccmFolder;
+                    pattern = !isCollection ? d.ApplicationSccmFolderPattern : isUser ? d.ApplicationUserCollectionSccmFolderPattern : d.ApplicationDeviceCollectionSccmFolderPattern;
+                    importSettings.IsImportDeployments = d.IsImportApplicationDeployments;
+                    importSettings.LimitToCollectionId = d.IsImportApplicationLimitingToCollection ? d.ApplicationDeviceLimitToCollectionId : null;
+                    importSettings.UserLimitToCollectionId = d.IsImportApplicationLimitingToCollection ? d.ApplicationUserLimitToCollectionId : null;
+                    Rules(d.IsImportApplicationCollectionIncludeRules, d.IsImportApplicationCollectionExcludeRules, d.IsImportApplicationCollectionQueryRules, d.IsImportApplicationCollectionMembers);
+                    break;
+                case SCCMObjectContainerTypes.Package:
+                    folder = !isCollection ? d.PackageSccmFolder : isUser ? d.PackageUserCollectionSccmFolder : d.PackageDeviceCollectionSccmFolder;
+                    pattern = !isCollection ? d.PackageSccmFolderPattern : isUser ? d.PackageUserCollectionSccmFolderPattern : d.PackageDeviceCollectionSccmFolderPattern;
+                    importSettings.IsImportDeployments = d.IsImportPackageDeployments;
+                    importSettings.LimitToCollectionId = d.IsImportPackagetLimitingToCollection ? d.PackageDeviceLimitToCollectionId : null;
+                    importSettings.UserLimitToCollectionId = d.IsImportPackagetLimitingToCollection ? d.PackageUserLimitToCollectionId : null;
+                    Rules(d.IsImportPackageCollectionIncludeRules, d.IsImportPackageCollectionExcludeRules, d.IsImportPackageCollectionQueryRules, d.IsImportPackageCollectionMembers);
+                    break;
+                case SCCMObjectContainerTypes.TaskSequence:
+                    folder = !isCollection ? d.TasksequenceSccmFolder : isUser ? d.TasksequenceUserCollectionSccmFolder : d.TasksequenceDeviceCollectionSccmFolder;
+                    pattern = !isCollection ? d.TasksequenceSccmFolderPattern : isUser ? d.TasksequenceUserCollectionSccmFolderPattern : d.TasksequenceDeviceCollectionSccmFolderPattern;
+                    importSettings.IsImportDeployments = d.IsImportTasksequenceDeployments;
+                    importSettings.LimitToCollectionId = d.IsImportTasksequenceLimitingToCollection ? d.TasksequenceDeviceLimitToCollectionId : null;
+                    importSettings.UserLimitToCollectionId = d.IsImportTasksequenceLimitingToCollection ? d.TasksequenceUserLimitToCollectionId : null;
+                    break;
+                case SCCMObjectContainerTypes.Driver:
+                    folder = d.DriverSccmFolder;
+                    pattern = d.DriverSccmFolderPattern;
+                    break;
+                case SCCMObjectContainerTypes.DriverPackage:
+                    folder = d.DriverPackageSccmFolder;
+                    pattern = d.DriverPackageSccmFolderPattern;
+                    break;
+                case SCCMObjectContainerTypes.OSImage:
+                    folder = d.OSImageSccmFolder;
+                    pattern = d.OSImageSccmFolderPattern;
+                    break;
+                case SCCMObjectContainerTypes.DeviceCollection:
+                    folder = d.DeviceCollectionSccmFolder;
+                    pattern = d.DeviceCollectionSccmFolderPattern;
+                    importSettings.LimitToCollectionId = d.IsImportDeviceCollectionLimitingToCollection ? d.DeviceCollectionLimitToCollectionId : null;
+                    Rules(d.IsImportDeviceCollectionIncludeRules, d.IsImportDeviceCollectionExcludeRules, d.IsImportDeviceCollectionQueryRules, d.IsImportDeviceCollectionDirectRules);
+                    break;
+                case SCCMObjectContainerTypes.UserCollection:
+                    folder = d.UserCollectionSccmFolder;
+                    pattern = d.UserCollectionSccmFolderPattern;
+                    importSettings.UserLimitToCollectionId = d.IsImportUserCollectionLimitingToCollection ? d.UserCollectionLimitToCollectionId : null;
+                    Rules(d.IsImportUserCollectionIncludeRules, d.IsImportUserCollectionExcludeRules, d.IsImportUserCollectionQueryRules, d.IsImportUserCollectionDirectRules);
+                    break;
+            }
+            importSettings.FolderId = folder?.ContainerNodeID ?? CASYS.PARAM_ROOTID;
+            importSettings.FolderPath = pattern;
+            return importSettings;
+        }
+        /// <summary>
+        /// applies what depends on the kind of object: collections (limiting collection: the source's if the site has it or this import brings
+        /// it, else the one of the settings; rules), deployments (object, collection; false if the settings import none), drivers (duplicates),
+        /// scripts (version, approval); false if the object is not to be imported
+        /// </summary>
+        private bool SetObjectImportSettings(SccmObject sccmObject, ObjectImportSettings importSettings, ImportContentData d, List<string> importedPathList, List<string> createdPathList) {
+            switch (sccmObject) {
+                case SCCM.Automation.SccmCollection collection:
+                    var limitToCollectionId = collection.CollectionType == CollectionType.User ? importSettings.UserLimitToCollectionId : importSettings.LimitToCollectionId;
+                    var sourceLimitToCollectionId = ImportReferencedId(collection.LimitToCollectionID, null, d, importedPathList, createdPathList);
+                    collection.LimitToCollectionID = string.IsNullOrEmpty(limitToCollectionId) || m_sccmProvider.GetObject(sourceLimitToCollectionId) is SCCM.Automation.SccmCollection ? sourceLimitToCollectionId : limitToCollectionId;
+                    collection.Rules.RemoveAll(r => !(r.RuleType == CollectionRuleType.Include ? importSettings.IsImportIncludeRules : r.RuleType == CollectionRuleType.Exclude ? importSettings.IsImportExcludeRules
+                        : r.RuleType == CollectionRuleType.Query ? importSettings.IsImportQueryRules : importSettings.IsImportDirectRules));
+                    foreach (var rule in collection.Rules.Where(r => !string.IsNullOrEmpty(r.ReferenceCollectionID)))
+                        rule.ReferenceCollectionID = ImportReferencedId(rule.ReferenceCollectionID, null, d, importedPathList, createdPathList);
+                    return true;
+                case SccmDeployment deployment:
+                    deployment.TargetId = ImportReferencedId(deployment.TargetId, null, d, importedPathList, createdPathList);
+                    var deployedType = m_sccmProvider.GetObject(deployment.TargetId)?.ObjectContainerType;
+                    if (deployedType != null && !CreateImportSettings(deployedType.Value, deployedType.Value, d).IsImportDeployments)
+                        return false;
+                    m_pendingImportDictionary.TryGetValue(deployment.CollectionID ?? string.Empty, out var collectionData);
+                    var pickedCollection = !d.IsImportForOneCollection ? null : collectionData?.Object.ObjectContainerType == SCCMObjectContainerTypes.UserCollection ? d.SelectedUserCollectionId : d.SelectedCollectionIds?.FirstOrDefault();
+                    deployment.CollectionID = pickedCollection?.Id ?? ImportReferencedId(deployment.CollectionID, collectionData == null || deployedType == null ? null
+                        : CreateImportSettings(collectionData.Object.ObjectContainerType, deployedType.Value, d), d, importedPathList, createdPathList);
+                    return true;
+                case SccmDriver driver:
+                    if (!importSettings.IsDuplicateAllowed && m_sccmDriver.FindDuplicate(driver) != null)
+                        throw new InvalidOperationException("The driver '" + driver.Name + "' (" + driver.INFFile + ", " + driver.DriverVersion + ") exists in site " + SiteCode + ".");
+                    driver.DriverPackages = driver.DriverPackages.Where(m_importedIdDictionary.ContainsKey).Select(MapImportedId).ToList();
+                    return true;
+                case SccmScript script:
+                    var existingScript = m_sccmScripts.GetByName(script.Name);
+                    if (existingScript != null && d.IsImportScriptWithHeigherVersion)
+                        script.ScriptVersion = existingScript.ScriptVersion + 1;
+                    script.ApprovalState = "Waiting";
+                    script.Approver = null;
+                    return true;
+            }
+            return true;
+        }
+        /// <summary>
+        /// the id in the site of a referenced object: the one this import gives it (importing it first if it is to be imported), else the id as it is
+        /// </summary>
+        private string ImportReferencedId(string id, ObjectImportSettings importSettings, ImportContentData importContentData, List<string> importedPathList, List<string> createdPathList) {
+            if (id != null && m_pendingImportDictionary.TryGetValue(id, out var sccmData))
+                ImportSccmData(sccmData, importSettings, importContentData, importedPathList, createdPathList);
+            return MapImportedId(id);
+        }
+        private string MapImportedId(string id) => id != null && m_importedIdDictionary.TryGetValue(id, out var importedId) ? importedId : id;
+        /// <summary>
+        /// points the content paths of the object at their target and copies the content there if the settings say so: copied content goes below
+        /// the type's target folder (only the content folder, or its path below the source folder / the export's content folder name);
+        /// the directory search/replace applies to the new path
+        /// </summary>
+        private void SetImportContentPaths(ISCCMData sccmData, ObjectImportSettings importSettings, ImportContentData d, List<string> importedPathList, List<string> createdPathList) {
+            bool isCopy, isOnlyContentDir, isOverwrite;
+            string source, target;
+            var type = sccmData.Object.ObjectContainerType;
+            switch (type) {
+                case SCCMObjectContainerTypes.Application:
+                    isCopy = d.IsApplicationCopyContent; isOnlyContentDir = d.IsApplicationCopyOnlyContentDir; isOverwrite = d.IsApplicationOverwriteExistingContent; source = d.ApplicationSource; target = d.ApplicationTarget;
+                    break;
+                case SCCMObjectContainerTypes.Package:
+                    isCopy = d.IsPackageCopyContent; isOnlyContentDir = d.IsPackageCopyContentOnlyContentDir; isOverwrite = d.IsPackageOverwriteExistingContent; source = d.PackageSource; target = d.PackageTarget;
+                    break;
+                case SCCMObjectContainerTypes.Driver:
+                case SCCMObjectContainerTypes.DriverPackage:
+                    isCopy = d.IsDriverCopyContent; isOnlyContentDir = d.IsDriverCopyContentOnlyContentDir; isOverwrite = d.IsDriverOverwriteExistingContent; source = d.DriverSource;
+                    target = type == SCCMObjectContainerTypes.Driver ? d.DriverTarget : d.DriverPackageTarget;
+                    break;
+                case SCCMObjectContainerTypes.OSImage:
+                    isCopy = d.IsOsImageCopyContent; isOnlyContentDir = d.IsOsImageCopyContentOnlyContentDir; isOverwrite = d.IsOsImageOverwriteExistingContent; source = d.OSImageSource; target = d.OSImageTarget;
+                    break;
+                default:
+                    return;
+            }
+            var application = sccmData.Object as SCCM.Automation.ApplicationContainers.SccmApplication;
+            var pathList = (application?.DeploymentTypes.Select(t => t.ContentLocation) ?? new[] { sccmData.Object.SourcePath }).Where(p => !string.IsNullOrEmpty(p)).Distinct().ToList();
+            if (pathList.Count == 0)
+                return;
+            var rootPath = pathList[0].TrimEnd('\\', '/');
+            while (!string.IsNullOrEmpty(rootPath) && pathList.Any(p => !IsPathBelow(p, rootPath)))
+                rootPath = Path.GetDirectoryName(rootPath);
+            if (string.IsNullOrEmpty(rootPath))
+                return;
+            var contentDirectoryName = (sccmData as ApplicationDataContainer)?.ContentDirectoryName ?? (sccmData as ExportPackage)?.ContentDirectoryName;
+            var sourceRootPath = source?.TrimEnd('\\', '/');
+            var targetPath = rootPath;
+            if (isCopy && !string.IsNullOrEmpty(target))
+                targetPath = Path.Combine(target, isOnlyContentDir ? Path.GetFileName(rootPath) : !string.IsNullOrEmpty(contentDirectoryName) ? contentDirectoryName
+                    : !string.IsNullOrEmpty(sourceRootPath) && IsPathBelow(rootPath, sourceRootPath) && rootPath.Length > sourceRootPath.Length ? rootPath.Substring(sourceRootPath.Length + 1) : Path.GetFileName(rootPath));
+            var rename = GetRenameSettings(type, d, true);
+            targetPath = RenameContent(targetPath, rename.search, rename.replace, d.IsSearchNameRegex);
+            if (isCopy)
+                CopyContentDir(sccmData.Object.Name, !string.IsNullOrEmpty(contentDirectoryName) && !string.IsNullOrEmpty(source) ? Path.Combine(source, contentDirectoryName) : rootPath, targetPath, isOverwrite, isOnlyContentDir, importedPathList, createdPathList);
+            importSettings.SourcePath = targetPath;
+            Func<string, string> mapPath = p => IsPathBelow(p, rootPath) ? targetPath + p.Substring(rootPath.Length) : p;
+            if (application == null)
+                sccmData.Object.SourcePath = mapPath(sccmData.Object.SourcePath);
+            else {
+                application.DeploymentTypes.ForEach(t => t.ContentLocation = mapPath(t.ContentLocation));
+                application.IconSourcePath = mapPath(application.IconSourcePath);
+            }
+        }
+        private static bool IsPathBelow(string path, string rootPath) => path != null && (string.Equals(path.TrimEnd('\\', '/'), rootPath, StringComparison.OrdinalIgnoreCase)
+            || path.StartsWith(rootPath + "\\", StringComparison.OrdinalIgnoreCase) || path.StartsWith(rootPath + "/", StringComparison.OrdinalIgnoreCase));
+        /// <summary>
+        /// removes what the running import created: objects (last first), folders (children first), content folders
+        /// </summary>
+        private void RollbackImport(List<string> createdPathList) {
+            Enumerable.Reverse(m_importedIdList).ToList().ForEach(id => m_sccmProvider.DeleteObject(id));
+            Enumerable.Reverse(m_createdFolderList).ToList().ForEach(id => m_sccmObjectContainerNodes.DeleteFolder(id));
+            Enumerable.Reverse(createdPathList).Where(Directory.Exists).ToList().ForEach(p => Directory.Delete(p, true));
+            m_importedIdDictionary.Clear();
+            m_importedIdList.Clear();
+            m_createdFolderList.Clear();
+            createdPathList.Clear();
+        }
+        /// <summary>
+        /// the user collections of the site (read once per connection)
+        /// </summary>
+        public List<SccmCollection> GetUserCollections() => m_userCollections ?? (m_userCollections = GetCollections(CollectionType.User));
+        /// <summary>
+        /// the collections of <paramref name="type"/> on the site; only those of one folder if <paramref name="parentFolderId"/> is given
+        /// </summary>
+        public List<SccmCollection> GetCollections(CollectionType type, uint? parentFolderId = null) => m_sccmCollections.GetCollections(type, parentFolderId).Select(c => new SccmCollection(c.Id, c.Name, c.CollectionType)).ToList();
+        /// <summary>
+        /// the device collections of the site (read once per connection)
+        /// </summary>
+        public List<SccmCollection> GetDeviceCollections() => m_deviceCollections ?? (m_deviceCollections = GetCollections(CollectionType.Device));
+        /// <summary>
+        /// the folder <paramref name="folderPath"/> ("A\B") below <paramref name="parentFolderId"/>; creates the folders that are missing (their ids go to <paramref name="createdFolderList"/>)
+        /// </summary>
+        private uint CreateSccmFolderPath(uint parentFolderId, string folderPath, SCCMObjectContainerTypes containerType, List<uint> createdFolderList = null) {
+            foreach (var name in (folderPath ?? string.Empty).Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries).Select(n => n.Trim()).Where(n => n.Length > 0)) {
+                var folder = m_sccmObjectContainerNodes.GetChildFolders(parentFolderId, containerType).FirstOrDefault(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
+                if (folder == null) {
+                    folder = m_sccmObjectContainerNodes.CreateFolder(name, parentFolderId, containerType);
+                    createdFolderList?.Add(folder.ContainerNodeID);
+                }
+                parentFolderId = folder.ContainerNodeID;
+            }
+            return parentFolderId;
+        }
+        /// <summary>
+        /// renames the application (and its deployment types), sets its owner (cleared, or the new owner) and points its dependencies and
+        /// supersedence (if imported) at the applications this import created
+        /// </summary>
         public void SetApplicationImportSettings(ApplicationDataContainer applicationDataContainer, ObjectImportSettings importSettings, ImportContentData importContentData) {
+            var rename = GetRenameSettings(SCCMObjectContainerTypes.Application, importContentData, false);
+            RenameApplication(applicationDataContainer, rename.search, rename.replace, importContentData.IsSearchNameRegex);
+            var application = applicationDataContainer.Application;
+            importSettings.Name = application.Name;
+            application.Owner = importSettings.IsClearOwner ? null : string.IsNullOrEmpty(importSettings.Owner) ? application.Owner : importSettings.Owner;
+            application.Dependencies = application.Dependencies.Select(MapImportedId).ToList();
+            application.Supersedes = importContentData.IsImportApplicationSupersedence ? application.Supersedes.Select(MapImportedId).ToList() : new List<string>();
         }
+        /// <summary>
+        /// imports the objects the task sequence references (applications and packages with the settings given for them, the others by
+        /// their type's rules), renames it and points its references at the imported objects
+        /// </summary>
         public void SetTaskSequenceImportSettings(TaskSequenceDataContainer taskSequenceDataContainer, ObjectImportSettings taskSequenceImportSettings, ObjectImportSettings applicationImportSettings, ObjectImportSettings packageImportSettings, ImportContentData importContentDataCopy, List<string> importedPathsList, List<string> createdPathList) {
+            foreach (var reference in taskSequenceDataContainer.References)
+                ImportSccmData(reference, reference is ApplicationDataContainer ? applicationImportSettings : reference.Object?.ObjectContainerType == SCCMObjectContainerTypes.Package ? packageImportSettings : null,
+                    importContentDataCopy, importedPathsList, createdPathList);
+            var taskSequence = taskSequenceDataContainer.TaskSequence;
+            var rename = GetRenameSettings(SCCMObjectContainerTypes.TaskSequence, importContentDataCopy, false);
+            taskSequence.Name = taskSequenceImportSettings.Name = RenameContent(taskSequence.Name, rename.search, rename.replace, importContentDataCopy.IsSearchNameRegex);
+            taskSequence.BootImageID = MapImportedId(taskSequence.BootImageID);
+            taskSequence.References = taskSequence.References.Select(MapImportedId).ToList();
         }
         private void RenameApplication(ApplicationDataContainer applicationDataContainer, string search, string replace, bool isRegex) {
+            var application = applicationDataContainer.Application;
+            application.Name = RenameContent(application.Name, search, replace, isRegex);
+            application.DeploymentTypes.ForEach(t => t.Name = RenameContent(t.Name, search, replace, isRegex));
         }
-        private string RenameContent(string name, string search, string replace, bool isRegex) => null;
+        /// <summary>
+        /// <paramref name="name"/> with <paramref name="search"/> replaced (a regular expression if <paramref name="isRegex"/>); unchanged without search text
+        /// </summary>
+        private string RenameContent(string name, string search, string replace, bool isRegex) {
+            if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(search))
+                return name;
+            return isRegex ? Regex.Replace(name, search, replace ?? string.Empty) : name.Replace(search, replace ?? string.Empty);
+        }
+        /// <summary>
+        /// search and replace text for names (or content directories) of <paramref name="type"/>: the simple ones, or the type's in the extended naming mode
+        /// </summary>
+        private (string search, string replace) GetRenameSettings(SCCMObjectContainerTypes type, ImportContentData d, bool isDirectory) {
+            if (!d.IsNamingExtendedMode)
+                return isDirectory ? (d.DirectorySimpleSearch, d.DirectorySimpleReplace) : (d.NameSimpleSearch, d.NameSimpleReplace);
+            switch (SccmObjectTypes.Normalize(type)) {
+                case SCCMObjectContainerTypes.Application:
+                    return isDirectory ? (d.ApplicationDirectorySearch, d.ApplicationDirectoryReplace) : (d.ApplicationNameSearch, d.ApplicationNameReplace);
+                case SCCMObjectContainerTypes.Package:
+                    return isDirectory ? (d.PackageDirectorySearch, d.PackageDirectoryReplace) : (d.PackageNameSearch, d.PackageNameReplace);
+                case SCCMObjectContainerTypes.Driver:
+                    return isDirectory ? (d.DriverDirectorySearch, d.DriverDirectoryReplace) : (d.DriverNameSearch, d.DriverNameReplace);
+                case SCCMObjectContainerTypes.DriverPackage:
+                    return isDirectory ? (d.DriverDirectorySearch, d.DriverDirectoryReplace) : (d.DriverPackageNameSearch, d.DriverPackageNameReplace);
+                case SCCMObjectContainerTypes.OSImage:
+                    return isDirectory ? (d.OSImageDirectorySearch, d.OSImageDirectoryReplace) : (d.OSImageNameSearch, d.OSImageNameReplace);
+                case SCCMObjectContainerTypes.TaskSequence:
+                    return isDirectory ? (null, null) : (d.TasksequenceNameSearch, d.TasksequenceNameReplace);
+            }
+            return (null, null);
+        }
         private void CopyContentDir(string identifier, string sourcePath, string targetPath, bool overwrite, bool onlyContentDir, List<string> exportedPathList, List<string> createdPathList) {
         }
         public void CheckLicense() {

@@ -1,3 +1,5 @@
+using SCCMTeleporter.Properties;
+using weldeDor.sccmTeleporerr.DataContainer;
 using weldeDor.sccmTeleporter.DataContainer;
 using weldeDor.sccmTeleporter.Logic.Manager;
 using weldeDor.sccmTeleporter.View.Main;
@@ -15,6 +17,9 @@ namespace weldeDor.sccmTeleporter.View.Controls
     }
   }
 
+  /// <summary>
+  /// What is kept of the layout between runs: the tabs, and whether the panes connect to their last sites on start.
+  /// </summary>
   public class SaveLayoutControlViewModel : BasicViewModel
   {
     bool m_isSaveTabs;
@@ -42,8 +47,22 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
     public SaveLayoutControlViewModel()
     {
-      
+      m_isSaveTabs = Settings.Default.SaveTabs;
+      _IsAutoConnect = Settings.Default.ExportViewData?.AutoLoadContent == true;
     }
-    
+
+    /// <summary>
+    /// Keeps the choices in the user settings (the auto-connect choice in the view data of both panes).
+    /// </summary>
+    public void Save()
+    {
+      Settings.Default.SaveTabs = m_isSaveTabs;
+      Settings.Default.ExportViewData = Settings.Default.ExportViewData ?? new ViewData();
+      Settings.Default.ImportViewData = Settings.Default.ImportViewData ?? new ViewData();
+      Settings.Default.ExportViewData.AutoLoadContent = _IsAutoConnect;
+      Settings.Default.ImportViewData.AutoLoadContent = _IsAutoConnect;
+      Settings.Default.Save();
+    }
+
   }
 }

@@ -10,6 +10,9 @@ using Telerik.Windows.Controls;
 
 namespace weldeDor.sccmTeleporter.View.Dialogs
 {
+  /// <summary>
+  /// The pages of the options dialog.
+  /// </summary>
   public class OptionsDialogViewModel: BasicViewModel
   {
     readonly List<string> _OptionsList;
@@ -24,7 +27,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
     public OptionsDialogViewModel()
     {
-
+      _OptionsList = new List<string> { "Layout" };
     }
     
   }

@@ -3,7 +3,10 @@ using System.Security.Cryptography;
 
 namespace weldeDor.sccmTeleporter.View.Controls
 {
-  public class SplashScreenViewModel
+  /// <summary>
+  /// What the splash screen shows while the program starts; its opacity fades it out.
+  /// </summary>
+  public class SplashScreenViewModel : BasicViewModel
   {
     double _Opacity;
     public double Opacity
@@ -12,6 +15,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
       set
       {
         _Opacity = value;
+        OnPropertyChanged();
       }
     }
 
@@ -57,7 +61,9 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
     public SplashScreenViewModel()
     {
-      
+      _Opacity = 1;
+      _Content = Helper.ApplicationInfo.ProductName + " " + Helper.ApplicationInfo.Version;
+      _Footer = "Copyright © " + Helper.ApplicationInfo.CopyrightHolder;
     }
 
   }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using FuncLib;
@@ -27,6 +28,33 @@ namespace weldeDor.sccmTeleporter
         /// Gets why the licence is not valid (the licence check's message).
         /// </summary>
         public string ErrorMessage => "SCCM Teleporter is not licensed: " + m_fLibLicense.Exception?.Message;
+
+        /// <summary>
+        /// Gets the licensee (the licence's customer).
+        /// </summary>
+        public string Licensee => IsValidated ? m_fLibLicense.Customer : NotAvailable;
+
+        /// <summary>
+        /// Gets the expiration date of the licence ("unlimited" if it has none).
+        /// </summary>
+        public string Expires => !IsValidated ? NotAvailable : m_fLibLicense.ExpirationDateEnabled ? m_fLibLicense.ExpirationDate.ToShortDateString() : "unlimited";
+
+        /// <summary>
+        /// Gets the end of support (the licence file holds none).
+        /// </summary>
+        public string EndOfSupport => NotAvailable;
+
+        /// <summary>
+        /// Gets the licensed domains (the licence file holds none).
+        /// </summary>
+        public List<string> Domains => new List<string> { NotAvailable };
+
+        /// <summary>
+        /// Gets the licensed SCCM site codes (the licence file holds none).
+        /// </summary>
+        public List<string> SccmSiteCode => new List<string> { NotAvailable };
+
+        private const string NotAvailable = "n.a.";
 
         private License()
         {

@@ -4,7 +4,7 @@ using weldeDor.sccmTeleporerr.DataContainer;
 namespace SCCMTeleporter.Properties
 {
     /// <summary>
-    /// User settings of the program: the tabs of both panes and the window's layout, kept between runs.
+    /// User settings of the program: the tabs of both panes, the window's layout and the options, kept between runs.
     /// </summary>
     public sealed class Settings : ApplicationSettingsBase
     {
@@ -40,6 +40,33 @@ namespace SCCMTeleporter.Properties
         {
             get { return (LayoutData)this[nameof(LayoutData)]; }
             set { this[nameof(LayoutData)] = value; }
+        }
+
+        /// <summary>
+        /// Whether the tabs of both panes are saved when the program closes (chosen in the options).
+        /// </summary>
+        [UserScopedSetting, DefaultSettingValue("True")]
+        public bool SaveTabs
+        {
+            get { return (bool)this[nameof(SaveTabs)]; }
+            set { this[nameof(SaveTabs)] = value; }
+        }
+
+        /// <summary>
+        /// Names of the theme and of the culture of the language the user picked.
+        /// </summary>
+        [UserScopedSetting]
+        public string ThemeName
+        {
+            get { return (string)this[nameof(ThemeName)]; }
+            set { this[nameof(ThemeName)] = value; }
+        }
+
+        [UserScopedSetting]
+        public string LanguageName
+        {
+            get { return (string)this[nameof(LanguageName)]; }
+            set { this[nameof(LanguageName)] = value; }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Globalization;
@@ -14,6 +15,7 @@ using SCCM.Automation.ConfigurationManagerConnector;
 using SCCM.Automation.Logging;
 using SCCM.Automation.UserSettings;
 using SCCMTeleporter.Properties;
+using weldeDor.sccmTeleporter.Log;
 using weldeDor.sccmTeleporter.Model.Translation;
 using weldeDor.sccmTeleporter.View.Controls;
 using weldeDor.sccmTeleporter.View.Dialogs;
@@ -30,6 +32,9 @@ namespace weldeDor.sccmTeleporter
         private readonly ObservableCollection<Language> m_languageList = new ObservableCollection<Language>(Language.Languages);
         private readonly ContentControlViewModel m_leftContentControlViewModel;
         private readonly ContentControlViewModel m_rightContentControlViewModel;
+        private readonly SplashScreenViewModel m_splashScreenViewModel = new SplashScreenViewModel();
+        private readonly System.Timers.Timer m_splashTimer = new System.Timers.Timer(40);
+        private Visibility m_splashScreenVisibility = Visibility.Visible;
         private ICommand setThemeCommand;
         private ICommand setLanguageCommand;
         private ICommand showAboutDialogCommand;
@@ -159,6 +164,29 @@ namespace weldeDor.sccmTeleporter
             }
         }
 
+        public ObservableCollection<Theme> ThemesList
+        {
+            get { return ThemeManager.Instance.ThemesList; }
+        }
+
+        /// <summary>
+        /// The splash screen shown over the window while the program starts.
+        /// </summary>
+        public SplashScreenViewModel SplashScreenViewModel
+        {
+            get { return this.m_splashScreenViewModel; }
+        }
+
+        public Visibility SplashScreenVisibility
+        {
+            get { return this.m_splashScreenVisibility; }
+            private set
+            {
+                this.m_splashScreenVisibility = value;
+                this.OnPropertyChanged();
+            }
+        }
+
         public ViewModel()
         {
             this.m_leftContentControlViewModel = new ContentControlViewModel { ControlMode = ContentControlMode.Export };
@@ -173,6 +201,7 @@ namespace weldeDor.sccmTeleporter
             this.ClearLogCommand = new RelayCommand(o => this.OnClearLog());
             this.PreviewClosedCommand = new RelayCommand(this.OnPreviewClosed);
             this.InitializedCommand = new RelayCommand(o => this.OnLoaded());
+            this.m_splashTimer.Elapsed += this.TimerOnElapsed;
 
             //---- Log: counts follow the list; messages of the SCCM library and of FuncLib go to it
             this.logList.CollectionChanged += (s, e) =>
@@ -217,25 +246,68 @@ namespace weldeDor.sccmTeleporter
         }
 
         /// <summary>
-        /// The tabs of the pane to save.
+        /// Connects the pane to the site it was connected to when the program closed, if the user chose so in the
+        /// options (a failure, e.g. without a licence, goes to the log).
         /// </summary>
-        private static ViewData GetViewData(ContentControlViewModel viewModel)
+        private static void AutoConnect(ViewData viewData, ContentControlViewModel viewModel)
         {
+            SccmConnectionData connectionData = viewData.SccmConnectionData;
+            if (!viewData.AutoLoadContent || connectionData == null)
+                return;
+
+            SccmModel sccmModel = viewModel.SccmModel;
+            try
+            {
+                string password = string.IsNullOrEmpty(connectionData.SccmPassword) ? connectionData.SccmPassword : Helper.ToInsecureString(Helper.DecryptString(connectionData.SccmPassword));
+                sccmModel.UncShare = connectionData.UncShare;
+                sccmModel.Connect(connectionData.SccmServer, connectionData.SccmUser, password, viewModel.ControlMode);
+                viewModel.UpdateSccmModel(sccmModel);
+            }
+            catch (Exception e)
+            {
+                FileLogger.Instance.WriteException($"Connecting to {connectionData.SccmServer} failed: {e.Message}", 2);
+            }
+        }
+
+        /// <summary>
+        /// The tabs of the pane to save (none if the user chose not to save them), its connection (password encrypted)
+        /// and the auto-connect choice of the saved view data.
+        /// </summary>
+        private static ViewData GetViewData(ContentControlViewModel viewModel, ViewData savedViewData)
+        {
+            SccmModel sccmModel = viewModel.SccmModel;
+            List<ContentItem> tabs = viewModel.ContentList.Where(c => !c.IsAddNewTab).ToList();
             return new ViewData
             {
-                TabDataList = viewModel.ContentList.Select(c => new ViewTabData { TabName = c.Name }).ToList(),
-                SelectedTabIndex = viewModel.ContentList.IndexOf(viewModel.SelectedContentItem),
-                SccmConnectionData = viewModel.UsedSccmConnectionData
+                TabDataList = Settings.Default.SaveTabs ? tabs.Select(c => new ViewTabData { TabName = c.Name }).ToList() : new List<ViewTabData>(),
+                SelectedTabIndex = Settings.Default.SaveTabs ? tabs.IndexOf(viewModel.SelectedContentItem) : 0,
+                AutoLoadContent = savedViewData?.AutoLoadContent == true,
+                SccmConnectionData = !sccmModel.IsConnected ? viewModel.UsedSccmConnectionData : new SccmConnectionData
+                {
+                    Name = sccmModel.SiteName,
+                    SccmServer = sccmModel.SiteServer,
+                    SccmUser = sccmModel.SccmUser,
+                    SccmPassword = string.IsNullOrEmpty(sccmModel.SccmPassword) ? sccmModel.SccmPassword : Helper.EncryptString(Helper.ToSecureString(sccmModel.SccmPassword)),
+                    SelectedContextType = sccmModel.CredentialType,
+                    UncShare = sccmModel.UncShare,
+                    SiteCode = sccmModel.SiteCode
+                }
             };
         }
 
         /// <summary>
-        /// Restores the tabs of both panes and the layout of the main window.
+        /// Restores the theme, the language, the tabs of both panes and the layout of the main window; once the window
+        /// shows (with the splash screen over it) connects the panes if the user chose so, then fades the splash screen out.
         /// </summary>
         public void OnLoaded()
         {
-            this.InitContent(Settings.Default.ExportViewData ?? new ViewData(), this.m_leftContentControlViewModel);
-            this.InitContent(Settings.Default.ImportViewData ?? new ViewData(), this.m_rightContentControlViewModel);
+            ThemeManager.Instance.SetTheme(ThemeManager.Instance.ThemesList.FirstOrDefault(t => t.Name == Settings.Default.ThemeName));
+            this.OnSetLanguage(this.m_languageList.FirstOrDefault(l => l.Culture.Name == Settings.Default.LanguageName));
+
+            ViewData exportViewData = Settings.Default.ExportViewData ?? new ViewData();
+            ViewData importViewData = Settings.Default.ImportViewData ?? new ViewData();
+            this.InitContent(exportViewData, this.m_leftContentControlViewModel);
+            this.InitContent(importViewData, this.m_rightContentControlViewModel);
 
             LayoutData layoutData = Settings.Default.LayoutData;
             Window window = Application.Current?.MainWindow;
@@ -247,6 +319,14 @@ namespace weldeDor.sccmTeleporter
                 window.Height = layoutData.Height;
                 window.WindowState = layoutData.State;
             }
+
+            Dispatcher dispatcher = Application.Current?.Dispatcher;
+            dispatcher?.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() =>
+            {
+                AutoConnect(exportViewData, this.m_leftContentControlViewModel);
+                AutoConnect(importViewData, this.m_rightContentControlViewModel);
+                this.DoAnimation(true);
+            }));
         }
 
         /// <summary>
@@ -254,8 +334,8 @@ namespace weldeDor.sccmTeleporter
         /// </summary>
         void OnPreviewClosed(object o)
         {
-            Settings.Default.ExportViewData = GetViewData(this.m_leftContentControlViewModel);
-            Settings.Default.ImportViewData = GetViewData(this.m_rightContentControlViewModel);
+            Settings.Default.ExportViewData = GetViewData(this.m_leftContentControlViewModel, Settings.Default.ExportViewData);
+            Settings.Default.ImportViewData = GetViewData(this.m_rightContentControlViewModel, Settings.Default.ImportViewData);
 
             Window window = o as Window ?? Application.Current?.MainWindow;
             if (window != null)
@@ -266,25 +346,49 @@ namespace weldeDor.sccmTeleporter
             Settings.Default.Save();
         }
 
+        /// <summary>
+        /// Fades the splash screen out (enabled) or hides it at once.
+        /// </summary>
         public void DoAnimation(bool enabled)
         {
+            if (enabled)
+            {
+                this.m_splashTimer.Start();
+                return;
+            }
+            this.m_splashTimer.Stop();
+            this.m_splashScreenViewModel.Opacity = 0;
+            this.SplashScreenVisibility = Visibility.Collapsed;
         }
 
         void TimerOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
         {
+            this.m_splashScreenViewModel.Opacity -= 0.05;
+            if (this.m_splashScreenViewModel.Opacity <= 0)
+                this.DoAnimation(false);
         }
 
         void OnSetTheme(object o)
         {
-            ThemeManager.Instance.SetTheme(o as Theme);
+            if (o is Theme theme)
+            {
+                ThemeManager.Instance.SetTheme(theme);
+                Settings.Default.ThemeName = theme.Name;
+            }
         }
 
+        /// <summary>
+        /// Switches the culture of the program (the dates and numbers it shows from now on, e.g. the log's times).
+        /// </summary>
         void OnSetLanguage(object o)
         {
             if (o is Language language)
             {
+                CultureInfo.DefaultThreadCurrentCulture = language.Culture;
                 CultureInfo.DefaultThreadCurrentUICulture = language.Culture;
+                Thread.CurrentThread.CurrentCulture = language.Culture;
                 Thread.CurrentThread.CurrentUICulture = language.Culture;
+                Settings.Default.LanguageName = language.Culture.Name;
             }
         }
 
