@@ -32,8 +32,10 @@ namespace SccmTeleporter.Tests
                 Helper.FLibProvider.Logging.Logged -= handler;
             }
 
-            Assert.Equal(new[] { FLibErrorLevels.Error, FLibErrorLevels.Warning }, logged.Select(l => l.Item2));
+            Assert.Equal(2, logged.Count);
             Assert.Contains("copy failed", logged[0].Item1);
+            Assert.Equal(FLibErrorLevels.Error, logged[0].Item2);
+            Assert.Equal(FLibErrorLevels.Warning, logged[1].Item2);
         }
 
         [Fact]

@@ -34,11 +34,14 @@ namespace weldeDor.sccmTeleporter.Core
         }
 
         /// <summary>
-        /// Saves the content of the item to a content file.
+        /// Saves the content of the item to a content file (no content folders copied) through the given model (the one connected to the
+        /// content's site, else a new one); returns false if it failed (the error: <see cref="SccmModel.LastError"/>).
         /// </summary>
-        public void SaveContent(ContentItem contentItem, string fileName)
+        public bool SaveContent(ContentItem contentItem, string fileName, SccmModel sccmModel = null)
         {
-            new SccmModel().ExportSccmContentToFile(contentItem.ItemList.ToList(), new ExportContentData { File = fileName });
+            sccmModel = sccmModel ?? new SccmModel();
+            sccmModel.ExportSccmContentToFile(contentItem.ItemList.ToList(), new ExportContentData { File = fileName, SccmModel = sccmModel });
+            return sccmModel.LastError == null;
         }
 
         /// <summary>

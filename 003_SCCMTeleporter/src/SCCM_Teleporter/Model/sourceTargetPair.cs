@@ -15,7 +15,11 @@ namespace weldeDor.sccmTeleporter.Model
             [MethodImpl(MethodImplOptions.NoInlining)]
             get => _sourcePath;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => _sourcePath = value;
+            set
+            {
+                _sourcePath = value;
+                Refresh();
+            }
         }
 
         public string ResultPath

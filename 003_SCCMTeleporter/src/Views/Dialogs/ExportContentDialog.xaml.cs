@@ -6,6 +6,7 @@ using SCCM.Automation;
 using Telerik.Windows.Controls;
 using weldeDor.sccmTeleporter.Common;
 using weldeDor.sccmTeleporter.Model;
+using weldeDor.sccmTeleporter.WindowManager;
 
 
 
@@ -14,7 +15,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 	/// <summary>
 	/// Interaktionslogik für ExportContentDialog.xaml
 	/// </summary>
-	public partial class ExportContentDialog : RadWindow
+	public partial class ExportContentDialog : RadWindow, IContentDialog
 	{
 		private readonly ExportDataPackageContent m_exportDataPackageContent = new ExportDataPackageContent();
 
@@ -40,13 +41,18 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 		public bool HasSelectedContent => this.ExportGridView.SelectedItems.Count > 0;
 
 		/// <summary>
-		/// Shows the given content for export.
+		/// Shows the given content for export (its lines marked for export) and hands it to the dialog's view model.
 		/// </summary>
 		public void LoadContentWrapperDataAsync(List<SccmDataWrapper> contentList)
 		{
 			var contentItem = new ContentItem(Strings.Export);
+			contentList.ForEach(c => c.ExportState = ExportState.Marked);
 			contentItem.ReplaceImportContent(contentList, null, ContentItem.GetContentItemType(contentList));
-			this.Dispatcher.BeginInvoke(new Action(() => this.m_exportDataPackageContent.CollectionViewSource.Source = contentItem));
+			this.Dispatcher.BeginInvoke(new Action(() =>
+			{
+				this.m_exportDataPackageContent.CollectionViewSource.Source = contentItem;
+				(this.DataContext as BasicContentDialogViewModel)?.SetContent(contentItem);
+			}));
 		}
 	}
 

@@ -4,7 +4,9 @@ using System.IO;
 using System.Xml.Serialization;
 using SCCM.Automation.Filter;
 using weldeDor.sccmTeleporter.DataContainer;
+using CopyBehavior = weldeDor.sccmTeleporter.Model.CopyBehavior;
 using SccmCollection = weldeDor.sccmTeleporter.Model.SccmCollection;
+using SummaryData = weldeDor.sccmTeleporter.View.Dialogs.ImportContentDialogViewModel.SummaryData;
 
 namespace weldeDor.sccmTeleporerr.DataContainer
 {
@@ -223,6 +225,16 @@ namespace weldeDor.sccmTeleporerr.DataContainer
         public bool IsSelectedHierarchy { get; set; }
 
         /// <summary>
+        /// the summary the import dialog shows: the objects with the objects they need, and all objects (not saved)
+        /// </summary>
+        [XmlIgnore]
+        [field: System.NonSerialized()]
+        public List<SummaryData> Hierarchy { get; set; }
+        [XmlIgnore]
+        [field: System.NonSerialized()]
+        public List<SummaryData> Objects { get; set; }
+
+        /// <summary>
         /// choices of the target site and of the dialog (not saved)
         /// </summary>
         [XmlIgnore]
@@ -234,7 +246,7 @@ namespace weldeDor.sccmTeleporerr.DataContainer
         [XmlIgnore]
         public List<ErrorBehavior> ErrorBehaviorList { get; set; } = new List<ErrorBehavior> { ErrorBehavior.Continue, ErrorBehavior.Rollback };
         [XmlIgnore]
-        public List<CopyBehavior> CopyBehaviorList { get; set; } = new List<CopyBehavior> { CopyBehavior.NoCopy, CopyBehavior.CopyContent, CopyBehavior.CopyOnlyContentDir };
+        public List<CopyBehavior> CopyBehaviorList { get; set; } = new List<CopyBehavior> { new CopyBehavior(true, "Copy content"), new CopyBehavior(false, "Do not copy content") };
 
         public ImportContentData()
         {
@@ -315,16 +327,5 @@ namespace weldeDor.sccmTeleporerr.DataContainer
                 new XmlSerializer(typeof(ImportContentData)).Serialize(stream, this);
             }
         }
-    }
-
-    /// <summary>
-    /// How the content of a type is copied (sets the copy flags of <see cref="BasicContentData"/>).
-    /// </summary>
-    [System.Serializable()]
-    public enum CopyBehavior
-    {
-        NoCopy,
-        CopyContent,
-        CopyOnlyContentDir
     }
 }

@@ -27,7 +27,6 @@ namespace weldeDor.sccmTeleporter.View.Controls
     public partial class ContentControlViewModel : BasicViewModel
     {
         #region private members
-        private ImportContentData _lastImportContentData;
         private string m_fileFilter;
         private ContentItem m_selectedContentItem;
         private ContentControlMode m_controlMode;
@@ -264,6 +263,23 @@ namespace weldeDor.sccmTeleporter.View.Controls
         /// True if the Directory column should be visible. (Applications)
         /// </summary>
         public bool IsDirectoryColumnVisible => m_exportContentDialog?.IsContentApplicationSelected == true;
+
+        /// <summary>
+        /// Gets the export dialog of the pane (content to export, its settings and the export); shown when first needed and again after it was closed.
+        /// </summary>
+        private ExportContentDialog ExportContentDialog
+        {
+            get
+            {
+                if (m_exportContentDialog == null)
+                {
+                    m_exportContentDialog = new ExportContentDialog { DataContext = new ExportContentDialogViewModel { SccmModel = m_sccmModel, ShowFileSelection = true }, Owner = Application.Current?.MainWindow };
+                    m_exportContentDialog.Closed += (sender, e) => m_exportContentDialog = null;
+                    m_exportContentDialog.Show();
+                }
+                return m_exportContentDialog;
+            }
+        }
 
         public bool IsCloseTabEnabled => m_sccmModel.IsConnected;
 
@@ -522,7 +538,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                     contentItem = Serializer.LoadContent(fd.FileName, ContentControlMode.Export);
 
                     if (contentItem != null)
-                        m_exportContentDialog.LoadContentWrapperDataAsync(contentItem.Content.ToList());
+                        ExportContentDialog.LoadContentWrapperDataAsync(contentItem.Content.ToList());
                     else
                         InfoPanelErrorText = $"{Strings.InvalidContentPack}";
                     
@@ -583,7 +599,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                         loadFromSccmDialogViewModel = LoadContentFromSccm();
 
                         if (loadFromSccmDialogViewModel != null)
-                            m_exportContentDialog.LoadContentWrapperDataAsync(loadFromSccmDialogViewModel.DisplayContent.ToList());
+                            ExportContentDialog.LoadContentWrapperDataAsync(loadFromSccmDialogViewModel.DisplayContent.ToList());
                         else
                             InfoPanelErrorText = $"{Strings.NoContentAvailableSccm}";
                         
@@ -603,23 +619,25 @@ namespace weldeDor.sccmTeleporter.View.Controls
         /// </summary>
         private void OnSaveToFile()
         {
+            // the content of the export dialog, else of the tab
+            var copyContentItem = m_exportContentDialog?.ExportDataPackageContent.ContentItem ?? SelectedContentItem;
+            if (copyContentItem == null)
+                return;
             var sd = new SaveFileDialog() { FileName = "my-content.smc", Filter = @"SCCMTeleporter files (*.smc)|*.smc", FilterIndex = 1, RestoreDirectory = true, };
 
             // At this point Windows is in charge and our app will pause.
-            if (sd.ShowDialog(Window.GetWindow(m_exportContentDialog)) != true)
+            if (sd.ShowDialog((Window)m_exportContentDialog ?? Application.Current?.MainWindow) != true)
                 return;
             var progressViewModel = new ProgressViewModel(Strings.Saving, $"{Strings.PreparingContent}...");
             ProgressDialog progressDialog = new ProgressDialog(progressViewModel);
 
-            Task.Factory.StartNew(() => m_sccmModel.ResolveCollectionIncludeExcludeRelations(m_sccmModel.SccmManager.SiteCode, (ContentItem)m_exportContentDialog.ExportDataPackageContent?.CollectionViewSource.View.SourceCollection, false), new CancellationTokenSource().Token, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(t =>
+            Task.Factory.StartNew(() => m_sccmModel.ResolveCollectionIncludeExcludeRelations(m_sccmModel.SccmManager.SiteCode, copyContentItem, false), new CancellationTokenSource().Token, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(t =>
             {
-                var copyContentItem = m_exportContentDialog?.ExportDataPackageContent?.CollectionViewSource.View.SourceCollection as ContentItem;
-
-                Serializer.SaveContent(copyContentItem, sd.FileName);
+                var isSaved = Serializer.SaveContent(copyContentItem, sd.FileName, m_sccmModel);
 
                 progressDialog.Close();
 
-                MessageDialog messageDialog = new MessageDialog(DialogResult.OK, Strings.Save, $"{Strings.Save} {Strings.CompletedSuccessful}!{Environment.NewLine}{Environment.NewLine}{new System.IO.FileInfo(sd.FileName).FullName}");
+                MessageDialog messageDialog = new MessageDialog(DialogResult.OK, Strings.Save, isSaved ? $"{Strings.Save} {Strings.CompletedSuccessful}!{Environment.NewLine}{Environment.NewLine}{new System.IO.FileInfo(sd.FileName).FullName}" : m_sccmModel.LastError.Message);
 
                 messageDialog.ShowDialog();
             }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -632,40 +650,21 @@ namespace weldeDor.sccmTeleporter.View.Controls
         /// </summary>
         private void OnSaveToSccm()
         {
-            // do nothing is exporter grid is empty
-            if (m_exportContentDialog.ExportDataPackageContent?.CollectionViewSource.View.SourceCollection == null)
+            // do nothing if the tab has no content
+            if (SelectedContentItem == null || !SelectedContentItem.ItemList.Any())
                 return;
 
-            var cancellationTokenSourceProgress = new CancellationTokenSource();
-            // the pane's Stop and the progress dialog's Cancel stop the import.
-            var progressViewModel = new ProgressViewModel(Strings.Export, Strings.ResolvingRelations, m_stopActionDelegate = delegate { CancelAction(cancellationTokenSourceProgress); });
-            var exportProgressDialog = new ProgressDialog(progressViewModel);
+            // the import dialog shows the content with the site's last import settings and imports it into the connected site.
+            var importContentDialogViewModel = new ImportContentDialogViewModel();
+            importContentDialogViewModel.SetContent(SelectedContentItem);
+            importContentDialogViewModel.SccmModel = m_sccmModel;
+            importContentDialogViewModel.ShowSummary();
+            var importContentDialog = new ImportContentDialog { DataContext = importContentDialogViewModel, Owner = Application.Current?.MainWindow };
+            importContentDialogViewModel.Closed += (s, e) => importContentDialog.Close();
 
-            // use a async task to resolve the includeExclude relations.
-            Task.Factory.StartNew(() =>
-            {
-                m_sccmModel.ResolveCollectionIncludeExcludeRelations(m_sccmModel.SccmManager.SiteCode, (ContentItem)m_exportContentDialog.ExportDataPackageContent?.CollectionViewSource.View.SourceCollection, false);
-
-                progressViewModel.Message = $"{Strings.PreparingContent}";
-
-                // this list represents the content to export.
-                var contentToExport = CollectionViewUtilities.GetMarkedContent((ContentItem)m_exportContentDialog.ExportDataPackageContent?.CollectionViewSource.View.SourceCollection, SelectedContentItem.ExportMessage);
-
-                if (contentToExport.Any() && !cancellationTokenSourceProgress.IsCancellationRequested)
-                {
-                    progressViewModel.Message = $"{Strings.TransferContent}";
-
-                    // import the content with the last import settings (default settings if none were made).
-                    m_sccmModel.ImportSccmContentToSccm(contentToExport, _lastImportContentData ?? new ImportContentData());
-                }
-            }, cancellationTokenSourceProgress.Token, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(t =>
-            {
-                m_stopActionDelegate = null;
-                exportProgressDialog.Close();
-            }, TaskScheduler.FromCurrentSynchronizationContext());
-
-            // at this point the dialog is closed.
-            exportProgressDialog.ShowDialog();
+            // at this point the dialog is closed; the lines show their import state.
+            importContentDialog.ShowDialog();
+            IsSccmOperationStateColumnVisible = true;
         }
 
         /// <summary>
@@ -712,12 +711,12 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
         private void OnExportlListExcel(object obj)
         {
-            OnExportList(m_exportContentDialog.ExportGridView, "Export SCCM-teleporter List");
+            OnExportList(ExportContentDialog.ExportGridView, "Export SCCM-teleporter List");
         }
 
         private void OnExportlListCsv(object obj)
         {
-            m_exportContentDialog.ExportGridView.ExportToExcelML("Export SCCM-teleporter List", true, true);
+            ExportContentDialog.ExportGridView.ExportToCsv("Export SCCM-teleporter List", true, true);
         }
 
         private void OnExportList(RadGridView gridView, string identifier)
@@ -808,11 +807,14 @@ namespace weldeDor.sccmTeleporter.View.Controls
         {
             var filterList = new List<Filter>();
 
-            if (m_exportContentDialog.HasSelectedContent)
+            if (ExportContentDialog.HasSelectedContent)
             {
                 // Create Filter
-                foreach (var SccmWrapperItem in CollectionViewUtilities.GetMarkedContent(m_exportContentDialog.ExportDataPackageContent.CollectionViewSource.View.SourceCollection as ContentItem, null))
+                foreach (var SccmWrapperItem in CollectionViewUtilities.GetMarkedContent(ExportContentDialog.ExportDataPackageContent.CollectionViewSource.View.SourceCollection as ContentItem, null))
                 {
+                    // the kind of content of the line
+                    var contentControl = new UserInterfaceItems.ContentControlView(ContentItem.GetContentItemType(new[] { SccmWrapperItem }));
+
                     if (string.IsNullOrEmpty(SccmWrapperItem.DisplayName))
                         continue;
 
@@ -849,11 +851,11 @@ namespace weldeDor.sccmTeleporter.View.Controls
                     else
                     {
                         #region filter Type
-                        if (App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                        if (contentControl
                                 .IsApplicationVisible ||
-                            App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                            contentControl
                                 .IsDeploymentVisible ||
-                            App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                            contentControl
                                 .IsPackageVisible)
                         {
                             filter.Connector = Connector.None;
@@ -863,13 +865,13 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
                             filterList.Add(filter);
                         }
-                        else if (App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                        else if (contentControl
                             .IsDisplayGroupVisible ||
-                                 App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                                 contentControl
                                      .IsEnvironmentVisible ||
-                                 App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                                 contentControl
                                      .IsPrinterVisible ||
-                                 App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                                 contentControl
                                      .IsSecurityVisible)
                         {
                             filter.Connector = Connector.None;
@@ -880,9 +882,9 @@ namespace weldeDor.sccmTeleporter.View.Controls
                             filterList.Add(filter);
 
                         }
-                        else if (App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                        else if (contentControl
                             .IsCollectionVisible ||
-                                 App.MainWindowViewModel.SelectedContentItem.ContentTab.SelectedContentControl
+                                 contentControl
                                      .IsTaskSequenceVisible)
                         {
                             filter.Connector = Connector.None;
@@ -894,8 +896,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                         }
                         else
                         {
-                            MessageBox.Show("Error No Content Type");
-                            return;
+                            filterList.AddRange(m_sccmModel.CreateNameFilter(new[] { SccmWrapperItem }));
                         }
                         #endregion
                     }

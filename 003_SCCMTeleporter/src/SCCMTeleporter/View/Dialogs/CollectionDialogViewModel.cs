@@ -2,6 +2,7 @@ using weldeDor.sccmTeleporter.Model;
 using SCCM.Automation;
 using SccmCollection = weldeDor.sccmTeleporter.Model.SccmCollection;
 using SCCM.Automation.Filter;
+using Microsoft.ConfigurationManagement.ManagementProvider;
 using System;
 using System.Collections.ObjectModel;
 
@@ -91,6 +92,8 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
         private void OnOk()
         {
+            AppliedCollection = SelectedCollection;
+            Close();
         }
 
         public System.Windows.Input.ICommand OkCommand
@@ -145,6 +148,31 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
         public CollectionDialogViewModel()
         {
+            m_folders = new ObservableCollection<SccmCollectionFolder>();
+            OkCommand = new RelayCommand(o => OnOk(), o => CanOk);
+        }
+
+        /// <summary>
+        /// lists the folders of the collection type of the connected site (below the root) with their collections
+        /// </summary>
+        public void LoadFolders()
+        {
+            m_folders.Clear();
+            var root = new SccmCollectionFolder(new SccmFolder { ContainerNodeID = CASYS.PARAM_ROOTID, Name = "Root", ObjectType = SccmObjectTypes.Normalize(SccmObjectContainerType), Path = string.Empty });
+            LoadFolder(root, SccmObjectTypes.Normalize(SccmObjectContainerType) == SCCMObjectContainerTypes.UserCollection ? CollectionType.User : CollectionType.Device);
+            m_folders.Add(root);
+        }
+
+        private void LoadFolder(SccmCollectionFolder folder, CollectionType collectionType)
+        {
+            m_sccmModel.GetCollections(collectionType, folder.ContainerNodeID).ForEach(folder.Collections.Add);
+            foreach (var childFolder in m_sccmModel.SccmWorker.GetChildFolders(folder.ContainerNodeID, SccmObjectContainerType))
+            {
+                var subFolder = new SccmCollectionFolder(childFolder);
+                LoadFolder(subFolder, collectionType);
+                folder.SubFolders.Add(subFolder);
+            }
+            folder.IsLoaded = true;
         }
 
         public event EventHandler Closed;

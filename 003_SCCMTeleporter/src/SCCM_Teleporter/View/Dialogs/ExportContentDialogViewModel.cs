@@ -25,6 +25,19 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             }
         }
 
+        /// <summary>
+        /// Number of additional directory levels for drivers
+        /// </summary>
+        public int AdditionalDriverDirDepth
+        {
+            get => m_exportContentData.AdditionalDriverDirDepth;
+            set
+            {
+                m_exportContentData.AdditionalDriverDirDepth = value;
+                NotifyPropertyChanged();
+            }
+        }
+
         public bool ShowFileSelection
         {
             get => m_showFileSelection;
@@ -46,6 +59,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
                 m_contentData = m_exportContentData;
                 InitMandatorySettingsPropeties(m_exportContentData);
                 NotifyPropertyChanged(nameof(File));
+                NotifyPropertyChanged(nameof(AdditionalDriverDirDepth));
             }
         }
 

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -12,7 +14,6 @@ using FuncLib;
 using Microsoft.Win32;
 using weldeDor.sccmTeleporerr.DataContainer;
 using weldeDor.sccmTeleporter;
-using weldeDor.sccmTeleporter.Commands;
 using weldeDor.sccmTeleporter.Model;
 using weldeDor.sccmTeleporter.View.Dialogs;
 using Telerik.Windows.Controls;
@@ -24,6 +25,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
   {
     private ImportContentData m_importContentData;
     private bool m_isSummary = true;
+    private List<string> m_validationErrorList = new List<string>();
 
     private RadWindow m_collectionCDialog;
 
@@ -65,7 +67,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
     public ImportContentData ImportContentData
     {
       get { return m_importContentData; }
-      set { m_importContentData = value; }
+      set { ApplyImportContentData(value); }
     }
 
     public SCCM.Automation.Filter.SccmFolder ApplicationSccmFolder
@@ -400,10 +402,10 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
     public string ApplicationUserSccmCollectionFolderPattern
     {
-      get { return ImportContentData.ApplicationUserSccmCollectionFolderPattern; }
+      get { return ImportContentData.ApplicationUserCollectionSccmFolderPattern; }
       set
       {
-        ImportContentData.ApplicationUserSccmCollectionFolderPattern = value;
+        ImportContentData.ApplicationUserCollectionSccmFolderPattern = value;
         OnPropertyChanged(() => ApplicationUserSccmCollectionFolderPattern);
       }
     }
@@ -420,10 +422,10 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
     public string ApplicationDeviceSccmCollectionFolderPattern
     {
-      get { return ImportContentData.ApplicationDeviceSccmCollectionFolderPattern; }
+      get { return ImportContentData.ApplicationDeviceCollectionSccmFolderPattern; }
       set
       {
-        ImportContentData.ApplicationDeviceSccmCollectionFolderPattern = value;
+        ImportContentData.ApplicationDeviceCollectionSccmFolderPattern = value;
         OnPropertyChanged(() => ApplicationDeviceSccmCollectionFolderPattern);
       }
     }
@@ -542,6 +544,28 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
     public bool IsImportApplicationCollectionMembersEnabled
     {
       get { return ImportContentData.IsImportApplicationDeployments & ImportContentData.IsImportApplicationCollectionMembers; }
+    }
+
+    public bool IsImportApplicationCollectionMembers
+    {
+      get { return ImportContentData.IsImportApplicationCollectionMembers; }
+      set
+      {
+        ImportContentData.IsImportApplicationCollectionMembers = value;
+        OnPropertyChanged(() => IsImportApplicationCollectionMembers);
+        OnPropertyChanged(() => IsImportApplicationCollectionMembersEnabled);
+      }
+    }
+
+    public bool IsImportPackageCollectionMembers
+    {
+      get { return ImportContentData.IsImportPackageCollectionMembers; }
+      set
+      {
+        ImportContentData.IsImportPackageCollectionMembers = value;
+        OnPropertyChanged(() => IsImportPackageCollectionMembers);
+        OnPropertyChanged(() => IsImportPackageCollectionMembersEnabled);
+      }
     }
 
     public bool IsImportApplicationCollectionIncludeRules
@@ -806,6 +830,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedApplicationDeviceLimitToCollection = value;
+        ImportContentData.ApplicationDeviceLimitToCollectionId = value?.Id;
         OnPropertyChanged(() => SelectedApplicationDeviceLimitToCollection);
       }
     }
@@ -816,6 +841,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedPackageDeviceLimitToCollection = value;
+        ImportContentData.PackageDeviceLimitToCollectionId = value?.Id;
         OnPropertyChanged(() => SelectedPackageDeviceLimitToCollection);
       }
     }
@@ -826,6 +852,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedTasksequenceDeviceLimitToCollection = value;
+        ImportContentData.TasksequenceDeviceLimitToCollectionId = value?.Id;
         OnPropertyChanged(() => SelectedTasksequenceDeviceLimitToCollection);
       }
     }
@@ -846,6 +873,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedApplicationUserLimitToCollection = value;
+        ImportContentData.ApplicationUserLimitToCollectionId = value?.Id;
         OnPropertyChanged(() => SelectedApplicationUserLimitToCollection);
       }
     }
@@ -856,6 +884,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedPackageUserLimitToCollection = value;
+        ImportContentData.PackageUserLimitToCollectionId = value?.Id;
         OnPropertyChanged(() => SelectedPackageUserLimitToCollection);
       }
     }
@@ -866,6 +895,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedTaskSequenceUserLimitToCollection = value;
+        ImportContentData.TasksequenceUserLimitToCollectionId = value?.Id;
         OnPropertyChanged(() => SelectedTaskSequenceUserLimitToCollection);
       }
     }
@@ -876,6 +906,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedUserCollectionLimitToCollection = value;
+        ImportContentData.UserCollectionLimitToCollectionId = value?.Id;
         OnPropertyChanged(() => SelectedUserCollectionLimitToCollection);
       }
     }
@@ -886,6 +917,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedDeviceLimitToCollection = value;
+        ImportContentData.DeviceCollectionLimitToCollectionId = value?.Id;
         OnPropertyChanged(() => SelectedDeviceCollectionLimitToCollection);
       }
     }
@@ -918,6 +950,14 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
     {
       get;
       set;
+    }
+
+    /// <summary>
+    /// what the import holds: one kind of object, or a folder of several kinds
+    /// </summary>
+    public ImportObjectNameEnum ImportObjectName
+    {
+      get { return ObjectTypes != null && ObjectTypes.Count > 1 ? ImportObjectNameEnum.Folder : ImportObjectNameEnum.Object; }
     }
 
     public bool IsNamingExtendedModeAvailable
@@ -1187,10 +1227,10 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
     public ErrorBehavior SelectedErrorBehavior
     {
-      get { return ImportContentData.SelectedErrorBehavior; }
+      get { return ImportContentData.OnImportError; }
       set
       {
-        ImportContentData.SelectedErrorBehavior = value;
+        ImportContentData.OnImportError = value;
         OnPropertyChanged(() => SelectedErrorBehavior);
       }
     }
@@ -1251,6 +1291,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedApplicationCopyBehavior = value;
+        IsApplicationCopyContent = value != null && value.Value;
         OnPropertyChanged(() => SelectedApplicationCopyBehavior);
       }
     }
@@ -1261,6 +1302,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedPackageCopyBehavior = value;
+        IsPackageCopyContent = value != null && value.Value;
         OnPropertyChanged(() => SelectedPackageCopyBehavior);
       }
     }
@@ -1271,6 +1313,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedDriverCopyBehavior = value;
+        IsDriverCopyContent = value != null && value.Value;
         OnPropertyChanged(() => SelectedDriverCopyBehavior);
       }
     }
@@ -1281,16 +1324,17 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       set
       {
         m_selectedOsImageCopyBehavior = value;
+        IsOsImageCopyContent = value != null && value.Value;
         OnPropertyChanged(() => SelectedOsImageCopyBehavior);
       }
     }
 
     public SccmDistributionPointGroup SelectedDistributionPointGroup
     {
-      get { return ImportContentData.SelectedDistributionPointGroup; }
+      get { return ImportContentData.DistributionPointGroup; }
       set
       {
-        ImportContentData.SelectedDistributionPointGroup = value;
+        ImportContentData.DistributionPointGroup = value;
         OnPropertyChanged(() => SelectedDistributionPointGroup);
       }
     }
@@ -1372,6 +1416,20 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       }
     }
 
+    /// <summary>
+    /// the summary shows the objects with the objects they need (else all objects in one list)
+    /// </summary>
+    public bool IsSelectedHierarchy
+    {
+      get { return ImportContentData.IsSelectedHierarchy; }
+      set
+      {
+        ImportContentData.IsSelectedHierarchy = value;
+        OnPropertyChanged(() => IsSelectedHierarchy);
+        ShowSummary();
+      }
+    }
+
     private readonly RadObservableCollection<SummaryData> objectSummary = new RadObservableCollection<SummaryData>();
 
     public RadObservableCollection<SummaryData> ObjectSummary
@@ -1399,23 +1457,106 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
     public bool IsOkEnabled
     {
-      get { return PathSummary.Any(p => !p.IsRead) == false; }
+      get { return PathSummary.Any(p => !p.IsRead) == false && m_validationErrorList.Count == 0 && HasItems; }
     }
 
     #region Constructor(s)
     public ImportContentDialogViewModel()
     {
+      ViewItems = new ObservableCollection<ImportViewItem>
+      {
+        new ImportViewItem("Import", null, "Summary"),
+        new ImportViewItem("Naming", null, "Naming"),
+        new ImportViewItem("SCCM Folders", null, "Folders"),
+        new ImportViewItem("Content", null, "Content"),
+        new ImportViewItem("Collections", null, "Collections"),
+        new ImportViewItem("Deployments", null, "Deployments"),
+        new ImportViewItem("Options", null, "Options")
+      };
+      m_selectedViewItem = ViewItems[0];
+      ImportContentData = new ImportContentData();
+      PreviousCommand = new RelayCommand(Previous);
+      NextCommand = new RelayCommand(Next);
+      StartImportCommand = new RelayCommand(o => OnOk(), o => IsOkEnabled);
+      OkCommand = StartImportCommand;
+      ActionCommand = new RelayCommand(o => OnLoadSettings()) { Text = "Load Settings" };
+      CancelCommand = new RelayCommand(o => OnSaveSettings()) { Text = "Save Settings" };
+      ShowApplicationCollectionDialogCommand = new RelayCommand(o => ShowCollectionDialog(SCCM.Automation.SCCMObjectContainerTypes.Application, OnApplicationShowCollectionDialog));
+      ShowPackageCollectionDialogCommand = new RelayCommand(o => ShowCollectionDialog(SCCM.Automation.SCCMObjectContainerTypes.Package, OnPackageShowCollectionDialog));
+      ShowTaskSequenceCollectionDialogCommand = new RelayCommand(o => ShowCollectionDialog(SCCM.Automation.SCCMObjectContainerTypes.TaskSequence, OnTaskSequenceShowCollectionDialog));
+      ShowDeviceCollectionCollectionDialogCommand = new RelayCommand(o => ShowCollectionDialog(SCCM.Automation.SCCMObjectContainerTypes.DeviceCollection, OnDeviceCollectionShowCollectionDialog));
+      ShowUserCollectionCollectionDialogCommand = new RelayCommand(o => ShowCollectionDialog(SCCM.Automation.SCCMObjectContainerTypes.UserCollection, OnUserCollectionShowCollectionDialog));
+      OpenSccmFolderBrowserDialogCommand = new RelayCommand(OnOpenSccmFolderBrowserDialog);
     }
     #endregion Constructor(s)
 
-    public ImportViewItem SelectedViewItem { get; set; }
+    /// <summary>
+    /// the page shown; the first page (import) shows the summary of the settings made
+    /// </summary>
+    public new ImportViewItem SelectedViewItem
+    {
+      get { return base.SelectedViewItem; }
+      set
+      {
+        base.SelectedViewItem = value;
+        OnPropertyChanged(() => SelectedViewIndex);
+        if (value == ViewItems.FirstOrDefault())
+          ShowSummary();
+        else
+          IsSummary = false;
+      }
+    }
+
+    public int SelectedViewIndex
+    {
+      get { return ViewItems.IndexOf(SelectedViewItem); }
+      set { SelectedViewItem = ViewItems[Math.Max(0, value)]; }
+    }
+
+    /// <summary>
+    /// the summary of the content and the settings (objects, paths and their rights, settings) and the checks of the settings
+    /// </summary>
+    public void ShowSummary()
+    {
+      UpdateContentSettings();
+      BuildSummary();
+      OnBack();
+      OnNext();
+    }
 
     private void Previous(object obj)
     {
+      SelectedViewIndex = Math.Max(0, SelectedViewIndex - 1);
     }
 
     private void Next(object obj)
     {
+      SelectedViewIndex = Math.Min(ViewItems.Count - 1, SelectedViewIndex + 1);
+    }
+
+    /// <summary>
+    /// picks the collections of a type in the collection dialog (device collections, then user collections for the deployed types)
+    /// and hands the picks to <paramref name="onPicked"/> (which closes the dialog)
+    /// </summary>
+    private void ShowCollectionDialog(SCCM.Automation.SCCMObjectContainerTypes contentType, Action<object> onPicked, List<SccmCollection> picks = null)
+    {
+      picks = picks ?? new List<SccmCollection>();
+      var isUser = contentType == SCCM.Automation.SCCMObjectContainerTypes.UserCollection || picks.Count == 1;
+      var viewModel = new CollectionDialogViewModel { SccmModel = SccmModel, SccmObjectContainerType = isUser ? SCCM.Automation.SCCMObjectContainerTypes.UserCollection : SCCM.Automation.SCCMObjectContainerTypes.DeviceCollection };
+      viewModel.LoadFolders();
+      var collectionDialog = m_collectionCDialog = new CollectionDialog { DataContext = viewModel, Header = isUser ? "User collection" : "Device collection" };
+      viewModel.Closed += (s, e) =>
+      {
+        picks.Add(viewModel.AppliedCollection);
+        if (picks.Count == 1 && contentType != SCCM.Automation.SCCMObjectContainerTypes.DeviceCollection && contentType != SCCM.Automation.SCCMObjectContainerTypes.UserCollection)
+        {
+          collectionDialog.Close();
+          ShowCollectionDialog(contentType, onPicked, picks);
+        }
+        else
+          onPicked(picks);
+      };
+      collectionDialog.ShowDialog();
     }
 
     private void OnApplicationShowCollectionDialog(object obj)
@@ -1445,68 +1586,51 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
     private void OnShowCollectionDialog(object obj, SCCM.Automation.SCCMObjectContainerTypes contentType)
     {
+      // the picks: the device collection, then the user collection (no pick keeps the collection)
+      var items = (from object item in (System.Collections.IList)obj
+                   select ((item as ComboBoxItem)?.Content ?? item) as SccmCollection).ToList();
+      var device = items.FirstOrDefault();
+      var user = items.Skip(1).FirstOrDefault();
       switch (contentType)
       {
         case SCCM.Automation.SCCMObjectContainerTypes.Application:
-          {
-            var items = (from object item in (System.Collections.IList)obj
-                         let des = item as ComboBoxItem
-                         where des != null
-                         select((SccmCollection)des.Content)).ToList();
-            if (items.Count == 1)
-            {
-              m_selectedApplicationDeviceLimitToCollection = items[0];
-            }
-            else if (items.Count > 1)
-            {
-              m_selectedApplicationUserLimitToCollection = items[1];
-            }
-          }
+          SelectedApplicationDeviceLimitToCollection = device ?? SelectedApplicationDeviceLimitToCollection;
+          SelectedApplicationUserLimitToCollection = user ?? SelectedApplicationUserLimitToCollection;
           break;
         case SCCM.Automation.SCCMObjectContainerTypes.Package:
-          {
-            var items = (from object item in (System.Collections.IList)obj
-                         let des = item as ComboBoxItem
-                         where des != null
-                         select((SccmCollection)des.Content)).ToList();
-            if (items.Count == 1)
-            {
-              m_selectedPackageDeviceLimitToCollection = items[0];
-            }
-            else if (items.Count > 1)
-            {
-              m_selectedPackageUserLimitToCollection = items[1];
-            }
-            break;
-          }
+          SelectedPackageDeviceLimitToCollection = device ?? SelectedPackageDeviceLimitToCollection;
+          SelectedPackageUserLimitToCollection = user ?? SelectedPackageUserLimitToCollection;
+          break;
         case SCCM.Automation.SCCMObjectContainerTypes.TaskSequence:
-          {
-            var items = (from object item in (System.Collections.IList)obj
-                         let des = item as ComboBoxItem
-                         where des != null
-                         select((SccmCollection)des.Content)).ToList();
-            if (items.Count == 1)
-            {
-              m_selectedTasksequenceDeviceLimitToCollection = items[0];
-            }
-            else if (items.Count > 1)
-            {
-              m_selectedTaskSequenceUserLimitToCollection = items[1];
-            }
-          }
+          SelectedTasksequenceDeviceLimitToCollection = device ?? SelectedTasksequenceDeviceLimitToCollection;
+          SelectedTaskSequenceUserLimitToCollection = user ?? SelectedTaskSequenceUserLimitToCollection;
           break;
         case SCCM.Automation.SCCMObjectContainerTypes.DeviceCollection:
-          SelectedDeviceCollectionLimitToCollection = (SccmCollection)((ComboBoxItem)obj).Content;
+          SelectedDeviceCollectionLimitToCollection = device ?? SelectedDeviceCollectionLimitToCollection;
           break;
         case SCCM.Automation.SCCMObjectContainerTypes.UserCollection:
-          SelectedUserCollectionLimitToCollection = (SccmCollection)((ComboBoxItem)obj).Content;
+          SelectedUserCollectionLimitToCollection = device ?? SelectedUserCollectionLimitToCollection;
           break;
       }
       m_collectionCDialog.Close();
     }
 
+    /// <summary>
+    /// checks the content settings of the types the content holds; the errors go to <see cref="BasicViewModel.MessageStatus"/> and block the import
+    /// </summary>
     private void ValidateSettings()
     {
+      var errorList = new List<string>();
+      if (ContainsApplications)
+        ValidateImportSetting(SCCM.Automation.SCCMObjectContainerTypes.Application, errorList, IsApplicationCopyContent || IsApplicationCopyContentOnlyContentDir, IsDirectTeleportApplications);
+      if (ContainsPackages)
+        ValidateImportSetting(SCCM.Automation.SCCMObjectContainerTypes.Package, errorList, IsPackageCopyContent || IsPackageCopyContentOnlyContentDir, IsDirectTeleportPackages);
+      if (ContainsDrivers)
+        ValidateImportSetting(SCCM.Automation.SCCMObjectContainerTypes.Driver, errorList, IsDriverCopyContent || IsDriverCopyContentOnlyContentDir, IsDirectTeleportDriver);
+      if (ContainsOSImages)
+        ValidateImportSetting(SCCM.Automation.SCCMObjectContainerTypes.OSImage, errorList, IsOsImageCopyContent || IsOsImageCopyContentOnlyContentDir, IsDirectTeleportOsImage);
+      m_validationErrorList = errorList.Distinct().ToList();
+      MessageStatus = string.Join(Environment.NewLine, m_validationErrorList);
     }
 
     private void OnLoadSettings()
@@ -1525,20 +1649,15 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
           importContentData = importContentData.LoadTeleporterSettings(openFileDialog.FileName);
           if (importContentData != null)
           {
-            m_importContentData = importContentData;
-            ValidateSettings();
+            ImportContentData = importContentData;
+            ShowSummary();
 
-            bool? dialogResult = null;
             RadWindow.Confirm(new DialogParameters
             {
               Content = "Execute teleporter with loaded settings?",
               Header = "Confirm",
-              Closed = (sender, args) => { dialogResult = args.DialogResult; }
+              Closed = (sender, args) => { if (args.DialogResult == true && IsOkEnabled) OnOk(); }
             });
-            if (dialogResult == true)
-            {
-              OnOk();
-            }
           }
         }
         catch (UnauthorizedAccessException)
@@ -1561,6 +1680,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       {
         try
         {
+          UpdateContentSettings();
           m_importContentData.SaveTeleporterSettings(saveFileDialog.FileName);
           RadWindow.Alert("Saving '" + saveFileDialog.FileName + "' done!");
         }
@@ -1576,6 +1696,110 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
     public void OnOpenSccmFolderBrowserDialog(object o)
     {
       OpenSccmFolderBrowserDialog((string)o);
+    }
+
+    /// <summary>
+    /// picks the folder of the target site for the setting <paramref name="identifier"/> (Application, Package, …, ApplicationDeviceCollection …)
+    /// in the SCCM folder dialog
+    /// </summary>
+    private void OpenSccmFolderBrowserDialog(string identifier)
+    {
+      var sccmType = identifier.EndsWith("UserCollection") ? SCCM.Automation.SCCMObjectContainerTypes.CollectionUser : identifier.EndsWith("DeviceCollection") ? SCCM.Automation.SCCMObjectContainerTypes.CollectionDevice
+        : (SCCM.Automation.SCCMObjectContainerTypes)Enum.Parse(typeof(SCCM.Automation.SCCMObjectContainerTypes), identifier, true);
+      var viewModel = new SccmFolderDialogViewModel { SccmModel = SccmModel, SccmType = sccmType };
+      viewModel.RefreshCommand.Execute(null);
+      var dialog = new SccmFolderDialog { DataContext = viewModel };
+      viewModel.Closed += (s, e) => dialog.Close();
+      dialog.ShowDialog();
+      if (viewModel.AppliedSccmFolder != null)
+        GetType().GetProperty(identifier + "SccmFolder").SetValue(this, viewModel.AppliedSccmFolder);
+    }
+
+    /// <summary>
+    /// shows the settings: the content settings, the choices of the connected site (collections, DP groups) and the picked ones
+    /// </summary>
+    private void ApplyImportContentData(ImportContentData importContentData)
+    {
+      m_importContentData = importContentData;
+      m_contentData = importContentData;
+      InitMandatorySettingsPropeties(importContentData);
+      if (SccmModel.IsConnected)
+      {
+        importContentData.DeviceCollections = new ObservableCollection<SccmCollection>(SccmModel.GetDeviceCollections());
+        importContentData.UserCollections = new ObservableCollection<SccmCollection>(SccmModel.GetUserCollections());
+        importContentData.DistributionPointGroupList = new ObservableCollection<SccmDistributionPointGroup>(SccmModel.SccmDistributionPointGroupList);
+      }
+      importContentData.DistributionPointGroup = importContentData.DistributionPointGroup ?? SccmModel.NoneDistributionPointGroup;
+      m_selectedApplicationDeviceLimitToCollection = DeviceCollections.FirstOrDefault(c => c.Id == importContentData.ApplicationDeviceLimitToCollectionId);
+      m_selectedPackageDeviceLimitToCollection = DeviceCollections.FirstOrDefault(c => c.Id == importContentData.PackageDeviceLimitToCollectionId);
+      m_selectedTasksequenceDeviceLimitToCollection = DeviceCollections.FirstOrDefault(c => c.Id == importContentData.TasksequenceDeviceLimitToCollectionId);
+      m_selectedDeviceLimitToCollection = DeviceCollections.FirstOrDefault(c => c.Id == importContentData.DeviceCollectionLimitToCollectionId);
+      m_selectedApplicationUserLimitToCollection = UserCollections.FirstOrDefault(c => c.Id == importContentData.ApplicationUserLimitToCollectionId);
+      m_selectedPackageUserLimitToCollection = UserCollections.FirstOrDefault(c => c.Id == importContentData.PackageUserLimitToCollectionId);
+      m_selectedTaskSequenceUserLimitToCollection = UserCollections.FirstOrDefault(c => c.Id == importContentData.TasksequenceUserLimitToCollectionId);
+      m_selectedUserCollectionLimitToCollection = UserCollections.FirstOrDefault(c => c.Id == importContentData.UserCollectionLimitToCollectionId);
+      m_selectedApplicationCopyBehavior = CopyBehaviorList.FirstOrDefault(c => c.Value == IsApplicationCopyContent);
+      m_selectedPackageCopyBehavior = CopyBehaviorList.FirstOrDefault(c => c.Value == IsPackageCopyContent);
+      m_selectedDriverCopyBehavior = CopyBehaviorList.FirstOrDefault(c => c.Value == IsDriverCopyContent);
+      m_selectedOsImageCopyBehavior = CopyBehaviorList.FirstOrDefault(c => c.Value == IsOsImageCopyContent);
+      OnPropertyChanged(string.Empty);
+    }
+
+    /// <summary>
+    /// the summary: the objects of the content (task sequences with the objects they reference), the content folders the import reads
+    /// and writes (with their rights), the settings
+    /// </summary>
+    private void BuildSummary()
+    {
+      ImportContentData.Objects = new List<SummaryData>();
+      ImportContentData.Hierarchy = new List<SummaryData>();
+      foreach (var content in (ContentList ?? new List<SCCM.Automation.SccmDataWrapper>()).Where(c => c.ImportState != SCCM.Automation.ImportState.Ignore))
+      {
+        var sccmData = content.Data ?? new SCCM.Automation.DataContainer.ExportPackage(content.SCCMObject);
+        var references = (sccmData as SCCM.Automation.DataContainer.TaskSequenceDataContainer)?.References ?? new List<SCCM.Automation.DataContainer.Interfaces.ISCCMData>();
+        var hierarchyData = SccmDataToSummaryDetailsData(sccmData);
+        hierarchyData.IsRoot = true;
+        hierarchyData.Dependencies.AddRange(references.Select(SccmDataToSummaryDetailsData));
+        ImportContentData.Hierarchy.Add(hierarchyData);
+        ImportContentData.Objects.AddRange(new[] { sccmData }.Concat(references).Select(SccmDataToSummaryDetailsData));
+      }
+
+      PathSummary.Clear();
+      void AddPaths(SCCM.Automation.SCCMObjectContainerTypes type, bool isContained, bool isCopy, string source, string target)
+      {
+        if (isContained && isCopy && !string.IsNullOrEmpty(source))
+          PathSummary.Add(new PathSummaryData(source, PathSummaryData.PathType.Source, type));
+        if (isContained && isCopy && !string.IsNullOrEmpty(target))
+          PathSummary.Add(new PathSummaryData(target, PathSummaryData.PathType.Target, type));
+      }
+      AddPaths(SCCM.Automation.SCCMObjectContainerTypes.Application, ContainsApplications, IsApplicationCopyContent || IsApplicationCopyContentOnlyContentDir, ApplicationSource, ApplicationTarget);
+      AddPaths(SCCM.Automation.SCCMObjectContainerTypes.Package, ContainsPackages, IsPackageCopyContent || IsPackageCopyContentOnlyContentDir, PackageSource, PackageTarget);
+      AddPaths(SCCM.Automation.SCCMObjectContainerTypes.Driver, ContainsDrivers, IsDriverCopyContent || IsDriverCopyContentOnlyContentDir, DriverSource, DriverTarget);
+      AddPaths(SCCM.Automation.SCCMObjectContainerTypes.DriverPackage, ContainsDriverPackages, IsDriverCopyContent || IsDriverCopyContentOnlyContentDir, DriverSource, DriverPackageTarget);
+      AddPaths(SCCM.Automation.SCCMObjectContainerTypes.OSImage, ContainsOSImages, IsOsImageCopyContent || IsOsImageCopyContentOnlyContentDir, OSImageSource, OSImageTarget);
+      foreach (var pathSummaryData in PathSummary)
+        CheckPathRights(pathSummaryData);
+
+      SettingSummary.Clear();
+      SettingSummary.Add(new KeyValuePair<string, string>("Naming", (IsNamingExtendedMode ? "per object type" : "simple") + (IsSearchNameRegex ? ", regular expressions" : "")));
+      SettingSummary.Add(new KeyValuePair<string, string>("On error", SelectedErrorBehavior == ErrorBehavior.Rollback ? "roll back the import" : "continue"));
+      SettingSummary.Add(new KeyValuePair<string, string>("Distribution point group", SelectedDistributionPointGroup?.Name));
+      SettingSummary.Add(new KeyValuePair<string, string>("Owner", IsClearOwner ? "cleared" : string.IsNullOrEmpty(NewOwner) ? "kept" : NewOwner));
+      SettingSummary.Add(new KeyValuePair<string, string>("Duplicate drivers", IsDuplicateDriverAllowed ? "allowed" : "refused"));
+      SettingSummary.Add(new KeyValuePair<string, string>("Deployments of", string.Join(", ", new[] { IsImportApplicationDeployments ? "applications" : null, IsImportPackageDeployments ? "packages" : null, IsImportTasksequenceDeployments ? "task sequences" : null }.Where(n => n != null))));
+      OnPropertyChanged(() => IsOkEnabled);
+    }
+
+    /// <summary>
+    /// the content path after the directory search/replace of the settings (the type's in the extended naming mode, else the simple one)
+    /// </summary>
+    private string TranslatePath(string path, string search, string replace)
+    {
+      search = IsNamingExtendedMode ? search : DirectorySimpleSearch;
+      replace = (IsNamingExtendedMode ? replace : DirectorySimpleReplace) ?? string.Empty;
+      if (string.IsNullOrEmpty(path) || string.IsNullOrEmpty(search))
+        return path;
+      return IsSearchNameRegex ? Regex.Replace(path, search, replace) : path.Replace(search, replace);
     }
 
     private void OnBack()
@@ -1596,7 +1820,6 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       {
         FlattenSummaryData(ImportContentData.Objects);
       }
-      ImportContentData.Hierarchy = ImportContentData.Objects;
 
       // Preserve expanded state
       for (var i = 0; i < ObjectSummary.Count && i < previousObjectSummary.Count; ++i)
@@ -1626,7 +1849,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       {
         if (ImportContentData.IsImportForOneCollection)
         {
-          switch (SccmModel.SelectedSccmTreeViewEntity.SccmType)
+          switch (ObjectTypes.FirstOrDefault())
           {
             case SCCM.Automation.SCCMObjectContainerTypes.Application:
               m_importContentData.SelectedCollectionIds = new List<SccmCollection>
@@ -1671,6 +1894,24 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
     private void OnOk()
     {
       OKAction(new object());
+    }
+
+    /// <summary>
+    /// imports the content into the connected site with the settings (they become the model's last import settings) and closes the dialog
+    /// </summary>
+    private void OKAction(object obj)
+    {
+      UpdateContentSettings();
+      SccmModel.ImportContentData = ImportContentData;
+      using (new CursorHandler())
+      {
+        SccmModel.ImportSccmContentToSccm(ContentList, ImportContentData);
+      }
+      m_networkConnectionList?.ForEach(c => c.Dispose());
+      var failedCount = ContentList.Count(c => c.ImportState == SCCM.Automation.ImportState.Failed);
+      MessageStatus = SccmModel.LastError == null ? "Import completed successfully." : $"Import finished with {failedCount} error(s): {SccmModel.LastError.Message}";
+      RadWindow.Alert(MessageStatus);
+      Close();
     }
 
     #endregion Events
@@ -1821,8 +2062,8 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
               summaryData = new SummaryDetailsData(sccmData.Object.ObjectContainerType, application.Name)
               {
                 SccmFolder = application.Path,
-                OldPath = application.IconSourcePath,
-                NewPath = TranslatePath(application.IconSourcePath, ApplicationDirectorySearch, ApplicationDirectoryReplace)
+                OldPath = application.SourcePath,
+                NewPath = TranslatePath(application.SourcePath, ApplicationDirectorySearch, ApplicationDirectoryReplace)
               };
             }            
           }
@@ -1853,16 +2094,51 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
           break;
 
         default:
-          throw new ArgumentOutOfRangeException();
+          {
+            var isDriver = sccmData.Object.ObjectContainerType == SCCM.Automation.SCCMObjectContainerTypes.Driver || sccmData.Object.ObjectContainerType == SCCM.Automation.SCCMObjectContainerTypes.DriverPackage;
+            summaryData = new SummaryDetailsData(sccmData.Object.ObjectContainerType, sccmData.Object.Name)
+              {
+                SccmFolder = sccmData.Object.Path,
+                OldPath = sccmData.Object.SourcePath,
+                NewPath = TranslatePath(sccmData.Object.SourcePath, isDriver ? DriverDirectorySearch : OSImageDirectorySearch, isDriver ? DriverDirectoryReplace : OSImageDirectoryReplace)
+              };
+          }
+          break;
       }
 
+      summaryData.IsOldPathLongPath = summaryData.OldPath?.Length >= 260;
+      summaryData.IsNewPathLongPath = summaryData.NewPath?.Length >= 260;
       return summaryData;
     }
 
+    /// <summary>
+    /// connects to the share with the credentials of the side (if other credentials are used) and checks that the import can read the
+    /// path and write to it (a target that is still to be created: to the nearest folder above it)
+    /// </summary>
     public void CheckPathRights(PathSummaryData pathSummaryData)
     {
       if (m_networkConnectionList == null)
         m_networkConnectionList = new List<NetworkConnection>();
+      var credential = pathSummaryData.Type == PathSummaryData.PathType.Source ? SccmModel.SourceNetworkCredential : SccmModel.TargetNetworkCredential;
+      if (credential != null && pathSummaryData.Path.StartsWith(@"\\") && m_networkConnectionList.All(c => c.Path != pathSummaryData.Path))
+        m_networkConnectionList.Add(new NetworkConnection(pathSummaryData.Path, credential));
+      pathSummaryData.Credentials = credential?.UserName;
+      var accessiblePath = pathSummaryData.Path;
+      while (pathSummaryData.Type == PathSummaryData.PathType.Target && !string.IsNullOrEmpty(accessiblePath) && !Directory.Exists(accessiblePath))
+        accessiblePath = Path.GetDirectoryName(accessiblePath);
+      pathSummaryData.AccessiblePath = accessiblePath;
+      pathSummaryData.IsRead = !string.IsNullOrEmpty(accessiblePath) && Directory.Exists(accessiblePath);
+      try
+      {
+        var testFile = Path.Combine(accessiblePath, Path.GetRandomFileName());
+        File.WriteAllText(testFile, string.Empty);
+        File.Delete(testFile);
+        pathSummaryData.IsWrite = true;
+      }
+      catch (Exception)
+      {
+        pathSummaryData.IsWrite = false;
+      }
     }
 
     #region Summary Data
@@ -2262,5 +2538,14 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
     }
 
     #endregion Summary Data
+  }
+
+  /// <summary>
+  /// What an import holds: objects of one kind or a folder of several kinds.
+  /// </summary>
+  public enum ImportObjectNameEnum
+  {
+    Object,
+    Folder
   }
 }

@@ -16,5 +16,13 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 		{
 			this.InitializeComponent();
 		}
+
+		/// <summary>
+		/// the folder picked in the tree is the selected folder of the view model
+		/// </summary>
+		private void SccmFolderTreeView_SelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
+		{
+			((SccmFolderDialogViewModel)this.DataContext).SelectedSccmFolder = e.NewValue as SCCM.Automation.Filter.SccmFolder;
+		}
 	}
 }

@@ -144,6 +144,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 		/// </summary>
 		private void OnOk()
 		{
+			this.AppliedSccmFolder = this.SelectedSccmFolder;
 			this.Close();
 		}
 
@@ -211,7 +212,22 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
                 ret_sccmFolderList = this.m_sccmModel.SccmWorker.GetChildFolders(CASYS.PARAM_ROOTID, SCCMObjectContainerTypes.Script);
             }
 
+            if (this.m_sccmType == SCCMObjectContainerTypes.Driver || this.m_sccmType == SCCMObjectContainerTypes.DriverPackage || this.m_sccmType == SCCMObjectContainerTypes.OSImage)
+            {
+                ret_sccmFolderList = this.m_sccmModel.SccmWorker.GetChildFolders(CASYS.PARAM_ROOTID, this.m_sccmType);
+            }
+
+            ret_sccmFolderList.ForEach(this.AddSubFolders);
             return ret_sccmFolderList;
+        }
+
+        /// <summary>
+        /// the folders below the folder (all levels), for the tree of the dialog
+        /// </summary>
+        private void AddSubFolders(SccmFolder sccmFolder)
+        {
+            sccmFolder.SubFolders.AddRange(this.m_sccmModel.SccmWorker.GetChildFolders(sccmFolder.ContainerNodeID, this.m_sccmType));
+            sccmFolder.SubFolders.ForEach(this.AddSubFolders);
         }
 	}
 }

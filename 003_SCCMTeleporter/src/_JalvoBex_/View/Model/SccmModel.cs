@@ -70,6 +70,10 @@ namespace weldeDor.sccmTeleporter.Model {
         /// </summary>
         public ExportContentData ExportContentData { get; set; } = new ExportContentData();
         /// <summary>
+        /// import settings (the last ones the import dialog used; saved to and loaded from .xml files)
+        /// </summary>
+        public ImportContentData ImportContentData { get; set; } = new ImportContentData();
+        /// <summary>
         /// error of the last operation that failed (null: none failed)
         /// </summary>
         public Exception LastError { get; private set; }
@@ -119,6 +123,10 @@ namespace weldeDor.sccmTeleporter.Model {
         /// the connection to the site (its managers' view)
         /// </summary>
         public SccmModel SccmManager { get => this; }
+        /// <summary>
+        /// the content actions (import, export) of the site and their settings
+        /// </summary>
+        public SccmModel ContentActionManager { get => this; }
         /// <summary>
         /// the folder worker of the site
         /// </summary>
@@ -404,19 +412,137 @@ namespace weldeDor.sccmTeleporter.Model {
         private bool IsMandatorySettingsAdmin(string configShare, string userName) => true;
 
         private SccmFolder FindParentSccmFolder(List<SccmFolder> folderList, uint parentContainerNodeID) => parentContainerNodeID == CASYS.PARAM_ROOTID ? null : folderList.FirstOrDefault(f => f.ContainerNodeID == parentContainerNodeID);
+        /// <summary>
+        /// loads the content of a content file (.smc); null if the file holds no content (the error: <see cref="LastError"/>)
+        /// </summary>
         public IEnumerable<SccmDataWrapper> LoadSccmContentFromFile(string filePath) {
-            return null;
+            List<SccmDataWrapper> contentList = null;
+            RunSccmWebOperation(() => {
+                if (!(FLibSerialization.DeserializeBinary(File.ReadAllBytes(filePath)) is weldeDor.sccmTeleporter.DataContainer.TeleporterDataContainer teleporterDataContainer))
+                    throw new InvalidDataException(filePath + " is no content file.");
+                contentList = teleporterDataContainer.ContentList.Select(d => new SccmDataWrapper(d) { ContentDirectoryName = ContentDirectoryNameOf(d) }).ToList();
+            });
+            return contentList;
         }
+        /// <summary>
+        /// writes the lines (with their export data) to the content file of <paramref name="exportContentData"/> and copies the content folders of
+        /// their applications, packages, drivers, driver packages and OS images (also those their task sequences reference) as its settings say.
+        /// On an error what the export created is removed (the error: <see cref="LastError"/>)
+        /// </summary>
         public void ExportSccmContentToFile(List<SccmDataWrapper> contentList, ExportContentData exportContentData) {
+            var exportedPathList = new List<string>();
+            var createdPathList = new List<string>();
+            RunSccmWebOperation(() => {
+                try {
+                    var teleporterDataContainer = new weldeDor.sccmTeleporter.DataContainer.TeleporterDataContainer();
+                    foreach (var sccmDataWrapper in contentList) {
+                        GetExtendenObjectData(sccmDataWrapper);
+                        if (sccmDataWrapper.Data is TaskSequenceDataContainer)
+                            ExportTaskSequenceContent(sccmDataWrapper, exportedPathList, exportContentData, true, createdPathList);
+                        else {
+                            SetContentDirectoryName(sccmDataWrapper, exportContentData);
+                            CopyContent(sccmDataWrapper.Data, exportedPathList, exportContentData, createdPathList);
+                        }
+                        teleporterDataContainer.ContentList.Add(sccmDataWrapper.Data);
+                    }
+                    File.WriteAllBytes(exportContentData.File, FLibSerialization.SerializeBinary(teleporterDataContainer));
+                    DataCollector?.Add(contentList.Count + " objects written to " + exportContentData.File + ".");
+                }
+                catch {
+                    Enumerable.Reverse(createdPathList).ToList().ForEach(p => { if (Directory.Exists(p)) Directory.Delete(p, true); else if (File.Exists(p)) File.Delete(p); });
+                    throw;
+                }
+            });
         }
+        /// <summary>
+        /// sets the folder (below the export target of its type) the content of the line goes to: the path of its content folder below the
+        /// source folder of its type, else the content folder's name; drivers: their console folder and the last 1 + AdditionalDriverDirDepth
+        /// folders of their content path
+        /// </summary>
         public void SetContentDirectoryName(SccmDataWrapper sccmDataWrapper, ExportContentData contentData) {
+            if (sccmDataWrapper.Data is ApplicationDataContainer applicationDataContainer)
+                SetApplicationDirectoryName(applicationDataContainer, contentData.ApplicationSource);
+            else if (sccmDataWrapper.Data is ExportPackage exportPackage && !string.IsNullOrEmpty(exportPackage.Object?.SourcePath))
+                exportPackage.ContentDirectoryName = exportPackage.Object.ObjectContainerType == SCCMObjectContainerTypes.Driver
+                    ? Helper.GetDisplayNameAndAdditionalPath(exportPackage.Object.Path ?? string.Empty, exportPackage.Object.SourcePath.Replace('/', '\\'), 1 + contentData.AdditionalDriverDirDepth)[0].Replace('\\', Path.DirectorySeparatorChar)
+                    : GetContentDirectoryName(exportPackage.Object.SourcePath, GetCopySettings(exportPackage.Object.ObjectContainerType, contentData).source);
+            sccmDataWrapper.ContentDirectoryName = ContentDirectoryNameOf(sccmDataWrapper.Data);
         }
         private void SetApplicationDirectoryName(ApplicationDataContainer applicationDataContainer, string sccmSourcePath) {
+            var rootPath = GetContentRootPath(applicationDataContainer);
+            applicationDataContainer.ContentDirectoryName = rootPath == null ? null : GetContentDirectoryName(rootPath, sccmSourcePath);
         }
         private void CopyApplicationContent(ISCCMData sccmData, List<string> exportedPathList, IContentData contentData, List<string> createdPathList, bool onlyContentDir) {
+            var applicationDataContainer = (ApplicationDataContainer)sccmData;
+            if (applicationDataContainer.ContentDirectoryName == null)
+                return;
+            var targetPath = Path.Combine(contentData.ApplicationTarget, applicationDataContainer.ContentDirectoryName);
+            CopyContentDir(applicationDataContainer.Application.Name, GetContentRootPath(sccmData), targetPath, contentData.IsApplicationOverwriteExistingContent, onlyContentDir, exportedPathList, createdPathList);
+            DataCollector?.Add(applicationDataContainer.Application.Name + ": content copied to " + targetPath + ".");
         }
+        /// <summary>
+        /// copies the content of the objects the task sequence references (their folder names set again if <paramref name="forceSetDirectoryName"/> or unset)
+        /// </summary>
         public void ExportTaskSequenceContent(SccmDataWrapper sccmDataWrapper, List<string> exportedPathList, ExportContentData exportContentData, bool forceSetDirectoryName = false, List<string> createdPathList = null) {
+            foreach (var reference in ((TaskSequenceDataContainer)sccmDataWrapper.Data).References) {
+                if (forceSetDirectoryName || string.IsNullOrEmpty(ContentDirectoryNameOf(reference)))
+                    SetContentDirectoryName(new SccmDataWrapper(reference), exportContentData);
+                CopyContent(reference, exportedPathList, exportContentData, createdPathList ?? new List<string>());
+            }
         }
+        /// <summary>
+        /// copies the content folder of the object to its folder below the export target of its type, if the settings of its type say so
+        /// </summary>
+        private void CopyContent(ISCCMData sccmData, List<string> exportedPathList, ExportContentData exportContentData, List<string> createdPathList) {
+            var copySettings = sccmData?.Object == null ? default : GetCopySettings(sccmData.Object.ObjectContainerType, exportContentData);
+            if (!copySettings.copy)
+                return;
+            if (sccmData is ApplicationDataContainer)
+                CopyApplicationContent(sccmData, exportedPathList, exportContentData, createdPathList, copySettings.onlyContentDir);
+            else if (sccmData is ExportPackage exportPackage && exportPackage.ContentDirectoryName != null) {
+                var targetPath = Path.Combine(copySettings.target, exportPackage.ContentDirectoryName);
+                CopyContentDir(exportPackage.Object.Name, exportPackage.Object.SourcePath, targetPath, copySettings.overwrite, copySettings.onlyContentDir, exportedPathList, createdPathList);
+                exportPackage.ContentSourcePath = targetPath;
+                DataCollector?.Add(exportPackage.Object.Name + ": content copied to " + targetPath + ".");
+            }
+        }
+        /// <summary>
+        /// the content settings of an object type: copy (the whole folder, or only its folders), overwrite, source and target folder
+        /// </summary>
+        private static (bool copy, bool onlyContentDir, bool overwrite, string source, string target) GetCopySettings(SCCMObjectContainerTypes type, IContentData d) {
+            switch (type = SccmObjectTypes.Normalize(type)) {
+                case SCCMObjectContainerTypes.Application:
+                    return (d.IsApplicationCopyContent || d.IsApplicationCopyOnlyContentDir, d.IsApplicationCopyOnlyContentDir, d.IsApplicationOverwriteExistingContent, d.ApplicationSource, d.ApplicationTarget);
+                case SCCMObjectContainerTypes.Package:
+                    return (d.IsPackageCopyContent || d.IsPackageCopyContentOnlyContentDir, d.IsPackageCopyContentOnlyContentDir, d.IsPackageOverwriteExistingContent, d.PackageSource, d.PackageTarget);
+                case SCCMObjectContainerTypes.Driver:
+                case SCCMObjectContainerTypes.DriverPackage:
+                    return (d.IsDriverCopyContent || d.IsDriverCopyContentOnlyContentDir, d.IsDriverCopyContentOnlyContentDir, d.IsDriverOverwriteExistingContent, d.DriverSource,
+                        type == SCCMObjectContainerTypes.Driver ? d.DriverTarget : d.DriverPackageTarget);
+                case SCCMObjectContainerTypes.OSImage:
+                    return (d.IsOsImageCopyContent || d.IsOsImageCopyContentOnlyContentDir, d.IsOsImageCopyContentOnlyContentDir, d.IsOsImageOverwriteExistingContent, d.OSImageSource, d.OSImageTarget);
+            }
+            return (false, false, false, null, null);
+        }
+        /// <summary>
+        /// the folder that holds the content of the object (applications: of all their deployment types); null if it has none
+        /// </summary>
+        private static string GetContentRootPath(ISCCMData sccmData) {
+            var pathList = ((sccmData.Object as SCCM.Automation.ApplicationContainers.SccmApplication)?.DeploymentTypes.Select(t => t.ContentLocation) ?? new[] { sccmData.Object.SourcePath }).Where(p => !string.IsNullOrEmpty(p)).ToList();
+            var rootPath = pathList.FirstOrDefault()?.TrimEnd('\\', '/');
+            while (!string.IsNullOrEmpty(rootPath) && pathList.Any(p => !IsPathBelow(p, rootPath)))
+                rootPath = Path.GetDirectoryName(rootPath);
+            return string.IsNullOrEmpty(rootPath) ? null : rootPath;
+        }
+        /// <summary>
+        /// the path of the content folder below the source folder, else the content folder's name
+        /// </summary>
+        private static string GetContentDirectoryName(string contentPath, string sourcePath) {
+            var sourceTargetPair = new SourceTargetPair { Search = sourcePath?.TrimEnd('\\', '/'), Replace = string.Empty, SourcePath = contentPath };
+            var relativePath = sourceTargetPair.ResultPath.Trim('\\', '/');
+            return sourceTargetPair.ResultPath != contentPath && IsPathBelow(contentPath, sourceTargetPair.Search) && relativePath.Length > 0 ? relativePath : Path.GetFileName(contentPath.TrimEnd('\\', '/'));
+        }
+        private static string ContentDirectoryNameOf(ISCCMData sccmData) => (sccmData as ApplicationDataContainer)?.ContentDirectoryName ?? (sccmData as ExportPackage)?.ContentDirectoryName;
         /// <summary>
         /// the lines of <paramref name="contentList"/> the connected site cannot take (scripts need release 1706 or later)
         /// </summary>
@@ -629,54 +755,27 @@ namespace weldeDor.sccmTeleporter.Model {
         }
         private string MapImportedId(string id) => id != null && m_importedIdDictionary.TryGetValue(id, out var importedId) ? importedId : id;
         /// <summary>
-        /// points the content paths of the object at their target and copies the content there if the settings say so: copied content goes below
-        /// the type's target folder (only the content folder, or its path below the source folder / the export's content folder name);
-        /// the directory search/replace applies to the new path
+        /// points the content paths of the object at their target and copies the content there if the settings say so (copy content, or only
+        /// its folders) and a target folder is given: below it goes the export's content folder name, else the content's path below the
+        /// source folder, else its folder name; the directory search/replace applies to the new path
         /// </summary>
         private void SetImportContentPaths(ISCCMData sccmData, ObjectImportSettings importSettings, ImportContentData d, List<string> importedPathList, List<string> createdPathList) {
-            bool isCopy, isOnlyContentDir, isOverwrite;
-            string source, target;
+            var rootPath = GetContentRootPath(sccmData);
+            if (rootPath == null)
+                return;
             var type = sccmData.Object.ObjectContainerType;
-            switch (type) {
-                case SCCMObjectContainerTypes.Application:
-                    isCopy = d.IsApplicationCopyContent; isOnlyContentDir = d.IsApplicationCopyOnlyContentDir; isOverwrite = d.IsApplicationOverwriteExistingContent; source = d.ApplicationSource; target = d.ApplicationTarget;
-                    break;
-                case SCCMObjectContainerTypes.Package:
-                    isCopy = d.IsPackageCopyContent; isOnlyContentDir = d.IsPackageCopyContentOnlyContentDir; isOverwrite = d.IsPackageOverwriteExistingContent; source = d.PackageSource; target = d.PackageTarget;
-                    break;
-                case SCCMObjectContainerTypes.Driver:
-                case SCCMObjectContainerTypes.DriverPackage:
-                    isCopy = d.IsDriverCopyContent; isOnlyContentDir = d.IsDriverCopyContentOnlyContentDir; isOverwrite = d.IsDriverOverwriteExistingContent; source = d.DriverSource;
-                    target = type == SCCMObjectContainerTypes.Driver ? d.DriverTarget : d.DriverPackageTarget;
-                    break;
-                case SCCMObjectContainerTypes.OSImage:
-                    isCopy = d.IsOsImageCopyContent; isOnlyContentDir = d.IsOsImageCopyContentOnlyContentDir; isOverwrite = d.IsOsImageOverwriteExistingContent; source = d.OSImageSource; target = d.OSImageTarget;
-                    break;
-                default:
-                    return;
-            }
-            var application = sccmData.Object as SCCM.Automation.ApplicationContainers.SccmApplication;
-            var pathList = (application?.DeploymentTypes.Select(t => t.ContentLocation) ?? new[] { sccmData.Object.SourcePath }).Where(p => !string.IsNullOrEmpty(p)).Distinct().ToList();
-            if (pathList.Count == 0)
-                return;
-            var rootPath = pathList[0].TrimEnd('\\', '/');
-            while (!string.IsNullOrEmpty(rootPath) && pathList.Any(p => !IsPathBelow(p, rootPath)))
-                rootPath = Path.GetDirectoryName(rootPath);
-            if (string.IsNullOrEmpty(rootPath))
-                return;
-            var contentDirectoryName = (sccmData as ApplicationDataContainer)?.ContentDirectoryName ?? (sccmData as ExportPackage)?.ContentDirectoryName;
-            var sourceRootPath = source?.TrimEnd('\\', '/');
-            var targetPath = rootPath;
-            if (isCopy && !string.IsNullOrEmpty(target))
-                targetPath = Path.Combine(target, isOnlyContentDir ? Path.GetFileName(rootPath) : !string.IsNullOrEmpty(contentDirectoryName) ? contentDirectoryName
-                    : !string.IsNullOrEmpty(sourceRootPath) && IsPathBelow(rootPath, sourceRootPath) && rootPath.Length > sourceRootPath.Length ? rootPath.Substring(sourceRootPath.Length + 1) : Path.GetFileName(rootPath));
+            var copySettings = GetCopySettings(type, d);
+            var isCopy = copySettings.copy && !string.IsNullOrEmpty(copySettings.target);
+            var contentDirectoryName = ContentDirectoryNameOf(sccmData);
+            var targetPath = isCopy ? Path.Combine(copySettings.target, contentDirectoryName ?? GetContentDirectoryName(rootPath, copySettings.source)) : rootPath;
             var rename = GetRenameSettings(type, d, true);
             targetPath = RenameContent(targetPath, rename.search, rename.replace, d.IsSearchNameRegex);
             if (isCopy)
-                CopyContentDir(sccmData.Object.Name, !string.IsNullOrEmpty(contentDirectoryName) && !string.IsNullOrEmpty(source) ? Path.Combine(source, contentDirectoryName) : rootPath, targetPath, isOverwrite, isOnlyContentDir, importedPathList, createdPathList);
+                CopyContentDir(sccmData.Object.Name, !string.IsNullOrEmpty(contentDirectoryName) && !string.IsNullOrEmpty(copySettings.source) ? Path.Combine(copySettings.source, contentDirectoryName) : rootPath,
+                    targetPath, copySettings.overwrite, copySettings.onlyContentDir, importedPathList, createdPathList);
             importSettings.SourcePath = targetPath;
             Func<string, string> mapPath = p => IsPathBelow(p, rootPath) ? targetPath + p.Substring(rootPath.Length) : p;
-            if (application == null)
+            if (!(sccmData.Object is SCCM.Automation.ApplicationContainers.SccmApplication application))
                 sccmData.Object.SourcePath = mapPath(sccmData.Object.SourcePath);
             else {
                 application.DeploymentTypes.ForEach(t => t.ContentLocation = mapPath(t.ContentLocation));
@@ -691,7 +790,7 @@ namespace weldeDor.sccmTeleporter.Model {
         private void RollbackImport(List<string> createdPathList) {
             Enumerable.Reverse(m_importedIdList).ToList().ForEach(id => m_sccmProvider.DeleteObject(id));
             Enumerable.Reverse(m_createdFolderList).ToList().ForEach(id => m_sccmObjectContainerNodes.DeleteFolder(id));
-            Enumerable.Reverse(createdPathList).Where(Directory.Exists).ToList().ForEach(p => Directory.Delete(p, true));
+            Enumerable.Reverse(createdPathList).ToList().ForEach(p => { if (Directory.Exists(p)) Directory.Delete(p, true); else if (File.Exists(p)) File.Delete(p); });
             m_importedIdDictionary.Clear();
             m_importedIdList.Clear();
             m_createdFolderList.Clear();
@@ -785,7 +884,34 @@ namespace weldeDor.sccmTeleporter.Model {
             }
             return (null, null);
         }
+        /// <summary>
+        /// copies the content folder <paramref name="sourcePath"/> (its files and subfolders; only the folders if <paramref name="onlyContentDir"/>) into the
+        /// folder <paramref name="targetPath"/>, existing files only if <paramref name="overwrite"/>. <paramref name="exportedPathList"/>: the target folders
+        /// this run wrote (not written again); <paramref name="createdPathList"/>: what it creates (topmost new folders, new files in existing folders)
+        /// </summary>
         private void CopyContentDir(string identifier, string sourcePath, string targetPath, bool overwrite, bool onlyContentDir, List<string> exportedPathList, List<string> createdPathList) {
+            if (exportedPathList.Contains(targetPath, StringComparer.OrdinalIgnoreCase))
+                return;
+            if (!Directory.Exists(sourcePath))
+                throw new DirectoryNotFoundException("The content of " + identifier + " (" + sourcePath + ") does not exist.");
+            var missingPath = targetPath;
+            for (var path = targetPath; !string.IsNullOrEmpty(path) && !Directory.Exists(path); path = Path.GetDirectoryName(path))
+                missingPath = path;
+            if (!Directory.Exists(missingPath))
+                createdPathList.Add(missingPath);
+            Func<string, string> targetOf = p => Path.Combine(targetPath, p.Substring(sourcePath.Length).TrimStart('\\', '/'));
+            Func<string, bool> isNew = p => !Directory.Exists(p) && !File.Exists(p) && !createdPathList.Any(c => IsPathBelow(p, c.TrimEnd('\\', '/')));
+            foreach (var directory in new[] { sourcePath }.Concat(Directory.GetDirectories(sourcePath, "*", SearchOption.AllDirectories)).Select(targetOf)) {
+                if (isNew(directory))
+                    createdPathList.Add(directory);
+                Directory.CreateDirectory(directory);
+            }
+            foreach (var file in onlyContentDir ? new string[0] : Directory.GetFiles(sourcePath, "*", SearchOption.AllDirectories)) {
+                if (isNew(targetOf(file)))
+                    createdPathList.Add(targetOf(file));
+                File.Copy(file, targetOf(file), overwrite);
+            }
+            exportedPathList.Add(targetPath);
         }
         public void CheckLicense() {
             if (!m_license.IsValidated)
