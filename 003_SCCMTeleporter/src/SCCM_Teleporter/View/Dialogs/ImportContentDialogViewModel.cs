@@ -2128,6 +2128,9 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         accessiblePath = Path.GetDirectoryName(accessiblePath);
       pathSummaryData.AccessiblePath = accessiblePath;
       pathSummaryData.IsRead = !string.IsNullOrEmpty(accessiblePath) && Directory.Exists(accessiblePath);
+      pathSummaryData.IsWrite = false;
+      if (pathSummaryData.Type == PathSummaryData.PathType.Source || !pathSummaryData.IsRead)
+        return;
       try
       {
         var testFile = Path.Combine(accessiblePath, Path.GetRandomFileName());
@@ -2137,7 +2140,6 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       }
       catch (Exception)
       {
-        pathSummaryData.IsWrite = false;
       }
     }
 
