@@ -114,6 +114,27 @@ namespace SccmTeleporter.Tests
         }
 
         [Fact]
+        public void AStopAfterTheFirstObjectEndsTheExportWithNothingLeft()
+        {
+            using (var sites = new SampleSites())
+            {
+                var export = Path.Combine(sites.Folder, "Export");
+                var (model, content, data) = Prepare(sites, export);
+                data.IsApplicationCopyContent = true;
+                var stop = new System.Threading.CancellationTokenSource();
+                var copied = false;
+                model.StopToken = stop.Token;
+                model.Progress = m => { if (m.EndsWith("'" + content[1].Name + "'")) { copied = Directory.Exists(export); stop.Cancel(); } };
+
+                model.ExportSccmContentToFile(content, data);
+
+                Assert.True(copied);
+                Assert.IsType<System.OperationCanceledException>(model.LastError);
+                Assert.False(Directory.Exists(export));
+            }
+        }
+
+        [Fact]
         public void AFileThatIsNoContentFileIsRefused()
         {
             var file = Path.GetTempFileName();

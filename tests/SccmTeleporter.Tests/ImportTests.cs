@@ -163,6 +163,29 @@ namespace SccmTeleporter.Tests
         }
 
         [Fact]
+        public void AStopAfterTheFirstObjectWithRollbackLeavesTheTargetSiteAsItWas()
+        {
+            using (var sites = new SampleSites())
+            {
+                var before = SavedTarget();
+                var target = sites.Connect("CM02", ContentControlMode.Import);
+                var content = Content(sites.Connect("CM01"), "Notepad Plus", "Finance Users");
+                var stop = new System.Threading.CancellationTokenSource();
+                var imported = false;
+                target.StopToken = stop.Token;
+                target.Progress = m => { if (m.EndsWith("'Finance Users'")) { imported = content[0].ImportState == ImportState.Imported; stop.Cancel(); } };
+
+                target.ImportSccmContentToSccm(content, new ImportContentData { OnImportError = ErrorBehavior.Rollback });
+
+                Assert.True(imported);
+                Assert.IsType<System.OperationCanceledException>(target.LastError);
+                Assert.Equal(new[] { ImportState.Import, ImportState.Failed }, content.Select(w => w.ImportState).ToArray());
+                Assert.Equal(before.AllObjects.Select(o => o.Id), SavedTarget().AllObjects.Select(o => o.Id));
+                Assert.Equal(before.Folders.Select(f => f.ContainerNodeID), SavedTarget().Folders.Select(f => f.ContainerNodeID));
+            }
+        }
+
+        [Fact]
         public void ImportSettingsRoundTripThroughTheirXmlFile()
         {
             using (var sites = new SampleSites())

@@ -273,7 +273,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             {
                 if (m_exportContentDialog == null)
                 {
-                    m_exportContentDialog = new ExportContentDialog { DataContext = new ExportContentDialogViewModel { SccmModel = m_sccmModel, ShowFileSelection = true }, Owner = Application.Current?.MainWindow };
+                    m_exportContentDialog = new ExportContentDialog { DataContext = new ExportContentDialogViewModel { SccmModel = m_sccmModel, ShowFileSelection = true, ContentControlViewModel = this }, Owner = Application.Current?.MainWindow };
                     m_exportContentDialog.Closed += (sender, e) => m_exportContentDialog = null;
                     m_exportContentDialog.Show();
                 }
@@ -658,6 +658,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             var importContentDialogViewModel = new ImportContentDialogViewModel();
             importContentDialogViewModel.SetContent(SelectedContentItem);
             importContentDialogViewModel.SccmModel = m_sccmModel;
+            importContentDialogViewModel.ContentControlViewModel = this;
             importContentDialogViewModel.ShowSummary();
             var importContentDialog = new ImportContentDialog { DataContext = importContentDialogViewModel, Owner = Application.Current?.MainWindow };
             importContentDialogViewModel.Closed += (s, e) => importContentDialog.Close();
@@ -967,6 +968,33 @@ namespace weldeDor.sccmTeleporter.View.Controls
             // callback if the user selects to terminate the timeout.
             if (tokenSource.IsCancellationRequested == false)
                 tokenSource.Cancel();
+        }
+
+        /// <summary>
+        /// Runs a long action of the pane's model (load, export, import) under the progress dialog: the pane's Stop and the dialog's Cancel ask the
+        /// model to stop (it checks before each object), the model's progress messages show in the dialog while the dispatcher does its work.
+        /// </summary>
+        public void RunStoppableAction(string title, string message, Action action)
+        {
+            var cancellationTokenSource = new CancellationTokenSource();
+            var progressViewModel = new ProgressViewModel(title, message, m_stopActionDelegate = delegate { CancelAction(cancellationTokenSource); });
+            var progressDialog = new ProgressDialog(progressViewModel);
+            m_sccmModel.StopToken = cancellationTokenSource.Token;
+            m_sccmModel.Progress = m => { progressViewModel.Message = m; DispatcherHelper.DoEvents(); };
+
+            var task = Task.Factory.StartNew(action, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
+            task.ContinueWith(t =>
+            {
+                m_stopActionDelegate = null;
+                m_sccmModel.StopToken = CancellationToken.None;
+                m_sccmModel.Progress = null;
+                progressDialog.Close();
+            }, TaskScheduler.FromCurrentSynchronizationContext());
+
+            // at this point the action has ended and the dialog is closed.
+            progressDialog.ShowDialog();
+            if (task.IsFaulted)
+                throw task.Exception.InnerException;
         }
         #endregion
         public void FirePropertyChangedAndDoOtherStuffForSccmConnectionRelated()

@@ -1279,6 +1279,11 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         public TeleporterModel TeleporterModel { get; } = new TeleporterModel();
 
         /// <summary>
+        /// Gets or sets the pane that opened the dialog (it runs the export / import under its progress dialog and Stop).
+        /// </summary>
+        public weldeDor.sccmTeleporter.View.Controls.ContentControlViewModel ContentControlViewModel { get; set; }
+
+        /// <summary>
         /// Gets whether the dialog has content.
         /// </summary>
         public bool HasItems

@@ -142,7 +142,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         {
             MessageStatus = "Start exporting content...";
             UpdateContentSettings();
-            TeleporterModel.ExportContent(m_exportContentData);
+            ContentControlViewModel.RunStoppableAction(Strings.Export, $"{Strings.Exporting} {Strings.SelectedContent}...", () => TeleporterModel.ExportContent(m_exportContentData));
             MessageStatus = SccmModel.LastError?.Message ?? $"{Strings.Export} {Strings.CompletedSuccessful}: {File}";
         }
     }

@@ -1903,10 +1903,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
     {
       UpdateContentSettings();
       SccmModel.ImportContentData = ImportContentData;
-      using (new CursorHandler())
-      {
-        SccmModel.ImportSccmContentToSccm(ContentList, ImportContentData);
-      }
+      ContentControlViewModel.RunStoppableAction("Import", Strings.TransferContent, () => SccmModel.ImportSccmContentToSccm(ContentList, ImportContentData));
       m_networkConnectionList?.ForEach(c => c.Dispose());
       var failedCount = ContentList.Count(c => c.ImportState == SCCM.Automation.ImportState.Failed);
       MessageStatus = SccmModel.LastError == null ? "Import completed successfully." : $"Import finished with {failedCount} error(s): {SccmModel.LastError.Message}";

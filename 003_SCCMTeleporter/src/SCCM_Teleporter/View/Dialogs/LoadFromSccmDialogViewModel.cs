@@ -406,7 +406,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         /// </summary>
         private void OnOk()
         {
-            MessageStatus = SccmModel.RunSccmWebOperation(() => DisplayContent = SccmModel.GetSccmContent(m_allFilterList.ToList()));
+            ContentControlViewModel.RunStoppableAction(Strings.Loading, Strings.LoadingdataFromSCCM, () => MessageStatus = SccmModel.RunSccmWebOperation(() => DisplayContent = SccmModel.GetSccmContent(m_allFilterList.ToList())));
             if (SccmModel.LastError == null)
                 Close();
         }

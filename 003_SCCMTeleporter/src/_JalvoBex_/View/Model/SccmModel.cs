@@ -81,6 +81,14 @@ namespace weldeDor.sccmTeleporter.Model {
         /// collects what the export did (file written, content folders copied); null: nothing collected
         /// </summary>
         public DataCollector DataCollector { get; set; }
+        /// <summary>
+        /// stop request of the running load, export or import (the caller sets it and cancels its source), checked before each object and copied file
+        /// </summary>
+        public System.Threading.CancellationToken StopToken { get; set; }
+        /// <summary>
+        /// told what the running load, export or import does next, before each object and copied file (the UI shows it and lets its dispatcher work)
+        /// </summary>
+        public Action<string> Progress { get; set; }
 
 		#endregion
         #region readonly Properties
@@ -273,6 +281,13 @@ namespace weldeDor.sccmTeleporter.Model {
             }
         }
         /// <summary>
+        /// tells <see cref="Progress"/> the next step, then throws <see cref="OperationCanceledException"/> if <see cref="StopToken"/> asks for a stop
+        /// </summary>
+        private void CheckStop(string message) {
+            Progress?.Invoke(message);
+            StopToken.ThrowIfCancellationRequested();
+        }
+        /// <summary>
         /// loads the filters (<see cref="LoadSettingsMode.LoadFromSccm"/>) or the export settings from an XML file
         /// </summary>
         public bool LoadSettings(string file, LoadSettingsMode mode) {
@@ -369,9 +384,9 @@ namespace weldeDor.sccmTeleporter.Model {
         public List<SccmDataWrapper> GetSccmContent(SCCMObjectContainerTypes sccmType) => m_sccmProvider.GetObjects(sccmType).Select(o => new SccmDataWrapper(o)).ToList();
 
         /// <summary>
-        /// the objects on the site that pass <paramref name="filterList"/> (per type the filters name)
+        /// the objects on the site that pass <paramref name="filterList"/> (per type the filters name); a stop (<see cref="StopToken"/>) throws, nothing is returned
         /// </summary>
-        public List<SccmDataWrapper> GetSccmContent(List<Filter> filterList) => m_sccmProvider.GetObjects(filterList).Select(o => new SccmDataWrapper(o)).ToList();
+        public List<SccmDataWrapper> GetSccmContent(List<Filter> filterList) => m_sccmProvider.GetObjects(filterList).Select(o => { CheckStop("Loading " + o.ObjectContainerType + " '" + o.Name + "'"); return new SccmDataWrapper(o); }).ToList();
 
         private void InitDistributionPointGroups() {
             m_sccmDistributionPointGroupList = new List<SccmDistributionPointGroup> { NoneDistributionPointGroup };
@@ -427,7 +442,8 @@ namespace weldeDor.sccmTeleporter.Model {
         /// <summary>
         /// writes the lines (with their export data) to the content file of <paramref name="exportContentData"/> and copies the content folders of
         /// their applications, packages, drivers, driver packages and OS images (also those their task sequences reference) as its settings say.
-        /// On an error what the export created is removed (the error: <see cref="LastError"/>)
+        /// On an error or a stop (<see cref="StopToken"/>, checked before each object and copied file) what the export created is removed and no file
+        /// is written (the error: <see cref="LastError"/>)
         /// </summary>
         public void ExportSccmContentToFile(List<SccmDataWrapper> contentList, ExportContentData exportContentData) {
             var exportedPathList = new List<string>();
@@ -436,6 +452,7 @@ namespace weldeDor.sccmTeleporter.Model {
                 try {
                     var teleporterDataContainer = new weldeDor.sccmTeleporter.DataContainer.TeleporterDataContainer();
                     foreach (var sccmDataWrapper in contentList) {
+                        CheckStop("Exporting " + sccmDataWrapper.ObjectType + " '" + sccmDataWrapper.Name + "'");
                         GetExtendenObjectData(sccmDataWrapper);
                         if (sccmDataWrapper.Data is TaskSequenceDataContainer)
                             ExportTaskSequenceContent(sccmDataWrapper, exportedPathList, exportContentData, true, createdPathList);
@@ -551,6 +568,8 @@ namespace weldeDor.sccmTeleporter.Model {
         /// imports the lines to import (ImportState Import or Failed) into the connected site by the rules of <paramref name="importContentData"/>:
         /// names, folders, content copy, collections, deployments, DP group, owner, duplicate drivers. On an error the import rolls back all it
         /// created (OnImportError Rollback) or goes on (Continue). The lines tell their result (ImportState, OperationState), <see cref="LastError"/> the last error.
+        /// A stop (<see cref="StopToken"/>, checked before each line and copied file) counts as an error of the line it meets (Failed, "canceled"):
+        /// Rollback removes all this import created, Continue keeps what is done; either way the import ends there (the lines after it are left as they are).
         /// </summary>
         public void ImportSccmContentToSccm(List<SccmDataWrapper> contentList, ImportContentData importContentData) {
             var importList = contentList.Where(w => w.ImportState == ImportState.Import || w.ImportState == ImportState.Failed).OrderBy(w => Array.IndexOf(importOrder, SccmObjectTypes.Normalize(w.ObjectType))).ToList();
@@ -566,6 +585,7 @@ namespace weldeDor.sccmTeleporter.Model {
             LastError = null;
             foreach (var wrapper in importList) {
                 try {
+                    CheckStop("Importing " + wrapper.ObjectType + " '" + wrapper.Name + "'");
                     if (incompatibleList.Contains(wrapper))
                         throw new NotSupportedException("Site " + SiteCode + " (release " + m_sccmProvider.Version.CurrentVersion.Version + ") cannot take " + wrapper.ObjectType + " '" + wrapper.Name + "'.");
                     var importedId = ImportSccmData(wrapper.Data, null, importContentData, importedPathList, createdPathList);
@@ -588,6 +608,8 @@ namespace weldeDor.sccmTeleporter.Model {
                         }
                         break;
                     }
+                    if (ex is OperationCanceledException)
+                        break;
                 }
             }
             m_userCollections = null;
@@ -907,6 +929,7 @@ namespace weldeDor.sccmTeleporter.Model {
                 Directory.CreateDirectory(directory);
             }
             foreach (var file in onlyContentDir ? new string[0] : Directory.GetFiles(sourcePath, "*", SearchOption.AllDirectories)) {
+                CheckStop("Copying " + file);
                 if (isNew(targetOf(file)))
                     createdPathList.Add(targetOf(file));
                 File.Copy(file, targetOf(file), overwrite);
