@@ -32,7 +32,7 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
 			TypedText = typedText;
 		}
 
-		/// <summary>The text the change inserted (empty when text was only removed).</summary>
+		/// <summary>The text the change inserted by typing (empty when text was only removed; null when Text was set, not typed).</summary>
 		public string TypedText { get; }
 	}
 
@@ -49,10 +49,21 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
 
 		public event EventHandler<EditorSnapshotChangedEventArgs> DocumentTextChanged;
 
+		private bool m_isTextSet;
+
+		/// <summary>Notes while Text is set (by a binding or code): that change is not typed.</summary>
+		protected override void OnPropertyChanged(System.Windows.DependencyPropertyChangedEventArgs e)
+		{
+			bool isTextSet = m_isTextSet;
+			m_isTextSet |= e.Property == TextProperty;
+			try { base.OnPropertyChanged(e); }
+			finally { m_isTextSet = isTextSet; }
+		}
+
 		protected override void OnTextChanged(TextChangedEventArgs e)
 		{
 			base.OnTextChanged(e);
-			string typed = string.Concat(e.Changes.Where(c => c.AddedLength > 0).Select(c => Text.Substring(c.Offset, c.AddedLength)));
+			string typed = m_isTextSet ? null : string.Concat(e.Changes.Where(c => c.AddedLength > 0).Select(c => Text.Substring(c.Offset, c.AddedLength)));
 			DocumentTextChanged?.Invoke(this, new EditorSnapshotChangedEventArgs(typed));
 		}
 

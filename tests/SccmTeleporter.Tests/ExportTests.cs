@@ -72,6 +72,21 @@ namespace SccmTeleporter.Tests
         }
 
         [Fact]
+        public void SavingAddsTheCollectionsThatIncludeRulesName()
+        {
+            using (var sites = new SampleSites())
+            {
+                var model = sites.Connect("CM01");
+                var contentItem = new ContentItem("Save");
+                contentItem.ReplaceImportContent(model.GetSccmContent(SCCMObjectContainerTypes.DeviceCollection).Where(w => w.Name == "Pilot Workstations"), null, ContentItemType.Collection);
+
+                model.ResolveCollectionIncludeExcludeRelations(model.SiteCode, contentItem, false);
+
+                Assert.Equal(new[] { "Pilot Workstations", "All Workstations" }, contentItem.ItemList.Select(w => w.Name));
+            }
+        }
+
+        [Fact]
         public void OnlyContentDirCopiesTheFoldersWithoutFiles()
         {
             using (var sites = new SampleSites())

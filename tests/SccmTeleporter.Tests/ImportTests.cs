@@ -120,6 +120,20 @@ namespace SccmTeleporter.Tests
             }
         }
 
+        [Fact]
+        public void ADriverGoesIntoTheDriverPackageItsTaskSequenceBrings()
+        {
+            using (var sites = new SampleSites())
+            {
+                var target = sites.Connect("CM02", ContentControlMode.Import);
+
+                target.ImportSccmContentToSccm(Content(sites.Connect("CM01"), "Intel Ethernet Connection", "Deploy Windows 11"), new ImportContentData());
+
+                var site = SavedTarget();
+                Assert.Equal(new[] { site.Packages.Single(p => p.Name == "Dell Latitude Drivers").Id }, site.Drivers.Single().DriverPackages);
+            }
+        }
+
         /// <summary>imports an application (folders created, content copied), a collection the site refuses (its included collection is missing) and a user collection</summary>
         private static List<SccmDataWrapper> ImportWithAnError(SampleSites sites, ErrorBehavior onImportError, string contentTarget)
         {

@@ -54,6 +54,14 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 				(this.DataContext as BasicContentDialogViewModel)?.SetContent(contentItem);
 			}));
 		}
+
+		/// <summary>
+		/// The dialog is not modal (its IsCancel button closes dialogs only): the button closes it.
+		/// </summary>
+		private void CloseButton_Click(object sender, System.Windows.RoutedEventArgs e)
+		{
+			this.Close();
+		}
 	}
 
 	/// <summary>

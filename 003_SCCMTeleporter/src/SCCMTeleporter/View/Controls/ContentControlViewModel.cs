@@ -654,6 +654,11 @@ namespace weldeDor.sccmTeleporter.View.Controls
             if (SelectedContentItem == null || !SelectedContentItem.ItemList.Any())
                 return;
 
+            // the import (its folder and collection pickers too) needs the target site: connect first, as loading from SCCM does.
+            ShowConnectDialog();
+            if (!m_sccmModel.IsConnected)
+                return;
+
             // the import dialog shows the content with the site's last import settings and imports it into the connected site.
             var importContentDialogViewModel = new ImportContentDialogViewModel();
             importContentDialogViewModel.SetContent(SelectedContentItem);

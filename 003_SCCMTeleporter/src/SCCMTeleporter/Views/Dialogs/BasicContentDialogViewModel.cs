@@ -1703,6 +1703,10 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             string property = "";
             string initailDirectory = "";
             bool previousReadOnly = false;
+            if (o is string)
+            {
+                o = new object[] { o, null };
+            }
             if (o is object[])
             {
                 property = (string)((object[])o)[0];

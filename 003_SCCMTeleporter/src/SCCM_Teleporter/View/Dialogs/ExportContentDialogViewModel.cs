@@ -113,7 +113,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             fd.InitialDirectory = SccmModel.WorkingDirectory;
             if (fd.ShowDialog() == true)
                 if (!SccmModel.LoadSettings(fd.FileName, LoadSettingsMode.ExportContent))
-                    throw new Exception(SccmModel.LastError.Message);
+                    MessageStatus = SccmModel.LastError.Message;
                 else
                     SccmModel = SccmModel;
         }
@@ -134,7 +134,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
                 ph = sd.FileName;
                 UpdateContentSettings();
                 if (!SccmModel.SaveSettings(ph, WriteSettingsMode.Project))
-                    throw new Exception(SccmModel.LastError.Message);
+                    MessageStatus = SccmModel.LastError.Message;
             }
         }
 

@@ -26,9 +26,9 @@ namespace weldeDor.sccmTeleporter.Model {
         public static AppDataFile AppDataFile = new AppDataFile("");
         private static readonly SccmDistributionPointGroup noneDistributionPointGroup = new SccmDistributionPointGroup(Guid.Empty, "n.a.", string.Empty);
         private static XDocument compatibilityXml;
-        // order of an import: content before what uses it, deployments before the remaining collections (theirs follow the deployed type's rules)
-        private static readonly SCCMObjectContainerTypes[] importOrder = { SCCMObjectContainerTypes.Package, SCCMObjectContainerTypes.DriverPackage, SCCMObjectContainerTypes.OSImage, SCCMObjectContainerTypes.Driver,
-            SCCMObjectContainerTypes.Application, SCCMObjectContainerTypes.TaskSequence, SCCMObjectContainerTypes.Deployment, SCCMObjectContainerTypes.DeviceCollection, SCCMObjectContainerTypes.UserCollection };
+        // order of an import: content before what uses it, drivers after the driver packages (also those task sequences bring), deployments before the remaining collections (theirs follow the deployed type's rules)
+        private static readonly SCCMObjectContainerTypes[] importOrder = { SCCMObjectContainerTypes.Package, SCCMObjectContainerTypes.DriverPackage, SCCMObjectContainerTypes.OSImage,
+            SCCMObjectContainerTypes.Application, SCCMObjectContainerTypes.TaskSequence, SCCMObjectContainerTypes.Driver, SCCMObjectContainerTypes.Deployment, SCCMObjectContainerTypes.DeviceCollection, SCCMObjectContainerTypes.UserCollection };
         #endregion
         #region Properties
 
@@ -320,7 +320,7 @@ namespace weldeDor.sccmTeleporter.Model {
         /// <paramref name="siteCode"/>), recursively if <paramref name="recursive"/>
         /// </summary>
         public void ResolveCollectionIncludeExcludeRelations(string siteCode, ContentItem contentItem, bool recursive) {
-            if (contentItem == null || !IsConnected || siteCode != SiteCode)
+            if (contentItem == null || m_sccmProvider?.IsConnected != true || siteCode != SiteCode)
                 return;
             var collections = contentItem.ItemList.Select(w => w.SCCMObject).OfType<SCCM.Automation.SccmCollection>().ToList();
             for (var i = 0; i < collections.Count; i++) {
