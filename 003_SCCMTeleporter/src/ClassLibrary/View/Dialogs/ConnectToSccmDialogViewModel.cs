@@ -45,7 +45,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 		SccmModel m_sccmModel;
 
 		ContentControlViewModel m_contentControlViewModel;
-		public SccmModel SccmModel { get { return this.m_sccmModel; } set { this.m_sccmModel = value; } }
+		public SccmModel SccmModel { get { return this.m_sccmModel; } set { this.m_sccmModel = value; this.m_user = value.SccmUser; } }
 		public ContentControlViewModel ContentControlViewModel { get { return this.m_contentControlViewModel; } set { this.m_contentControlViewModel = value; } }
 
 
