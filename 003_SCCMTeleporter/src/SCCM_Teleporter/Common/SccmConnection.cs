@@ -29,7 +29,7 @@ namespace weldeDor.sccmTeleporter.Common
             var passwords = connections.Select(c => c.SccmPassword).ToList();
             try
             {
-                connections.ForEach(c => c.SccmPassword = string.IsNullOrEmpty(c.SccmPassword) ? c.SccmPassword : Helper.EncryptString(Helper.ToSecureString(c.SccmPassword)));
+                connections.ForEach(c => c.SccmPassword = EncryptPassword(c.SccmPassword));
                 Directory.CreateDirectory(m_connectionFile.DirectoryPath);
                 using (var stream = File.Create(m_connectionFile.FilePath))
                 {
@@ -41,6 +41,22 @@ namespace weldeDor.sccmTeleporter.Common
                 for (var i = 0; i < connections.Count; i++)
                     connections[i].SccmPassword = passwords[i];
             }
+        }
+
+        /// <summary>
+        /// The password encrypted for the user (an empty one stays as it is).
+        /// </summary>
+        public static string EncryptPassword(string password)
+        {
+            return string.IsNullOrEmpty(password) ? password : Helper.EncryptString(Helper.ToSecureString(password));
+        }
+
+        /// <summary>
+        /// The password <see cref="EncryptPassword"/> encrypted (an empty one stays as it is).
+        /// </summary>
+        public static string DecryptPassword(string password)
+        {
+            return string.IsNullOrEmpty(password) ? password : Helper.ToInsecureString(Helper.DecryptString(password));
         }
 
         /// <summary>
@@ -57,7 +73,7 @@ namespace weldeDor.sccmTeleporter.Common
                 connections = (List<SccmConnectionData>)m_serializer.Deserialize(stream);
             }
             if (!ShowEncryptedPasswords)
-                connections.ForEach(c => c.SccmPassword = string.IsNullOrEmpty(c.SccmPassword) ? c.SccmPassword : Helper.ToInsecureString(Helper.DecryptString(c.SccmPassword)));
+                connections.ForEach(c => c.SccmPassword = DecryptPassword(c.SccmPassword));
             return connections;
         }
     }

@@ -466,7 +466,7 @@ namespace weldeDor.sccmTeleporter.Model {
                     DataCollector?.Add(contentList.Count + " objects written to " + exportContentData.File + ".");
                 }
                 catch {
-                    Enumerable.Reverse(createdPathList).ToList().ForEach(p => { if (Directory.Exists(p)) Directory.Delete(p, true); else if (File.Exists(p)) File.Delete(p); });
+                    DeleteCreatedPaths(createdPathList);
                     throw;
                 }
             });
@@ -804,6 +804,12 @@ namespace weldeDor.sccmTeleporter.Model {
                 application.IconSourcePath = mapPath(application.IconSourcePath);
             }
         }
+        /// <summary>
+        /// removes what an export or import created (the paths of <paramref name="createdPathList"/>, last first)
+        /// </summary>
+        private static void DeleteCreatedPaths(List<string> createdPathList) {
+            Enumerable.Reverse(createdPathList).ToList().ForEach(p => { if (Directory.Exists(p)) Directory.Delete(p, true); else if (File.Exists(p)) File.Delete(p); });
+        }
         private static bool IsPathBelow(string path, string rootPath) => path != null && (string.Equals(path.TrimEnd('\\', '/'), rootPath, StringComparison.OrdinalIgnoreCase)
             || path.StartsWith(rootPath + "\\", StringComparison.OrdinalIgnoreCase) || path.StartsWith(rootPath + "/", StringComparison.OrdinalIgnoreCase));
         /// <summary>
@@ -812,7 +818,7 @@ namespace weldeDor.sccmTeleporter.Model {
         private void RollbackImport(List<string> createdPathList) {
             Enumerable.Reverse(m_importedIdList).ToList().ForEach(id => m_sccmProvider.DeleteObject(id));
             Enumerable.Reverse(m_createdFolderList).ToList().ForEach(id => m_sccmObjectContainerNodes.DeleteFolder(id));
-            Enumerable.Reverse(createdPathList).ToList().ForEach(p => { if (Directory.Exists(p)) Directory.Delete(p, true); else if (File.Exists(p)) File.Delete(p); });
+            DeleteCreatedPaths(createdPathList);
             m_importedIdDictionary.Clear();
             m_importedIdList.Clear();
             m_createdFolderList.Clear();

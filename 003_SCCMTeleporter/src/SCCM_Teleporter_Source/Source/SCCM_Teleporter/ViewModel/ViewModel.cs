@@ -15,6 +15,7 @@ using SCCM.Automation.ConfigurationManagerConnector;
 using SCCM.Automation.Logging;
 using SCCM.Automation.UserSettings;
 using SCCMTeleporter.Properties;
+using weldeDor.sccmTeleporter.Common;
 using weldeDor.sccmTeleporter.Log;
 using weldeDor.sccmTeleporter.Model.Translation;
 using weldeDor.sccmTeleporter.View.Controls;
@@ -258,7 +259,7 @@ namespace weldeDor.sccmTeleporter
             SccmModel sccmModel = viewModel.SccmModel;
             try
             {
-                string password = string.IsNullOrEmpty(connectionData.SccmPassword) ? connectionData.SccmPassword : Helper.ToInsecureString(Helper.DecryptString(connectionData.SccmPassword));
+                string password = SccmConnection.DecryptPassword(connectionData.SccmPassword);
                 sccmModel.UncShare = connectionData.UncShare;
                 sccmModel.Connect(connectionData.SccmServer, connectionData.SccmUser, password, viewModel.ControlMode);
                 viewModel.UpdateSccmModel(sccmModel);
@@ -287,7 +288,7 @@ namespace weldeDor.sccmTeleporter
                     Name = sccmModel.SiteName,
                     SccmServer = sccmModel.SiteServer,
                     SccmUser = sccmModel.SccmUser,
-                    SccmPassword = string.IsNullOrEmpty(sccmModel.SccmPassword) ? sccmModel.SccmPassword : Helper.EncryptString(Helper.ToSecureString(sccmModel.SccmPassword)),
+                    SccmPassword = SccmConnection.EncryptPassword(sccmModel.SccmPassword),
                     SelectedContextType = sccmModel.CredentialType,
                     UncShare = sccmModel.UncShare,
                     SiteCode = sccmModel.SiteCode
