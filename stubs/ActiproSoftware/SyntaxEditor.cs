@@ -1,5 +1,5 @@
-// Stand-in for Actipro SyntaxEditor for WPF: SyntaxEditor as a WPF TextBox (Text, Document.Text, DocumentTextChanged)
-// and an IntelliPrompt completion list shown in a popup under the caret.
+// Stand-in for Actipro SyntaxEditor for WPF: SyntaxEditor as a WPF TextBox (Text, DocumentTextChanged)
+// and an IntelliPrompt completion list shown in a popup under the caret; the keyboard stays in the editor.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,15 +16,6 @@ using ActiproSoftware.Windows.Controls.SyntaxEditor;
 
 namespace ActiproSoftware.Text
 {
-	/// <summary>The text an editor holds.</summary>
-	public interface ITextDocument
-	{
-		string Text { get; set; }
-	}
-}
-
-namespace ActiproSoftware.Windows.Controls.SyntaxEditor
-{
 	public class EditorSnapshotChangedEventArgs : EventArgs
 	{
 		public EditorSnapshotChangedEventArgs(string typedText)
@@ -35,17 +26,17 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
 		/// <summary>The text the change inserted by typing (empty when text was only removed; null when Text was set, not typed).</summary>
 		public string TypedText { get; }
 	}
+}
 
+namespace ActiproSoftware.Windows.Controls.SyntaxEditor
+{
 	/// <summary>Plain text editor in a fixed-width font.</summary>
 	public class SyntaxEditor : TextBox
 	{
 		public SyntaxEditor()
 		{
 			FontFamily = new FontFamily("Consolas, Courier New");
-			Document = new EditorDocument(this);
 		}
-
-		public ITextDocument Document { get; }
 
 		public event EventHandler<EditorSnapshotChangedEventArgs> DocumentTextChanged;
 
@@ -66,22 +57,6 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
 			string typed = m_isTextSet ? null : string.Concat(e.Changes.Where(c => c.AddedLength > 0).Select(c => Text.Substring(c.Offset, c.AddedLength)));
 			DocumentTextChanged?.Invoke(this, new EditorSnapshotChangedEventArgs(typed));
 		}
-
-		private class EditorDocument : ITextDocument
-		{
-			private readonly TextBox m_editor;
-
-			public EditorDocument(TextBox editor)
-			{
-				m_editor = editor;
-			}
-
-			public string Text
-			{
-				get { return m_editor.Text; }
-				set { m_editor.Text = value; }
-			}
-		}
 	}
 }
 
@@ -101,14 +76,18 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementa
 		public override string ToString() => Text;
 	}
 
-	/// <summary>List of completion items; the picked one (Enter or double-click) is inserted at the editor's caret.</summary>
+	/// <summary>
+	/// List of completion items under the caret; the editor keeps the keyboard: Up/Down choose, Enter, Tab or a double-click picks,
+	/// Escape or any other key closes the list (the key goes to the editor). The picked item takes the place of the part of it that
+	/// stands before the caret (typed so far), else it is inserted there.
+	/// </summary>
 	public class CompletionSession
 	{
 		public List<CompletionItem> Items { get; } = new List<CompletionItem>();
 
 		public void Open(SyntaxEditor editor)
 		{
-			var list = new ListBox { ItemsSource = Items, MaxHeight = 200, SelectedIndex = 0 };
+			var list = new ListBox { ItemsSource = Items, MaxHeight = 200, SelectedIndex = 0, Focusable = false };
 			var popup = new Popup
 			{
 				Child = list, PlacementTarget = editor, Placement = PlacementMode.Bottom, StaysOpen = false,
@@ -118,22 +97,34 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementa
 			{
 				if (list.SelectedItem is CompletionItem item)
 				{
-					int caret = editor.CaretIndex;
-					editor.Text = editor.Text.Insert(caret, item.Text);
-					editor.CaretIndex = caret + item.Text.Length;
+					string before = editor.Text.Substring(0, editor.CaretIndex);
+					int typed = Enumerable.Range(0, Math.Min(before.Length, item.Text.Length) + 1).Last(n => before.EndsWith(item.Text.Substring(0, n), StringComparison.OrdinalIgnoreCase));
+					editor.Text = before.Substring(0, before.Length - typed) + item.Text + editor.Text.Substring(before.Length);
+					editor.CaretIndex = before.Length - typed + item.Text.Length;
 				}
 				popup.IsOpen = false;
 				editor.Focus();
 			};
-			list.MouseDoubleClick += (s, e) => commit();
-			list.KeyDown += (s, e) =>
+			KeyEventHandler keyDown = (s, e) =>
 			{
-				if (e.Key == Key.Enter)
+				if (e.Key == Key.Down || e.Key == Key.Up)
+					list.SelectedIndex = Math.Max(0, Math.Min(Items.Count - 1, list.SelectedIndex + (e.Key == Key.Down ? 1 : -1)));
+				else if (e.Key == Key.Enter || e.Key == Key.Tab)
 					commit();
-				else if (e.Key == Key.Escape)
+				else
+				{
 					popup.IsOpen = false;
+					editor.Focus();
+					e.Handled = e.Key == Key.Escape;
+					return;
+				}
+				list.ScrollIntoView(list.SelectedItem);
+				e.Handled = true;
 			};
-			list.Loaded += (s, e) => list.Focus();
+			editor.PreviewKeyDown += keyDown;
+			list.PreviewKeyDown += keyDown;
+			popup.Closed += (s, e) => editor.PreviewKeyDown -= keyDown;
+			list.MouseDoubleClick += (s, e) => commit();
 			popup.IsOpen = true;
 		}
 	}

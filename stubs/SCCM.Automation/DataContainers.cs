@@ -24,7 +24,7 @@ namespace SCCM.Automation.DataContainer.Interfaces
 namespace SCCM.Automation.DataContainer
 {
     /// <summary>
-    /// How one object is imported; filled by the caller, <see cref="ImportedId"/> by the import.
+    /// How one object is imported; filled by the caller.
     /// </summary>
     [Serializable]
     public class ObjectImportSettings
@@ -48,8 +48,6 @@ namespace SCCM.Automation.DataContainer
         public bool IsImportQueryRules { get; set; } = true;
         public bool IsImportDirectRules { get; set; } = true;
         public bool IsDuplicateAllowed { get; set; }
-        /// <summary>Id the target site gave the imported object (for references and rollback).</summary>
-        public string ImportedId { get; set; }
     }
 
     /// <summary>
@@ -149,6 +147,8 @@ namespace SCCM.Automation
         public ISCCMData Data { get; set; }
         public bool IsExtendedDataLoaded => Data != null;
         public string Id => SCCMObject?.Id;
+        /// <summary>The id again, as the grid's ContentID column (the export of selected lines filters by it).</summary>
+        public string ContentID => Id;
         public string Name => SCCMObject?.Name;
         public string DisplayName => SCCMObject?.DisplayName;
         public SCCMObjectContainerTypes ObjectType => SCCMObject.ObjectContainerType;

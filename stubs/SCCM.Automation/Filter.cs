@@ -200,8 +200,8 @@ namespace SCCM.Automation.Filter
         [XmlAttribute] public string Name { get; set; }
         [XmlAttribute] public uint ParentContainerNodeID { get; set; }
         [XmlAttribute] public SCCMObjectContainerTypes ObjectType { get; set; }
-        /// <summary>Path below the type's root, e.g. "Tools\Editors"; set by the provider.</summary>
-        [XmlIgnore] public string Path { get; set; }
+        /// <summary>Path below the type's root, e.g. "Tools\Editors"; set by the provider, saved with the settings that name the folder.</summary>
+        [XmlAttribute] public string Path { get; set; }
         /// <summary>Child folders, for a folder tree the caller builds.</summary>
         [XmlIgnore] public List<SccmFolder> SubFolders { get; set; } = new List<SccmFolder>();
 

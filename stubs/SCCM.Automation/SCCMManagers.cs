@@ -1,6 +1,6 @@
-// Stand-in for the SCCM.Automation library: the manager classes, each over one SCCMProvider. They list,
-// find, filter, create and delete the site's objects of their kind, its folders, DP groups, categories
-// and the connected user's rights. Objects handed out are copies; Create and Delete save the site file.
+// Stand-in for the SCCM.Automation library: the manager classes, each over one SCCMProvider. They list and
+// find the site's objects of their kind, create and delete its folders, give its DP groups (and distribute to
+// them), categories and the connected user's rights. Objects handed out are copies; changes save the site file.
 
 using System;
 using System.Collections.Generic;
@@ -32,20 +32,8 @@ namespace SCCM.Automation
         /// <summary>All objects of <paramref name="type"/> (e.g. SCCMPackages: Package, DriverPackage, OSImage).</summary>
         public List<T> GetAll(SCCMObjectContainerTypes type) => m_provider.GetObjects(type).OfType<T>().ToList();
 
-        /// <summary>The objects that pass the filters (see Filter.IsMatch).</summary>
-        public List<T> Get(List<Filter.Filter> filters) => m_provider.GetObjects(m_type, filters).OfType<T>().ToList();
-
-        /// <summary>The object with this id, or null.</summary>
-        public T Get(string id) => m_provider.GetObject(id) as T;
-
         /// <summary>The first object with this name (without case), or null.</summary>
         public T GetByName(string name) => GetAll().FirstOrDefault(o => string.Equals(o.Name, name, StringComparison.OrdinalIgnoreCase));
-
-        /// <summary>Creates a copy of <paramref name="sccmObject"/> with a new id (see SCCMProvider.CreateObject).</summary>
-        public T Create(T sccmObject) => (T)m_provider.CreateObject(sccmObject);
-
-        /// <summary>Deletes the object with this id; false if there is none.</summary>
-        public bool Delete(string id) => m_provider.DeleteObject(id);
     }
 
     /// <summary>Applications (ApplicationContainers.SccmApplication).</summary>
@@ -112,54 +100,20 @@ namespace SCCM.Automation
             GetAll().Where(c => c.CollectionType == type && (folderId == null || c.FolderId == folderId)).ToList();
     }
 
-    /// <summary>Deployments.</summary>
-    public class SCCMDeployments : SCCMObjectManager<SccmDeployment>
-    {
-        public SCCMDeployments(SCCMProvider provider) : base(provider, SCCMObjectContainerTypes.Deployment) { }
-
-        /// <summary>The deployments of one object.</summary>
-        public List<SccmDeployment> GetDeployments(string targetId) => GetAll().Where(d => d.TargetId == targetId).ToList();
-    }
-
     /// <summary>
-    /// Objects that have content (applications, packages, driver packages, OS images, drivers).
+    /// Objects that have content (applications, packages, driver packages, OS images, drivers); the teleporter creates it, calls nothing of it.
     /// </summary>
     public class SCCMContentPackages
     {
-        private readonly SCCMProvider m_provider;
-
-        public SCCMContentPackages(SCCMProvider provider) { m_provider = provider; }
-
-        public List<SccmObject> GetContentObjects() =>
-            new[] { SCCMObjectContainerTypes.Application, SCCMObjectContainerTypes.Package, SCCMObjectContainerTypes.DriverPackage, SCCMObjectContainerTypes.OSImage, SCCMObjectContainerTypes.Driver }
-                .SelectMany(t => m_provider.GetObjects(t)).ToList();
-
-        /// <summary>The content folders of an object (applications: one per deployment type).</summary>
-        public List<string> GetContentSourcePaths(string id)
-        {
-            var sccmObject = m_provider.GetObject(id);
-            if (sccmObject is ApplicationContainers.SccmApplication application)
-                return application.DeploymentTypes.Select(d => d.ContentLocation).Where(p => !string.IsNullOrEmpty(p)).Distinct().ToList();
-            return string.IsNullOrEmpty(sccmObject?.SourcePath) ? new List<string>() : new List<string> { sccmObject.SourcePath };
-        }
+        public SCCMContentPackages(SCCMProvider provider) { }
     }
 
     /// <summary>
-    /// Configuration items (applications and drivers) by CI_ID.
+    /// Configuration items (applications and drivers) by CI_ID; the teleporter creates it, calls nothing of it.
     /// </summary>
     public class SCCMConfigurationItem
     {
-        private readonly SCCMProvider m_provider;
-
-        public SCCMConfigurationItem(SCCMProvider provider) { m_provider = provider; }
-
-        public SccmObject GetByCIID(uint ciId)
-        {
-            m_provider.CheckConnected();
-            var found = m_provider.Site.Applications.Cast<SccmObject>().FirstOrDefault(a => ((ApplicationContainers.SccmApplication)a).CI_ID == ciId)
-                ?? m_provider.Site.Drivers.FirstOrDefault(d => d.CI_ID == ciId);
-            return found == null ? null : m_provider.Copy(found);
-        }
+        public SCCMConfigurationItem(SCCMProvider provider) { }
     }
 
     /// <summary>
@@ -184,17 +138,11 @@ namespace SCCM.Automation
         public List<SccmFolder> GetChildFolders(uint parentId, SCCMObjectContainerTypes type) =>
             GetFolders(type).Where(f => f.ParentContainerNodeID == parentId).ToList();
 
-        public SccmFolder GetFolder(uint folderId)
+        private SccmFolder GetFolder(uint folderId)
         {
             m_provider.CheckConnected();
             var folder = m_provider.Site.Folders.FirstOrDefault(f => f.ContainerNodeID == folderId);
             return folder == null ? null : new SccmFolder(folder) { Path = m_provider.GetFolderPath(folderId) };
-        }
-
-        public string GetFolderPath(uint folderId)
-        {
-            m_provider.CheckConnected();
-            return m_provider.GetFolderPath(folderId);
         }
 
         /// <summary>Creates a folder (the name must be new below the parent); saves the site.</summary>
@@ -277,27 +225,6 @@ namespace SCCM.Automation
             m_provider.CheckConnected();
             return SCCMProvider.Clone(m_provider.Site.Categories.Where(c => c.ObjectType == type).ToList());
         }
-
-        /// <summary>Creates a category (or returns the one of that name); saves the site.</summary>
-        public SccmCategory Create(string name, SCCMObjectContainerTypes type)
-        {
-            var existing = GetCategories(type).FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
-            if (existing != null)
-                return existing;
-            var category = new SccmCategory { CategoryInstanceID = $"{type}Categories:{Guid.NewGuid()}", Name = name, ObjectType = type };
-            m_provider.Site.Categories.Add(category);
-            m_provider.Save();
-            return SCCMProvider.Clone(category);
-        }
-
-        public bool Delete(string categoryInstanceId)
-        {
-            m_provider.CheckConnected();
-            var removed = m_provider.Site.Categories.RemoveAll(c => c.CategoryInstanceID == categoryInstanceId) > 0;
-            if (removed)
-                m_provider.Save();
-            return removed;
-        }
     }
 
     /// <summary>
@@ -309,7 +236,7 @@ namespace SCCM.Automation
 
         public SCCMPermissions(SCCMProvider provider) { m_provider = provider; }
 
-        public SccmRights GetRights()
+        private SccmRights GetRights()
         {
             m_provider.CheckConnected();
             if (m_provider.Site.Users.Count == 0)

@@ -129,8 +129,7 @@ namespace SCCM.Automation
     public enum ExportState
     {
         NotMarked,
-        Marked,
-        Exported
+        Marked
     }
 }
 

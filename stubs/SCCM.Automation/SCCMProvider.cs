@@ -28,8 +28,7 @@ namespace SCCM.Automation
     public class SccmRelease
     {
         public int Version { get; }
-        public string FullVersion { get; }
-        public SccmRelease(int version, string fullVersion) { Version = version; FullVersion = fullVersion; }
+        public SccmRelease(int version) { Version = version; }
         public override string ToString() => Version.ToString(CultureInfo.InvariantCulture);
     }
 
@@ -61,11 +60,9 @@ namespace SCCM.Automation
         public string SiteCode => m_site?.SiteCode;
         public string SiteName => m_site?.SiteName;
         public string SiteVersion => m_site?.Version;
-        public SccmSiteVersion Version => m_site == null ? null : new SccmSiteVersion(new SccmRelease(m_site.Release, m_site.Version));
+        public SccmSiteVersion Version => m_site == null ? null : new SccmSiteVersion(new SccmRelease(m_site.Release));
         /// <summary>The user given to Connect (else the current user).</summary>
         public string ConnectedUser { get; private set; }
-        /// <summary>The site file of the connected site.</summary>
-        public string SiteFile => m_siteFile;
         /// <summary>The connected site's data (the objects themselves, not copies).</summary>
         public SccmSiteData Site => m_site;
         #endregion
@@ -299,7 +296,7 @@ namespace SCCM.Automation
         }
 
         /// <summary>Deep copy through BinaryFormatter.</summary>
-        public static T Clone<T>(T value)
+        internal static T Clone<T>(T value)
         {
             using (var stream = new MemoryStream())
             {

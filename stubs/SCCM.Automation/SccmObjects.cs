@@ -152,19 +152,6 @@ namespace SCCM.Automation
         public int CurrentIndex { get; set; }
         public override SCCMObjectContainerTypes ObjectContainerType => SCCMObjectContainerTypes.Application;
 
-        public SccmApplication() { }
-
-        /// <summary>Holds the revisions; the last one is the current.</summary>
-        public SccmApplication(IEnumerable<ApplicationContainers.SccmApplication> revisions)
-        {
-            Applications.AddRange(revisions);
-            CurrentIndex = Applications.Count - 1;
-            var current = Applications[CurrentIndex];
-            Id = current.Id;
-            Name = current.Name;
-            FolderId = current.FolderId;
-            Path = current.Path;
-        }
     }
 
     /// <summary>

@@ -1,12 +1,10 @@
-// Stand-in for Telerik UI for WPF: DelegateCommand and the tab, button, combo box, navigation and busy-indicator
-// controls as thin subclasses of the standard WPF controls.
+// Stand-in for Telerik UI for WPF: DelegateCommand and the tab, button, combo box and navigation controls as thin
+// subclasses of the standard WPF controls.
 using System;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Input;
-using System.Windows.Media;
 
 namespace Telerik.Windows.Controls
 {
@@ -43,11 +41,9 @@ namespace Telerik.Windows.Controls
 			: base(routedEvent, removedItems, addedItems)
 		{
 			OriginalRemovedItems = removedItems;
-			OriginalAddedItems = addedItems;
 		}
 
 		public IList OriginalRemovedItems { get; }
-		public IList OriginalAddedItems { get; }
 	}
 
 	public class RadTabControl : TabControl
@@ -91,49 +87,6 @@ namespace Telerik.Windows.Controls
 	}
 
 	public class RadNavigationViewItem : TabItem { }
-
-	/// <summary>Panel whose children are covered by a progress overlay showing BusyContent while IsBusy is true.</summary>
-	public class RadBusyIndicator : Grid
-	{
-		public static readonly DependencyProperty IsBusyProperty = DependencyProperty.Register("IsBusy", typeof(bool), typeof(RadBusyIndicator),
-			new PropertyMetadata(false, (d, e) => ((RadBusyIndicator)d).m_overlay.Visibility = (bool)e.NewValue ? Visibility.Visible : Visibility.Collapsed));
-
-		public static readonly DependencyProperty BusyContentProperty = DependencyProperty.Register("BusyContent", typeof(object), typeof(RadBusyIndicator),
-			new PropertyMetadata("Loading..."));
-
-		private readonly Border m_overlay;
-
-		public RadBusyIndicator()
-		{
-			var busyContent = new ContentPresenter { Margin = new Thickness(4) };
-			busyContent.SetBinding(ContentPresenter.ContentProperty, new Binding("BusyContent") { Source = this });
-			m_overlay = new Border
-			{
-				Background = new SolidColorBrush(Color.FromArgb(0x80, 0xFF, 0xFF, 0xFF)), Visibility = Visibility.Collapsed,
-				Child = new StackPanel
-				{
-					HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center,
-					Children = { busyContent, new ProgressBar { IsIndeterminate = true, Width = 150, Height = 12 } }
-				}
-			};
-			SetZIndex(m_overlay, int.MaxValue);
-			SetRowSpan(m_overlay, 100);
-			SetColumnSpan(m_overlay, 100);
-			Children.Add(m_overlay);
-		}
-
-		public bool IsBusy
-		{
-			get { return (bool)GetValue(IsBusyProperty); }
-			set { SetValue(IsBusyProperty, value); }
-		}
-
-		public object BusyContent
-		{
-			get { return GetValue(BusyContentProperty); }
-			set { SetValue(BusyContentProperty, value); }
-		}
-	}
 }
 
 namespace Telerik.Windows.Controls.RibbonView

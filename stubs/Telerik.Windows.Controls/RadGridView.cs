@@ -1,6 +1,6 @@
 // Stand-in for Telerik UI for WPF: RadGridView as a WPF DataGrid whose Columns are GridViewColumns (a
-// GridViewDataColumn shows its DataMemberBinding), with distinct-value column filters applied to the grid's Items
-// and RowValidating raised when a row edit is committed.
+// GridViewDataColumn shows its DataMemberBinding; auto-generated columns are GridViewDataColumns too), with
+// distinct-value column filters applied to the grid's Items and RowValidating raised when a row edit is committed.
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -19,9 +19,10 @@ namespace Telerik.Windows.Controls
 		{
 			CanUserAddRows = false;
 			Columns.CollectionChanged += OnColumnsChanged;
+			base.Columns.CollectionChanged += OnGridColumnsChanged;
 		}
 
-		/// <summary>The grid's columns; they are shown through the DataGrid's own column list.</summary>
+		/// <summary>The grid's columns, auto-generated ones too; they are shown through the DataGrid's own column list.</summary>
 		public new GridViewColumnCollection Columns { get; } = new GridViewColumnCollection();
 
 		/// <summary>Raised when an edited row is committed; IsValid = false keeps the row in edit.</summary>
@@ -37,7 +38,26 @@ namespace Telerik.Windows.Controls
 					base.Columns.Remove(column);
 			if (e.NewItems != null)
 				foreach (DataGridColumn column in e.NewItems)
-					base.Columns.Add(column);
+					if (!base.Columns.Contains(column))
+						base.Columns.Add(column);
+		}
+
+		/// <summary>An auto-generated column is a GridViewDataColumn of its property.</summary>
+		protected override void OnAutoGeneratingColumn(DataGridAutoGeneratingColumnEventArgs e)
+		{
+			e.Column = new GridViewDataColumn { DataMemberBinding = new Binding(e.PropertyName), IsReadOnly = e.Column.IsReadOnly };
+			base.OnAutoGeneratingColumn(e);
+		}
+
+		/// <summary>Columns the DataGrid adds (auto-generated) or removes are added to or removed from Columns.</summary>
+		private void OnGridColumnsChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.OldItems != null)
+				foreach (GridViewColumn column in e.OldItems.OfType<GridViewColumn>().ToList())
+					Columns.Remove(column);
+			if (e.NewItems != null)
+				foreach (GridViewColumn column in e.NewItems.OfType<GridViewColumn>().Where(c => !Columns.Contains(c)).ToList())
+					Columns.Add(column);
 		}
 
 		/// <summary>Shows only the items that pass every column's filter.</summary>

@@ -35,8 +35,6 @@ namespace Telerik.Windows.Data
 			m_changed = changed;
 		}
 
-		public IEnumerable<object> DistinctValues => m_distinctValues;
-
 		public void AddDistinctValue(object value)
 		{
 			m_distinctValues.Add(value);

@@ -1,8 +1,7 @@
 // Stand-in for Telerik UI for WPF: RadWindow as a plain WPF Window (Header is its title). Alert and Confirm show a
-// WPF MessageBox, Prompt a small input window; the answer is reported through DialogParameters.Closed.
+// WPF MessageBox; the answer is reported through DialogParameters.Closed.
 using System;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace Telerik.Windows.Controls
 {
@@ -51,37 +50,9 @@ namespace Telerik.Windows.Controls
 				MessageBoxButton.OKCancel, MessageBoxImage.Question);
 			parameters.Closed?.Invoke(null, new WindowClosedEventArgs { DialogResult = result == MessageBoxResult.OK });
 		}
-
-		public static void Prompt(object content, EventHandler<WindowClosedEventArgs> closed)
-		{
-			Prompt(new DialogParameters { Content = content, Closed = closed });
-		}
-
-		/// <summary>Asks for a line of text; PromptResult is the text when OK was pressed.</summary>
-		public static void Prompt(DialogParameters parameters)
-		{
-			var box = new TextBox { Margin = new Thickness(0, 8, 0, 8) };
-			var ok = new Button { Content = parameters.OkButtonContent ?? "OK", IsDefault = true, MinWidth = 75 };
-			var cancel = new Button { Content = "Cancel", IsCancel = true, MinWidth = 75, Margin = new Thickness(8, 0, 0, 0) };
-			var window = new Window
-			{
-				Title = parameters.Header?.ToString() ?? "", SizeToContent = SizeToContent.WidthAndHeight, ResizeMode = ResizeMode.NoResize,
-				WindowStartupLocation = WindowStartupLocation.CenterScreen,
-				Content = new StackPanel
-				{
-					Margin = new Thickness(12), MinWidth = 300,
-					Children = { new TextBlock { Text = parameters.Content?.ToString() }, box,
-						new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Children = { ok, cancel } } }
-				}
-			};
-			ok.Click += (s, e) => window.DialogResult = true;
-			box.Loaded += (s, e) => box.Focus();
-			bool? result = window.ShowDialog();
-			parameters.Closed?.Invoke(window, new WindowClosedEventArgs { DialogResult = result, PromptResult = result == true ? box.Text : null });
-		}
 	}
 
-	/// <summary>What Alert, Confirm and Prompt show, and whom they tell the answer.</summary>
+	/// <summary>What Alert and Confirm show, and whom they tell the answer.</summary>
 	public class DialogParameters
 	{
 		public object Content { get; set; }
@@ -93,7 +64,6 @@ namespace Telerik.Windows.Controls
 	public class WindowClosedEventArgs : EventArgs
 	{
 		public bool? DialogResult { get; set; }
-		public string PromptResult { get; set; }
 	}
 
 	public enum MessageBoxButtons { OK, OKCancel, YesNo, YesNoCancel }

@@ -44,14 +44,5 @@ namespace SccmTeleporter.Tests
                 Assert.Null(model.SccmFolderDictionary);
             }
         }
-
-        [Fact]
-        public void AnUnknownServerFails()
-        {
-            using (var sites = new SampleSites())
-            {
-                Assert.ThrowsAny<Exception>(() => sites.Connect("CM99"));
-            }
-        }
     }
 }

@@ -82,14 +82,17 @@ namespace SccmTeleporter.Tests
         }
 
         [Fact]
-        public void ADeploymentComesWithItsApplicationAndItsCollectionByTheApplicationRules()
+        public void ADeploymentLoadedByItsTypeComesWithItsApplicationAndItsCollectionByTheApplicationRules()
         {
             using (var sites = new SampleSites())
             {
                 var target = sites.Connect("CM02", ContentControlMode.Import);
                 var settings = new ImportContentData { IsImportApplicationDeployments = true, ApplicationDeviceCollectionSccmFolderPattern = @"Deployments\{Source}" };
+                var source = sites.Connect("CM01");
+                // as the load dialog asks for the type Deployment
+                var deployments = source.GetSccmContent(new List<SCCM.Automation.Filter.Filter> { new SCCM.Automation.Filter.Filter { SccmType = new SCCM.Automation.Filter.SccmObjectType(SCCMObjectContainerTypes.Deployment), PropertyName = "Name", TestValue = "7-Zip to All Workstations" } });
 
-                target.ImportSccmContentToSccm(Content(sites.Connect("CM01"), "7-Zip to All Workstations", "All Workstations", "7-Zip"), settings);
+                target.ImportSccmContentToSccm(deployments.Concat(Content(source, "All Workstations", "7-Zip")).ToList(), settings);
 
                 var site = SavedTarget();
                 var collection = site.Collections.Single(c => c.Name == "All Workstations");
@@ -98,6 +101,21 @@ namespace SccmTeleporter.Tests
                 Assert.Equal(collection.Id, deployment.CollectionID);
                 Assert.Equal(@"Deployments\Workstations", target.GetSccmContent(SCCMObjectContainerTypes.DeviceCollection).Single(w => w.Id == collection.Id).Path);
                 Assert.Empty(collection.Rules); // query rules of deployment collections are not imported by default
+            }
+        }
+
+        [Fact]
+        public void AnApplicationPointsAtTheImportedApplicationsItDependsOnAlsoThoseListedAfterIt()
+        {
+            using (var sites = new SampleSites())
+            {
+                var target = sites.Connect("CM02", ContentControlMode.Import);
+
+                target.ImportSccmContentToSccm(Content(sites.Connect("CM01"), "Notepad Plus", "Office Viewer", "7-Zip"), new ImportContentData());
+
+                var applications = SavedTarget().Applications.ToDictionary(a => a.Name);
+                Assert.Equal(new[] { applications["Office Viewer"].Id }, applications["Notepad Plus"].Dependencies);
+                Assert.Equal(new[] { applications["7-Zip"].Id }, applications["Office Viewer"].Dependencies);
             }
         }
 
@@ -209,7 +227,7 @@ namespace SccmTeleporter.Tests
                 {
                     ApplicationSccmFolderPattern = @"Teleported\{Source}", IsSearchNameRegex = true, OnImportError = ErrorBehavior.Continue,
                     IsApplicationCopyContent = true, ApplicationTarget = @"\\cm02\source$\Apps", DistributionPointGroup = new SccmDistributionPointGroup(System.Guid.NewGuid(), "DPs", null),
-                    ApplicationSccmFolder = new SCCM.Automation.Filter.SccmFolder { ContainerNodeID = 16777217, Name = "Imported", ObjectType = SCCMObjectContainerTypes.Application }
+                    ApplicationSccmFolder = new SCCM.Automation.Filter.SccmFolder { ContainerNodeID = 16777217, Name = "Imported", Path = "Imported", ObjectType = SCCMObjectContainerTypes.Application }
                 };
 
                 settings.SaveTeleporterSettings(file);
@@ -221,6 +239,7 @@ namespace SccmTeleporter.Tests
                 Assert.Equal(settings.ApplicationTarget, loaded.ApplicationTarget);
                 Assert.Equal(settings.DistributionPointGroup, loaded.DistributionPointGroup);
                 Assert.Equal(16777217u, loaded.ApplicationSccmFolder.ContainerNodeID);
+                Assert.Equal("Imported", loaded.ApplicationSccmFolder.Path); // the folder the import dialog shows
             }
         }
     }

@@ -7,7 +7,6 @@ using weldeDor.sccmTeleporter.View.UserInterfaceItems;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using System.Windows.Controls;
 using SCCM.Automation;
-using SCCM.Automation.Filter;
 using SCCM.DataContainer;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls.RibbonView;
@@ -26,7 +25,6 @@ namespace weldeDor.sccmTeleporter.Model
         private bool m_isAddNewTab;
         private string m_sourcePath;
         private ContentItemType m_type;
-        private List<Filter> m_nameFilters = new List<Filter>();
         private readonly ContentMessage m_importMessage = new ContentMessage();
         private readonly ContentMessage m_exportMessage = new ContentMessage();
         private readonly ContentTab m_contentTab;
@@ -103,15 +101,6 @@ namespace weldeDor.sccmTeleporter.Model
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return m_itemList; }
-        }
-
-        /// <summary>
-        /// Name filters that select the content again (made by <see cref="CreateFilters"/>).
-        /// </summary>
-        public List<Filter> NameFilters
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return m_nameFilters; }
         }
 
         public ContentMessage ImportMessage
@@ -227,13 +216,11 @@ namespace weldeDor.sccmTeleporter.Model
         }
 
         /// <summary>
-        /// Makes the name filters (type and name of each line) that select the given content again.
+        /// Called when content is loaded into the tab; a tab keeps no filters (a name-filter file is made from the marked content, SccmModel.CreateNameFilter).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateFilters(List<SccmDataWrapper> contentList)
         {
-            m_nameFilters = contentList.Select(c => new Filter { Connector = Connector.None, PropertyName = "Name", TestValue = c.Name, SccmType = new SccmObjectType(c.ObjectType) }).ToList();
-            OnPropertyChanged(nameof(NameFilters));
         }
 
         /// <summary>

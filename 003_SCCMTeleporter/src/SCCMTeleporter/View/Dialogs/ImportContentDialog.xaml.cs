@@ -83,7 +83,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 				items = m_nameReplaceValueList.Where(i => i.Text.StartsWith(typed, StringComparison.OrdinalIgnoreCase)).ToList();
 			}
 			if (items.Count > 0)
-				OpenCompletionList(editor, typed, items);
+				OpenCompletionList(editor, items);
 		}
 
 		/// <summary>
@@ -106,7 +106,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 				.OrderBy(p => p)
 				.Select(p => new CompletionItem(p.Substring(text.Length), p)).ToList();
 			if (items.Count > 0)
-				OpenCompletionList(editor, string.Empty, items);
+				OpenCompletionList(editor, items);
 		}
 		
 		/// <summary>
@@ -114,17 +114,14 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 		/// </summary>
 		private void ShowSccmFolderPaternCompletionList(SyntaxEditor editor)
 		{
-			OpenCompletionList(editor, "{", new List<CompletionItem> { new CompletionItem("{Source}", "the folder of the object in the source site") });
+			OpenCompletionList(editor, new List<CompletionItem> { new CompletionItem("{Source}", "the folder of the object in the source site") });
 		}
 
 		/// <summary>
-		/// opens the list at the caret; the typed text goes (the picked item is inserted in its place)
+		/// opens the list at the caret; the typed text stays unless an item is picked (it takes the place of the part of it typed)
 		/// </summary>
-		private static void OpenCompletionList(SyntaxEditor editor, string typed, List<CompletionItem> items)
+		private static void OpenCompletionList(SyntaxEditor editor, List<CompletionItem> items)
 		{
-			var caret = Math.Max(0, editor.CaretIndex - typed.Length);
-			editor.Text = editor.Text.Remove(caret, Math.Min(typed.Length, editor.Text.Length - caret));
-			editor.CaretIndex = caret;
 			var session = new CompletionSession();
 			session.Items.AddRange(items);
 			session.Open(editor);

@@ -78,7 +78,7 @@ namespace weldeDor.sccmTeleporter.Model {
         /// </summary>
         public Exception LastError { get; private set; }
         /// <summary>
-        /// collects what the export did (file written, content folders copied); null: nothing collected
+        /// the collector the dialogs hand in (see <see cref="Model.DataCollector"/>)
         /// </summary>
         public DataCollector DataCollector { get; set; }
         /// <summary>
@@ -463,7 +463,6 @@ namespace weldeDor.sccmTeleporter.Model {
                         teleporterDataContainer.ContentList.Add(sccmDataWrapper.Data);
                     }
                     File.WriteAllBytes(exportContentData.File, FLibSerialization.SerializeBinary(teleporterDataContainer));
-                    DataCollector?.Add(contentList.Count + " objects written to " + exportContentData.File + ".");
                 }
                 catch {
                     DeleteCreatedPaths(createdPathList);
@@ -495,7 +494,6 @@ namespace weldeDor.sccmTeleporter.Model {
                 return;
             var targetPath = Path.Combine(contentData.ApplicationTarget, applicationDataContainer.ContentDirectoryName);
             CopyContentDir(applicationDataContainer.Application.Name, GetContentRootPath(sccmData), targetPath, contentData.IsApplicationOverwriteExistingContent, onlyContentDir, exportedPathList, createdPathList);
-            DataCollector?.Add(applicationDataContainer.Application.Name + ": content copied to " + targetPath + ".");
         }
         /// <summary>
         /// copies the content of the objects the task sequence references (their folder names set again if <paramref name="forceSetDirectoryName"/> or unset)
@@ -520,7 +518,6 @@ namespace weldeDor.sccmTeleporter.Model {
                 var targetPath = Path.Combine(copySettings.target, exportPackage.ContentDirectoryName);
                 CopyContentDir(exportPackage.Object.Name, exportPackage.Object.SourcePath, targetPath, copySettings.overwrite, copySettings.onlyContentDir, exportedPathList, createdPathList);
                 exportPackage.ContentSourcePath = targetPath;
-                DataCollector?.Add(exportPackage.Object.Name + ": content copied to " + targetPath + ".");
             }
         }
         /// <summary>
@@ -628,12 +625,15 @@ namespace weldeDor.sccmTeleporter.Model {
             if (m_importedIdDictionary.TryGetValue(sccmData.Object.Id, out var importedId))
                 return importedId;
             m_pendingImportDictionary.Remove(sccmData.Object.Id);
-            var data = SCCMProvider.Clone(sccmData);
+            var data = (ISCCMData)ObjectCopier.Clone<object>(sccmData);
             var sccmObject = data.Object;
             var type = sccmObject.ObjectContainerType;
-            data.ImportSettings = importSettings = SCCMProvider.Clone(importSettings ?? CreateImportSettings(type, type, importContentData));
-            if (data is ApplicationDataContainer applicationDataContainer)
+            data.ImportSettings = importSettings = ObjectCopier.Clone(importSettings ?? CreateImportSettings(type, type, importContentData));
+            if (data is ApplicationDataContainer applicationDataContainer) {
+                // the applications it depends on or supersedes come first, so that it can point at them
+                applicationDataContainer.Application.Dependencies.Concat(applicationDataContainer.Application.Supersedes).ToList().ForEach(id => ImportReferencedId(id, null, importContentData, importedPathList, createdPathList));
                 SetApplicationImportSettings(applicationDataContainer, importSettings, importContentData);
+            }
             else if (data is TaskSequenceDataContainer taskSequenceDataContainer)
                 SetTaskSequenceImportSettings(taskSequenceDataContainer, importSettings, CreateImportSettings(SCCMObjectContainerTypes.Application, SCCMObjectContainerTypes.Application, importContentData),
                     CreateImportSettings(SCCMObjectContainerTypes.Package, SCCMObjectContainerTypes.Package, importContentData), importContentData, importedPathList, createdPathList);
@@ -647,7 +647,6 @@ namespace weldeDor.sccmTeleporter.Model {
             sccmObject.FolderId = importSettings.FolderId = CreateSccmFolderPath(importSettings.FolderId, importSettings.FolderPath, type, m_createdFolderList);
             SetImportContentPaths(data, importSettings, importContentData, importedPathList, createdPathList);
             var created = m_sccmProvider.CreateObject(sccmObject);
-            importSettings.ImportedId = sccmData.ImportSettings.ImportedId = created.Id;
             m_importedIdDictionary[sccmData.Object.Id] = created.Id;
             m_importedIdList.Add(created.Id);
             if (importSettings.DistributionPointGroupId != Guid.Empty && (type == SCCMObjectContainerTypes.Application || sccmObject is SccmPackage))

@@ -98,5 +98,16 @@ namespace weldeDor.sccmTeleporter.View.Controls
       //---- keep the grid where it is when a cell is clicked
       e.Handled = true;
     }
+
+    private void SccmObjectGridView_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+    {
+      //---- a key on the grid shows the information panel (the view model's grid key commands)
+      (DataContext as ContentControlViewModel)?.GridKeyDownCommand.Execute(e);
+    }
+
+    private void SccmObjectGridView_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+    {
+      (DataContext as ContentControlViewModel)?.GridKeyUpCommand.Execute(e);
+    }
   }
 }
