@@ -99,7 +99,7 @@ namespace FuncLib
 				flag = FLibXML.CheckXPath(ref xDoc, array[0]);
 				if (!flag && i < array2.GetUpperBound(0) - 1)
 				{
-					array[0] += "/@";
+					array[0] += "=";
 				}
 			}
 			if (flag)
@@ -109,7 +109,7 @@ namespace FuncLib
 					array[1] += array2[j];
 					if (j < array2.GetUpperBound(0))
 					{
-						array[1] += "/@";
+						array[1] += "=";
 					}
 				}
 			}
@@ -174,7 +174,7 @@ namespace FuncLib
 			{
 				if (FLibXML.XMLNodeExist(ref xDoc, xPath))
 				{
-					return xDoc.DocumentElement.SelectSingleNode(xPath).Attributes;
+					return xDoc.SelectSingleNode(xPath).Attributes;
 				}
 				return null;
 			}
@@ -191,7 +191,7 @@ namespace FuncLib
 			{
 				if (FLibXML.XMLNodeExist(ref xDoc, xPath))
 				{
-					XmlNode oldChild = xDoc.DocumentElement.SelectSingleNode(xPath);
+					XmlNode oldChild = xDoc.SelectSingleNode(xPath);
 					XmlDocument xmlDocument = new XmlDocument();
 					xmlDocument.LoadXml(xDoc.ImportNode(oldChild, true).OuterXml);
 					return xmlDocument;
@@ -271,7 +271,7 @@ namespace FuncLib
 						if ((array = xNodeAttributes[i].Split(new char[]
 						{
 							c
-						})) != null)
+						}, 2)) != null)
 						{
 							XmlAttribute xmlAttribute;
 							xmlAttribute = xDoc.CreateAttribute(array[0]);
@@ -312,13 +312,13 @@ namespace FuncLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool XMLNodeModify(ref XmlDocument xDoc, string xPath, string[] xNodeAttributes)
 		{
-			return FLibXML.XMLNodeModify(ref xDoc, xPath, string.Empty, xNodeAttributes, false);
+			return FLibXML.XMLNodeModify(ref xDoc, xPath, null, xNodeAttributes, false);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool XMLNodeModify(ref XmlDocument xDoc, string xPath, string[] xNodeAttributes, bool CData)
 		{
-			return FLibXML.XMLNodeModify(ref xDoc, xPath, string.Empty, xNodeAttributes, CData);
+			return FLibXML.XMLNodeModify(ref xDoc, xPath, null, xNodeAttributes, CData);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -366,15 +366,11 @@ namespace FuncLib
 					{
 						try
 						{
-							if (string.IsNullOrEmpty(xNodeValue))
+							if (xNodeValue == string.Empty)
 							{
-								XmlNode xmlNode2 = xDoc.SelectSingleNode(xPath);
-								XmlNode parentNode = xmlNode2.ParentNode;
-								parentNode.RemoveChild(xmlNode2);
-								parentNode.AppendChild(xDoc.CreateElement(xmlNode2.Name));
-								xmlNode = xDoc.SelectSingleNode(xPath);
+								((XmlElement)xmlNode).IsEmpty = true;
 							}
-							else
+							else if (xNodeValue != null)
 							{
 								xmlNode.InnerText = xNodeValue;
 							}
@@ -394,7 +390,7 @@ namespace FuncLib
 							if ((array = xNodeAttributes[i].Split(new char[]
 							{
 								c
-							})) != null)
+							}, 2)) != null)
 							{
 								XmlAttribute xmlAttribute;
 								xmlAttribute = xDoc.CreateAttribute(array[0]);
@@ -403,7 +399,7 @@ namespace FuncLib
 							}
 						}
 					}
-					if (CData)
+					if (CData && xNodeValue != null)
 					{
 						xmlNode.AppendChild(xDoc.CreateCDataSection(xNodeValue));
 					}
@@ -501,7 +497,7 @@ namespace FuncLib
 							if ((array = xNodeAttributes[i].Split(new char[]
 							{
 								c
-							})) != null)
+							}, 2)) != null)
 							{
 								XmlAttribute xmlAttribute;
 								xmlAttribute = xDoc.CreateAttribute(array[0]);
@@ -544,7 +540,7 @@ namespace FuncLib
 				try
 				{
 					xmlNode = xDoc.SelectSingleNode(xPath);
-					oldChild = xmlNode.SelectSingleNode(xPath + "/" + xNodeName);
+					oldChild = xmlNode.SelectSingleNode(xNodeName);
 					if (xmlNode == null || oldChild == null)
 					{
 						result = false;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace FuncLib.Tests
@@ -115,6 +116,19 @@ namespace FuncLib.Tests
             Assert.False(FLibFile.Compare(a, c));
             Assert.False(FLibFile.Compare(a, d));
             Assert.False(FLibFile.Compare(a, Path.Combine(m_folder, "missing.txt")));
+        }
+
+        [Fact(Timeout = 10000)]
+        public async Task CompareReadsAFileHeldOpenAndMoveOfAMissingFileReturns()
+        {
+            string a = Write("a.txt", "content"), b = Write("b.txt", "content"), target = Path.Combine(m_folder, "moved.txt");
+            using (new FileStream(b, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.True(FLibFile.Compare(a, b));
+            }
+
+            await Task.Run(() => FLibFile.Move(Path.Combine(m_folder, "missing.txt"), target));
+            Assert.False(File.Exists(target));
         }
 
         [Fact]

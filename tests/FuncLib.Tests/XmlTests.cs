@@ -50,6 +50,25 @@ namespace FuncLib.Tests
         }
 
         [Fact]
+        public void RelativePathsAndValuesWithEqualsKeepNodesInPlace()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<Inventory><Server name=\"web01\">IIS</Server><Server name=\"db01\" role=\"sql\">SQL</Server></Inventory>");
+
+            Assert.Equal(new[] { "Server[@name='db01']/@role", "a=b" }, FLibXML.SplitXPath(ref doc, "Server[@name='db01']/@role=a=b"));
+            Assert.True(FLibXML.XMLNodeModify(ref doc, "Inventory/Server[@name='web01']", new[] { "name=web01" }));
+            Assert.True(FLibXML.XMLNodeModify(ref doc, "Inventory/Server[1]", new[] { "name=web02", "query=name=web*" }, true));
+            Assert.True(FLibXML.XMLNodeAdd(ref doc, "Inventory", "Server", "App", new[] { "query=name=app*" }, false, FLibXMLModes.Append));
+            Assert.True(FLibXML.XMLNodeAttributeModify(ref doc, "Inventory/Server[2]", new[] { "role=sql=2019" }));
+            Assert.True(FLibXML.XMLNodeModify(ref doc, "Inventory/Server[2]", string.Empty));
+            Assert.Equal(2, FLibXML.XMLGetAttributes(ref doc, "Inventory/Server[2]").Count);
+            Assert.Equal("<Server query=\"name=app*\">App</Server>", FLibXML.XMLGetXmlDocumentFromXmlDocument(ref doc, "Inventory/Server[3]").OuterXml);
+            Assert.True(FLibXML.XMLNodeDelete(ref doc, "Inventory", "Server[3]"));
+
+            Assert.Equal("<Inventory><Server name=\"web02\" query=\"name=web*\">IIS</Server><Server name=\"db01\" role=\"sql=2019\" /></Inventory>", doc.OuterXml);
+        }
+
+        [Fact]
         public void GetXPathLeadsBackToTheNode()
         {
             var doc = new XmlDocument();

@@ -505,8 +505,8 @@ namespace FuncLib
                 int file1byte;
                 int file2byte;
 
-                FileStream fs1 = new FileStream(file1, FileMode.Open);
-                FileStream fs2 = new FileStream(file2, FileMode.Open);
+                FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read);
+                FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read);
 
                 // Check the file sizes. If they are not the same, the files are not the same.
                 if (fs1.Length != fs2.Length)
@@ -582,7 +582,7 @@ namespace FuncLib
 
                 Stream stream = null;
 
-                while (stream == null)
+                while (stream == null && System.IO.File.Exists(Source))
                 {
                     try
                     {
