@@ -107,7 +107,8 @@ namespace FuncLib
     public enum ShutdownTypes
     {
         Shutdown,
-        Restart
+        Restart,
+        Logoff
     }
 
     /// <summary>

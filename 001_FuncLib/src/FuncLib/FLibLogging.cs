@@ -893,10 +893,9 @@ namespace FuncLib
 					strSp.AppendLine("	COMMIT TRAN");
 					string SP = strSp.ToString();
 
-					SP = SP.Replace("StackTrace", m_EventLogComponent.Replace("'", "''"));
-					SP = SP.Replace("Level", FLibEnums.ToString(Level));
-					SP = SP.Replace("EntryValue", Message.Replace("'", "''"));
-					SP = SP.Replace("StackTrace", StackTrace.Replace("'", "''"));
+					SP = SP.Replace("'Level'", "'" + FLibEnums.ToString(Level) + "'");
+					SP = SP.Replace("'EntryValue'", "'" + Message.Replace("'", "''") + "'");
+					SP = SP.Replace("'StackTrace'", "'" + StackTrace.Replace("'", "''") + "'");
 
 					if (m_Log2Sql && FLibValidation.IsString(m_DatabaseConnectionName) && m_flibProvider.HasDataLinkLayer && m_flibProvider.IsValidDatabaseConnectionName(m_DatabaseConnectionName))
 					{

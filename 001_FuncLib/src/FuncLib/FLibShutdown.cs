@@ -242,13 +242,13 @@ namespace FuncLib
                 string args = string.Empty;
                 if (this.ShutdownType == ShutdownTypes.Shutdown)
                 {
-                    args = "/r";
+                    args = "/s";
                 }
                 else if (this.ShutdownType == ShutdownTypes.Restart)
                 {
-                    args = "/m";
+                    args = "/r";
                 }
-                else if (this.ShutdownType == ShutdownTypes.Restart)
+                else if (this.ShutdownType == ShutdownTypes.Logoff)
                 {
                     args = "/l";
                 }
@@ -269,7 +269,7 @@ namespace FuncLib
                 }
 
                 // Timeout 
-                if (this.ShutdownType != ShutdownTypes.Restart)
+                if (this.ShutdownType != ShutdownTypes.Logoff)
                 {
                     args += " /t " + this.m_timeoutSeconds.ToString();
                     args += " /d P:4:1";  // P=planned, 4=Operating System, 1=shutdown
@@ -337,7 +337,7 @@ namespace FuncLib
                 }
                 else
                 {
-                    string execname = Path.Combine(Registry.LocalMachine.OpenSubKey("System\\CurrentControlSet\\Control\\Session Manager").GetValue("BootExecute").ToString(), "System32\\shutdown.exe");
+                    string execname = Path.Combine(Environment.SystemDirectory, "shutdown.exe");
                     if (!System.IO.File.Exists(execname))
                     {
                         throw new Exception("PSExecExe: " + execname + " not found");

@@ -17,6 +17,11 @@ namespace FuncLib
         readonly FLibProvider m_flibProvider;
 
         /// <summary>
+        /// Text that <see cref="ManageService"/> returns, and <see cref="Start"/> and <see cref="Stop"/> compare with, when the action on the service succeeded.
+        /// </summary>
+        public const string SuccessText = "The operation completed successfully.";
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="FLibService"/> which is capable of querying and controlling the services over
         /// a remote server using WMI queries.
         /// <para>The client machine doesn't need to have WinRM up (Domain Computers are a security risk and must never start WinRM on startup, in AD Group Policy)</para>
@@ -98,16 +103,16 @@ namespace FuncLib
                 }
                 if (ComputerName is null || ComputerName.Trim().Length == 0)
                 {
-                    throw new Exception("^h>n;W1)?Ec9}<i{!i");
+                    throw new Exception("No computer name was given.");
                 }
                 if (ServiceName is null || ServiceName.Trim().Length == 0)
                 {
-                    throw new Exception("Gt54=@L/2as\"m8$_[^IRB_EnZ");
+                    throw new Exception("No service name was given.");
                 }
 
                 if (wmimgr.Ping(ComputerName) != 0)
                 {
-                    throw new Exception("Gt54=@L/2as\"m8$_[^IRB_ElC;eJl#,H" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "Cpru*$I.2/");
+                    throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' cannot be reached: the computer does not answer a ping.");
                 }
 
                 var mObject = new ManagementObject(new ManagementPath() { Server = ComputerName, NamespacePath = @"root\cimv2", RelativePath = "Win32_Service.Name='" + ServiceName + "'" });
@@ -145,7 +150,7 @@ namespace FuncLib
         public string Start(string ComputerName, string ServiceName)
         {
             var c = ManageService(ComputerName, ServiceName, FLibServiceActions.StartService, FLibServiceStartModes.UNDEFINED);
-            if (c != "3&w;~MEKy2;!")
+            if (c != SuccessText)
             {
                 return c;
             }
@@ -159,7 +164,7 @@ namespace FuncLib
 
                 if (i == 10)
                 {
-                    c = "(){!r#>b{C-p(/(C^~~nD^" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1Llo}`~F" + ComputerName + ",`j<SYEg2&";
+                    c = "The service '" + ServiceName + "' on computer '" + ComputerName + "' did not start within 10 seconds.";
                 }
                 Thread.Sleep(1000);
             }
@@ -178,7 +183,7 @@ namespace FuncLib
         public string Stop(string ComputerName, string ServiceName)
         {
             var c = ManageService(ComputerName, ServiceName, FLibServiceActions.StopService, FLibServiceStartModes.UNDEFINED);
-            if (c != "3&w;~MEKy2;!")
+            if (c != SuccessText)
             {
                 return c;
             }
@@ -192,7 +197,7 @@ namespace FuncLib
 
                 if (i == 10)
                 {
-                    c = "3&w;~XUFy2;!ypb5,{)CYw1Ll+;b`~F" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1Llo}`~F" + ComputerName + ",`j<SYEg2&";
+                    c = "The service '" + ServiceName + "' on computer '" + ComputerName + "' did not stop within 10 seconds.";
                 }
                 Thread.Sleep(1000);
             }
@@ -223,22 +228,22 @@ namespace FuncLib
                 }
                 if (ComputerName is null || ComputerName.Trim().Length == 0)
                 {
-                    throw new Exception("^h>n;W1)?Ec9}<i{!i");
+                    throw new Exception("No computer name was given.");
                 }
 
                 ComputerName = cm.GetDNSHostName(ComputerName);
                 if (ComputerName.Trim().Length == 0)
                 {
-                    throw new Exception("Gt54=\\9.Wv|bm2yI|lGG]" + ComputerName + "Bh7S5q5;");
+                    throw new Exception("The DNS host name of the computer was not found.");
                 }
                 if (ServiceName is null || ServiceName.Trim().Length == 0)
                 {
-                    throw new Exception("Gt54=@L/2as\"m8$_[^IRB_EnZ");
+                    throw new Exception("No service name was given.");
                 }
 
                 if (wmimgr.Ping(ComputerName) != 0)
                 {
-                    throw new Exception("Gt54=@L/2as\"m8$_[^IRB_ElC;eJl#,H" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "Cpru*$I.2/");
+                    throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' cannot be reached: the computer does not answer a ping.");
                 }
                 var mPath = new ManagementPath();
                 mPath.Server = ComputerName;
@@ -247,7 +252,7 @@ namespace FuncLib
                 var mObject = wmimgr.GetManagementObject(mPath);
                 if (mObject is null)
                 {
-                    throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "e@NH3[~h[\\k");
+                    throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' was not found.");
                 }
                 var sState = (FLibServiceStates)FLibEnums.GetEnumValue(typeof(FLibServiceStates), FLibEnums.GetEnumDescription(typeof(FLibServiceStates), System.Convert.ToString(mObject.GetPropertyValue("State"))));
                 var StartupType = (FLibServiceStartModes)FLibEnums.GetEnumValue(typeof(FLibServiceStartModes), FLibEnums.GetEnumDescription(typeof(FLibServiceStartModes), System.Convert.ToString(mObject.GetPropertyValue("StartMode"))));
@@ -268,21 +273,21 @@ namespace FuncLib
                 {
                     if (StartupType == FLibServiceStartModes.Disabled)
                     {
-                        throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "_,h#-f_5r1}E?Y?E4|}Yb<}zqz");
+                        throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' is disabled.");
                     }
                     if (sState == FLibServiceStates.Stopped)
                     {
                         if (fLibServiceAction == FLibServiceActions.StopService)
                         {
-                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "gv|TQy?s{0i9e1{8&F_~0}%,Yh<;,");
+                            throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' is already stopped.");
                         }
                         else if (fLibServiceAction == FLibServiceActions.PauseService)
                         {
-                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "9@E}@H/Y;17;a?^0}%,Yh<;,");
+                            throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' is stopped and cannot be paused.");
                         }
                         else if (fLibServiceAction == FLibServiceActions.ResumeService)
                         {
-                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "j(d\"@\\~n9T2C3f=[~0}%,Yh<;,");
+                            throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' is stopped and cannot be resumed.");
                         }
                     }
 
@@ -290,11 +295,11 @@ namespace FuncLib
                     {
                         if (fLibServiceAction == FLibServiceActions.PauseService)
                         {
-                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "TVi'sTe&4 i1Y81myx-^d");
+                            throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' is already paused.");
                         }
                         else if (fLibServiceAction == FLibServiceActions.StartService)
                         {
-                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "Te092=Tf}$ <0{{P?]f}!y|@d<`_<");
+                            throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' is paused and cannot be started; resume it instead.");
                         }
                     }
 
@@ -302,32 +307,32 @@ namespace FuncLib
                     {
                         if (fLibServiceAction == FLibServiceActions.StartService)
                         {
-                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "gv|TQy?}N)9b75|dB4) ");
+                            throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' is already running.");
                         }
                         else if (fLibServiceAction == FLibServiceActions.PauseService)
                         {
                             if (AcceptsPause == false)
                             {
-                                throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "P4D\",$wn>|P# ZE#h?pz%B#p~");
+                                throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' does not accept a pause.");
                             }
                         }
                         else if (fLibServiceAction == FLibServiceActions.ResumeService)
                         {
-                            throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "h<b|R:y%YWQ ZE#h?pz%B#p~");
+                            throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' is already running and cannot be resumed.");
                         }
 
                         if (fLibServiceAction == FLibServiceActions.StopService)
                         {
                             if (AcceptsStop == false)
                             {
-                                throw new Exception("AOV}qDAxj<*3]E52" + ServiceName + "3&w;~XUFy2;!ypb5,{)CYw1L" + ComputerName + "5.lAL[yht&r]?]E|/oMkw|%E");
+                                throw new Exception("The service '" + ServiceName + "' on computer '" + ComputerName + "' does not accept a stop.");
                             }
                         }
                     }
                     mObject.InvokeMethod(Method, null, null);
                 }
                 m_flibProvider.Logging.LogInfo(sf, new string[] { ComputerName, ServiceName, fLibServiceAction.ToString(), StartMode.ToString() }, true);
-                return "3&w;~MEKy2;!";
+                return SuccessText;
             }
             catch (Exception ex)
             {

@@ -530,7 +530,7 @@ namespace FuncLib
             var partitionsDir = new DirectoryEntry("LDAP://" + rootDse.Properties["configurationNamingContext"].Value?.ToString());
             var domainDirEntry = domain.GetDirectoryEntry();
             var searcher = new DirectorySearcher(partitionsDir);
-            searcher.Filter = "ncName=" + domainDirEntry.Path.Replace("LDAP://", string.Empty).Replace(domain.Name + "/", string.Empty) + "))";
+            searcher.Filter = "(nCName=" + domainDirEntry.Path.Replace("LDAP://", string.Empty).Replace(domain.Name + "/", string.Empty) + ")";
             searcher.SearchScope = SearchScope.Subtree;
             searcher.PropertiesToLoad.Add("nETBIOSName");
             var results = searcher.FindAll();
