@@ -625,13 +625,14 @@ namespace weldeDor.sccmTeleporter.Model {
             if (m_importedIdDictionary.TryGetValue(sccmData.Object.Id, out var importedId))
                 return importedId;
             m_pendingImportDictionary.Remove(sccmData.Object.Id);
-            var data = (ISCCMData)ObjectCopier.Clone<object>(sccmData);
+            var data = (ISCCMData)ObjectCopier.Clone<object>(sccmData); // as object: the copier refuses the (not serializable) interface type
             var sccmObject = data.Object;
             var type = sccmObject.ObjectContainerType;
             data.ImportSettings = importSettings = ObjectCopier.Clone(importSettings ?? CreateImportSettings(type, type, importContentData));
             if (data is ApplicationDataContainer applicationDataContainer) {
                 // the applications it depends on or supersedes come first, so that it can point at them
-                applicationDataContainer.Application.Dependencies.Concat(applicationDataContainer.Application.Supersedes).ToList().ForEach(id => ImportReferencedId(id, null, importContentData, importedPathList, createdPathList));
+                foreach (var id in applicationDataContainer.Application.Dependencies.Concat(applicationDataContainer.Application.Supersedes))
+                    ImportReferencedId(id, null, importContentData, importedPathList, createdPathList);
                 SetApplicationImportSettings(applicationDataContainer, importSettings, importContentData);
             }
             else if (data is TaskSequenceDataContainer taskSequenceDataContainer)
