@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Windows.Controls;
 using System.Xml.Linq;
 using Microsoft.Win32;
 using Telerik.Windows.Controls;
@@ -45,18 +44,8 @@ namespace weldeDor.sccmTeleporter.Core
                 fileName = dialog.FileName;
             }
 
-            var columns = ((DataGrid)gridView).Columns.Where(c => includeHiddenColumns || c.Visibility == System.Windows.Visibility.Visible).ToList();
-            write(fileName, columns.Select(c => c.Header), gridView.Items.Cast<object>().Select(item => columns.Select(c => ValueOf(item, c.SortMemberPath))));
-        }
-
-        /// <summary>
-        /// The item's value along a property path (names joined by dots).
-        /// </summary>
-        private static object ValueOf(object item, string path)
-        {
-            foreach (var name in (path ?? string.Empty).Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
-                item = item?.GetType().GetProperty(name)?.GetValue(item);
-            return item;
+            var columns = gridView.Columns.Where(c => includeHiddenColumns || c.IsVisible).ToList();
+            write(fileName, columns.Select(c => c.Header), gridView.Items.Cast<object>().Select(item => columns.Select(c => c.GetValueForItem(item))));
         }
     }
 
