@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using System.Xml.Serialization;
@@ -52,12 +54,13 @@ namespace FuncLib
         /// </para>
         /// </summary>
         /// <param name="bytes"><c>Byte Array</c> of the object Serialized with <c>SerializeBinary</c></param>
+        /// <param name="types">Types the object may be built of: these types, the other types of their assemblies, and the framework's plain values, enums, arrays and collections of those; any other type in <paramref name="bytes"/> throws a <c>SerializationException</c> before it is built</param>
         /// <returns>Object that was deserialized</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static object DeserializeBinary(byte[] bytes)
+        public static object DeserializeBinary(byte[] bytes, params System.Type[] types)
         {
 
-            var binFormatter = new BinaryFormatter();
+            var binFormatter = new BinaryFormatter { Binder = new TypeBinder(types) };
             var mStream = new MemoryStream(bytes);
 
             return binFormatter.Deserialize(mStream);
@@ -76,7 +79,7 @@ namespace FuncLib
         public static object DeserializeFromString(string String, System.Type type)
         {
             var xml = new XmlDocument();
-            xml.LoadXml(String);
+            xml.Load(XmlReader.Create(new StringReader(String), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
 
             return Deserialize(xml, type);
         }
@@ -187,6 +190,39 @@ namespace FuncLib
                 return XmlDoc.InnerXml;
             }
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Lets a <c>BinaryFormatter</c> build only the given types, the other types of their assemblies, and the framework's plain values,
+        /// enums, arrays and collections of those; it refuses any other type before an object of it is built
+        /// </summary>
+        internal sealed class TypeBinder : SerializationBinder
+        {
+            private readonly System.Type[] m_Types;
+
+            public TypeBinder(params System.Type[] types)
+            {
+                m_Types = types ?? new System.Type[0];
+            }
+
+            public override System.Type BindToType(string assemblyName, string typeName)
+            {
+                System.Type type = System.Type.GetType(typeName + ", " + assemblyName, true);
+                if (!IsAllowed(type))
+                    throw new SerializationException("The type " + type.FullName + " may not be deserialized here.");
+                return type;
+            }
+
+            private bool IsAllowed(System.Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                    return IsAllowed(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsAllowed);
+                return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(Version) || type == typeof(DBNull)
+                    || ((type.Namespace == "System.Collections" || type.Namespace == "System.Collections.Generic") && type.Assembly == typeof(object).Assembly)
+                    || m_Types.Any(t => t.Assembly == type.Assembly);
+            }
         }
     }
 }

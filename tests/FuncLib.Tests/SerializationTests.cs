@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 using Xunit;
@@ -59,7 +62,11 @@ namespace FuncLib.Tests
             AssertSite(FLibSerialization.DeserializeFromString(text, typeof(Site)));
             Assert.Null(FLibSerialization.DeserializeFromString(text, typeof(DataSet)));
 
-            AssertSite(FLibSerialization.DeserializeBinary(FLibSerialization.SerializeBinary(NewSite())));
+            Assert.Throws<XmlException>(() => FLibSerialization.DeserializeFromString("<!DOCTYPE Site [<!ENTITY code \"P01\">]><Site><Code>&code;</Code></Site>", typeof(Site)));
+
+            byte[] bytes = FLibSerialization.SerializeBinary(NewSite());
+            AssertSite(FLibSerialization.DeserializeBinary(bytes, typeof(Site)));
+            Assert.Throws<SerializationException>(() => FLibSerialization.DeserializeBinary(bytes, typeof(DataSet)));
         }
 
         [Fact]
@@ -91,6 +98,13 @@ namespace FuncLib.Tests
             byte[] compressed = FLibCompression.CompressDataSet(NewDataSet());
             Assert.True(compressed.Length < FLibSerialization.SerializeBinary(NewDataSet()).Length / 2);
             AssertDataSet(FLibCompression.DecompressDataSet(compressed));
+
+            var deflated = new MemoryStream();
+            byte[] site = FLibSerialization.SerializeBinary(NewSite());
+            using (var deflate = new DeflateStream(deflated, CompressionMode.Compress))
+                deflate.Write(site, 0, site.Length);
+            Assert.Throws<SerializationException>(() => FLibCompression.Decompress(deflated.ToArray(), typeof(Site)));
+            Assert.Throws<SerializationException>(() => FLibCompression.DecompressDataSet(deflated.ToArray()));
         }
 
         [Fact]
@@ -106,6 +120,7 @@ namespace FuncLib.Tests
             Assert.Throws<Exception>(() => FLibCompression.Decompress7zip(new byte[3]));
 
             AssertDataSet(FLibCompression.DecompressDataSet7zip(FLibCompression.CompressDataSet7zip(NewDataSet())));
+            Assert.Throws<SerializationException>(() => FLibCompression.DecompressDataSet7zip(FLibCompression.Compress7zip(FLibSerialization.SerializeBinary(NewSite()))));
         }
 
         [Fact]

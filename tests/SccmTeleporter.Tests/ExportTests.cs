@@ -161,6 +161,10 @@ namespace SccmTeleporter.Tests
                 Assert.Null(model.LoadSccmContentFromFile(file));
                 Assert.NotNull(model.LastError);
                 Assert.Null(new Serializer().LoadContent(file, ContentControlMode.Import));
+
+                File.WriteAllBytes(file, FuncLib.FLibSerialization.SerializeBinary(new System.Data.DataSet("Sites")));
+                Assert.Null(model.LoadSccmContentFromFile(file));
+                Assert.IsType<System.Runtime.Serialization.SerializationException>(model.LastError);
             }
             finally
             {

@@ -149,9 +149,9 @@ namespace FuncLib
                     cs.Close();
                     MemoryStream newms = new MemoryStream(btArr);
                     newms.Seek(0, SeekOrigin.Begin);
-                    BinaryFormatter bf = new BinaryFormatter();
+                    BinaryFormatter bf = new BinaryFormatter { Binder = new FLibSerialization.TypeBinder() };
                     string serializedObject = (string) bf.Deserialize(newms, null);
-                    xmlout.InnerXml = serializedObject;
+                    xmlout.Load(XmlReader.Create(new StringReader(serializedObject), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
                 }
             }
 
@@ -216,7 +216,7 @@ namespace FuncLib
                     MemoryStream newms = new MemoryStream(btArr);
                     newms.Seek(0, SeekOrigin.Begin);
                     dsOut.RemotingFormat = SerializationFormat.Binary;
-                    BinaryFormatter bf = new BinaryFormatter();
+                    BinaryFormatter bf = new BinaryFormatter { Binder = new FLibSerialization.TypeBinder(typeof(DataSet)) };
                     dsOut = (DataSet) bf.Deserialize(newms, null);
                 }
             }
@@ -235,7 +235,7 @@ namespace FuncLib
             ms.Seek(0, SeekOrigin.Begin);
             DataSet dsOut = new DataSet();
             dsOut.RemotingFormat = SerializationFormat.Binary;
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new FLibSerialization.TypeBinder(typeof(DataSet)) };
             return (DataSet) bf.Deserialize(ms, null);
         }
 

@@ -433,7 +433,7 @@ namespace weldeDor.sccmTeleporter.Model {
         public IEnumerable<SccmDataWrapper> LoadSccmContentFromFile(string filePath) {
             List<SccmDataWrapper> contentList = null;
             RunSccmWebOperation(() => {
-                if (!(FLibSerialization.DeserializeBinary(File.ReadAllBytes(filePath)) is weldeDor.sccmTeleporter.DataContainer.TeleporterDataContainer teleporterDataContainer))
+                if (!(FLibSerialization.DeserializeBinary(File.ReadAllBytes(filePath), typeof(weldeDor.sccmTeleporter.DataContainer.TeleporterDataContainer), typeof(ISCCMData)) is weldeDor.sccmTeleporter.DataContainer.TeleporterDataContainer teleporterDataContainer))
                     throw new InvalidDataException(filePath + " is no content file.");
                 contentList = teleporterDataContainer.ContentList.Select(d => new SccmDataWrapper(d) { ContentDirectoryName = ContentDirectoryNameOf(d) }).ToList();
             });
