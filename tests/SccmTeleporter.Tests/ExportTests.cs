@@ -106,7 +106,7 @@ namespace SccmTeleporter.Tests
         }
 
         [Fact]
-        public void AnExistingFileIsNotOverwrittenAndTheExportIsUndone()
+        public void AnExistingFileIsNotOverwrittenAndTheExportGoesOn()
         {
             using (var sites = new SampleSites())
             {
@@ -120,11 +120,34 @@ namespace SccmTeleporter.Tests
 
                 model.ExportSccmContentToFile(content, data);
 
-                Assert.IsType<IOException>(model.LastError);
+                Assert.Null(model.LastError);
                 Assert.Equal("kept", File.ReadAllText(existing));
-                Assert.False(File.Exists(Path.Combine(export, "Apps", "Apps", "NotepadPlus", "icon.txt")));
-                Assert.False(Directory.Exists(Path.Combine(export, "Apps", "Apps", "7Zip")));
-                Assert.False(File.Exists(data.File));
+                Assert.True(File.Exists(Path.Combine(export, "Apps", "Apps", "NotepadPlus", "icon.txt")));
+                Assert.True(Directory.Exists(Path.Combine(export, "Apps", "Apps", "7Zip")));
+                Assert.True(File.Exists(data.File));
+            }
+        }
+
+        [Fact]
+        public void DirectoryCopyKeepsAnExistingFileWhenNotToOverwrite()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "DirectoryCopy_" + Path.GetRandomFileName());
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(folder, "Source"));
+                Directory.CreateDirectory(Path.Combine(folder, "Target"));
+                File.WriteAllText(Path.Combine(folder, "Source", "setup.txt"), "new");
+                File.WriteAllText(Path.Combine(folder, "Source", "icon.txt"), "icon");
+                File.WriteAllText(Path.Combine(folder, "Target", "setup.txt"), "kept");
+
+                Helper.DirectoryCopy(Path.Combine(folder, "Source"), Path.Combine(folder, "Target"), false, new List<string>());
+
+                Assert.Equal("kept", File.ReadAllText(Path.Combine(folder, "Target", "setup.txt")));
+                Assert.Equal("icon", File.ReadAllText(Path.Combine(folder, "Target", "icon.txt")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 
@@ -219,6 +242,18 @@ namespace SccmTeleporter.Tests
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void TheContentRootIsThePartOfTheContentPathBeforeItsStructure()
+        {
+            Assert.Equal(@"\\srv\Content\", Helper.ParsePath(@"Application\\$APPNAME$\\$REV$", null, @"\\srv\Content\Application\7-Zip\3\Deploy.exe"));
+        }
+
+        [Fact]
+        public void ATargetPathBelowTheSourcePathIsNoError()
+        {
+            Assert.Null(Record.Exception(() => Helper.GetTargetPathFromSourcPpath(@"\Content\Apps\7-Zip", @"\Content\Apps")));
         }
     }
 }

@@ -938,7 +938,8 @@ namespace weldeDor.sccmTeleporter.Model {
                 CheckStop("Copying " + file);
                 if (isNew(targetOf(file)))
                     createdPathList.Add(targetOf(file));
-                File.Copy(file, targetOf(file), overwrite);
+                if (overwrite || !File.Exists(targetOf(file)))
+                    File.Copy(file, targetOf(file), overwrite);
             }
             exportedPathList.Add(targetPath);
         }

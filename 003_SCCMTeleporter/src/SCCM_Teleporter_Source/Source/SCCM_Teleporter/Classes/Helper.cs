@@ -372,7 +372,7 @@ namespace weldeDor.sccmTeleporter
                 var ctr = 0;
                 foreach (var str in targetPathSplited)
                 {
-                    if (!string.Equals(str, sourcePathSplited[ctr], StringComparison.OrdinalIgnoreCase)) { break; }
+                    if (ctr >= sourcePathSplited.Length || !string.Equals(str, sourcePathSplited[ctr], StringComparison.OrdinalIgnoreCase)) { break; }
 
                     targetRootPath += @"\" + str;
                     ctr++;
@@ -393,7 +393,7 @@ namespace weldeDor.sccmTeleporter
                 {
 
                     bool checkForListEnd = listPosition + 1 < targetSplitted.Count;
-                    bool targetEqual = string.Equals(targetSplitted[listPosition], sourceSplitted[elementPosition], StringComparison.OrdinalIgnoreCase);
+                    bool targetEqual = elementPosition < sourceSplitted.Count && string.Equals(targetSplitted[listPosition], sourceSplitted[elementPosition], StringComparison.OrdinalIgnoreCase);
 
                     if (!targetEqual)
                     {
@@ -490,8 +490,8 @@ namespace weldeDor.sccmTeleporter
                 // Create the path to the new copy of the file.
                 var temppath = Path.Combine(destDirName, file.Name);
 
-                // Copy the file.
-                file.CopyTo(temppath, overwriteExisting);
+                // Copy the file (an existing one only if it is to be overwritten).
+                if (overwriteExisting || !File.Exists(temppath)) { file.CopyTo(temppath, overwriteExisting); }
             }
 
             // Copy the subdirectories.
@@ -521,11 +521,12 @@ namespace weldeDor.sccmTeleporter
                 return null;
             }
 
-            var sb = new StringBuilder();
+            // a share path keeps its leading double backslash, a drive path starts with its drive
+            var sb = new StringBuilder(path.StartsWith(@"\\") ? @"\" : string.Empty);
 
             foreach (var val in hostnamearr)
             {
-                sb.Append(@"\" + val);
+                sb.Append(sb.Length == 0 && !path.StartsWith(@"\") ? val : @"\" + val);
 
                 if (sb.Length < 3) { continue; }
 
@@ -534,6 +535,8 @@ namespace weldeDor.sccmTeleporter
                     using (var unc = new UncAccess())
                     {
                         unc.NetUseWithCredentials(sb.ToString(), netCreds);
+
+                        if (Directory.Exists(sb.ToString())) { return sb.ToString(); }
                     }
                 }
 
@@ -556,7 +559,7 @@ namespace weldeDor.sccmTeleporter
             path = new Regex(@"\$ADVERTISEMENTNAME\$").Replace(path, s => "[^\\\\]*");
 
 
-            var outputDirectoryPath = new Regex(@"^.*(?=(" + path + @"(\\.*)?)$)", RegexOptions.IgnoreCase).Replace(replace, m => m.Groups[0].Value);
+            var outputDirectoryPath = new Regex(@"^.*(?=(" + path + @"(\\.*)?)$)", RegexOptions.IgnoreCase).Match(replace).Value;
 
             return outputDirectoryPath;
         }
@@ -617,29 +620,37 @@ namespace weldeDor.sccmTeleporter
 
             if (IsLongPathSupportAvailable() && !sDir.StartsWith(@"\\?\"))
             {
-                sDir = string.Format(@"\\?\{0}", Path.GetFullPath(sDir));
+                // a share path (\\server\share) takes the UNC form
+                sDir = sDir.StartsWith(@"\\") ? @"\\?\UNC\" + Path.GetFullPath(sDir).Substring(2) : string.Format(@"\\?\{0}", Path.GetFullPath(sDir));
             }
 
             if ((hFindFile = Native.FindFirstFile(Path.Combine(sDir, "*"), out findFileData)).ToInt64() != -1L)
             {
-                do
+                try
                 {
-                    var fullFilePath = Path.Combine(sDir, findFileData.cFileName);
-                    if (findFileData.cFileName != "." && findFileData.cFileName != "..")
+                    do
                     {
-                        var filename = Path.IsPathRooted(findFileData.cFileName) ? findFileData.cFileName : Path.Combine(sDir, findFileData.cFileName);
-                        filename = filename.Replace(@"\\?\", "");
-
-                        yield return filename;
-
-                        if ((findFileData.dwFileAttributes & FileAttributes.Directory) != 0)
+                        var fullFilePath = Path.Combine(sDir, findFileData.cFileName);
+                        if (findFileData.cFileName != "." && findFileData.cFileName != "..")
                         {
-                            var directories = DirectoryGetAllFilesAndDirectories(fullFilePath);
-                            foreach (var directory in directories) { yield return directory.Replace(@"\\?\", ""); }
+                            var filename = Path.IsPathRooted(findFileData.cFileName) ? findFileData.cFileName : Path.Combine(sDir, findFileData.cFileName);
+                            filename = filename.Replace(@"\\?\UNC\", @"\\").Replace(@"\\?\", "");
+
+                            yield return filename;
+
+                            if ((findFileData.dwFileAttributes & FileAttributes.Directory) != 0)
+                            {
+                                var directories = DirectoryGetAllFilesAndDirectories(fullFilePath);
+                                foreach (var directory in directories) { yield return directory.Replace(@"\\?\", ""); }
+                            }
                         }
-                    }
-                } while (Native.FindNextFile(hFindFile, out findFileData));
-                Native.FindClose(hFindFile);
+                    } while (Native.FindNextFile(hFindFile, out findFileData));
+                }
+                finally
+                {
+                    // also when the caller stops early or an error ends the enumeration
+                    Native.FindClose(hFindFile);
+                }
             }
         }
     }
