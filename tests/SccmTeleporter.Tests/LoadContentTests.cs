@@ -46,6 +46,22 @@ namespace SccmTeleporter.Tests
         }
 
         [Fact]
+        public void ActionsAreEnabledForEveryNumberOfSelectedLines()
+        {
+            using (var sites = new SampleSites())
+            {
+                var content = sites.Connect("CM01").GetSccmContent(SCCMObjectContainerTypes.Application);
+                var contentItem = new ContentItem("Apps");
+                contentItem.ReplaceImportContent(content, null, ContentItemType.Application);
+
+                contentItem.SelectedItemList.AddRange(content);
+
+                Assert.Equal(3, contentItem.SelectedContentCount);
+                Assert.True(contentItem.ActionsEnabled);
+            }
+        }
+
+        [Fact]
         public void AFilterFileRoundTrips()
         {
             using (var sites = new SampleSites())

@@ -159,7 +159,7 @@ namespace weldeDor.sccmTeleporter.Model
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                bool actionsEnabled = SelectedContentCount > 0 && SelectedContentCount < 3 || IsFiltered;
+                bool actionsEnabled = SelectedContentCount > 0 || IsFiltered;
                 return actionsEnabled;
             }
         }
