@@ -41,6 +41,13 @@ namespace Telerik.Windows.Data
 			m_changed();
 		}
 
+		public bool RemoveDistinctValue(object value)
+		{
+			bool removed = m_distinctValues.Remove(value);
+			m_changed();
+			return removed;
+		}
+
 		internal bool PassesFilter(object value) => m_distinctValues.Count == 0 || m_distinctValues.Contains(value);
 	}
 }

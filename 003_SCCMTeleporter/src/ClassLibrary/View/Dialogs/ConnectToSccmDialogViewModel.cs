@@ -257,7 +257,18 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
 				this.ErrorMessage = ex.Message;
 
-				Telerik.Windows.Controls.RadWindow.Confirm("Fehler bei der Verbindung mit SCCM.\n" + ex.Message + "\n" + ex.StackTrace + "\n\nMöchten Sie die Verbindung trotzdem herstellen?", (sender, args) => dialogResult = args.DialogResult);
+				Telerik.Windows.Controls.RadWindow.Confirm("Fehler bei der Verbindung mit SCCM.\n" + ex.Message + "\n" + ex.StackTrace + "\n\nMöchten Sie die Verbindung trotzdem herstellen?", (sender, args) =>
+				{
+					dialogResult = args.DialogResult;
+
+					//---- Connect anyway: update ViewModels and close dialog
+					if (dialogResult == true)
+					{
+						this.m_contentControlViewModel.UpdateSccmModel(this.m_sccmModel);
+
+						this.Close();
+					}
+				});
 			}
 		}
 

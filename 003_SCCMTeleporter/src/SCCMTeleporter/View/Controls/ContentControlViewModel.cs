@@ -501,6 +501,10 @@ namespace weldeDor.sccmTeleporter.View.Controls
         /// </summary>
         private void OnLoadFromFile()
         {
+            // the import pane loads into its selected tab: nothing to do without one
+            if (ControlMode == ContentControlMode.Import && SelectedContentItem == null)
+                return;
+
             var fd = new OpenFileDialog() { FileName = "my-content", Filter = @"SCCMTeleporter files (*.smc)|*.smc", FilterIndex = 1, RestoreDirectory = true, Multiselect = false};
 
             // At this point Windows is in charge and our app will pause.
@@ -554,6 +558,10 @@ namespace weldeDor.sccmTeleporter.View.Controls
         /// </summary>
         private void OnLoadFromSccm()
         {
+            // the import pane loads into its selected tab: nothing to do without one
+            if (ControlMode == ContentControlMode.Import && SelectedContentItem == null)
+                return;
+
             ShowConnectDialog();
 
             if (m_sccmModel.IsConnected)
@@ -611,7 +619,10 @@ namespace weldeDor.sccmTeleporter.View.Controls
             }
             else
             {
-                SelectedContentItem.ImportMessage.ErrorMessage = $"{Strings.ConnectionLifestyleMustBe}: {Strings.LifestyleContentItem}";
+                if (SelectedContentItem != null)
+                    SelectedContentItem.ImportMessage.ErrorMessage = $"{Strings.ConnectionLifestyleMustBe}: {Strings.LifestyleContentItem}";
+                else
+                    InfoPanelErrorText = $"{Strings.ConnectionLifestyleMustBe}: {Strings.LifestyleContentItem}";
             }
         }
         /// <summary>
@@ -633,11 +644,12 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
             Task.Factory.StartNew(() => m_sccmModel.ResolveCollectionIncludeExcludeRelations(m_sccmModel.SccmManager.SiteCode, copyContentItem, false), new CancellationTokenSource().Token, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(t =>
             {
-                var isSaved = Serializer.SaveContent(copyContentItem, sd.FileName, m_sccmModel);
+                // nothing is saved if resolving the relations failed
+                var isSaved = !t.IsFaulted && Serializer.SaveContent(copyContentItem, sd.FileName, m_sccmModel);
 
                 progressDialog.Close();
 
-                MessageDialog messageDialog = new MessageDialog(DialogResult.OK, Strings.Save, isSaved ? $"{Strings.Save} {Strings.CompletedSuccessful}!{Environment.NewLine}{Environment.NewLine}{new System.IO.FileInfo(sd.FileName).FullName}" : m_sccmModel.LastError.Message);
+                MessageDialog messageDialog = new MessageDialog(DialogResult.OK, Strings.Save, isSaved ? $"{Strings.Save} {Strings.CompletedSuccessful}!{Environment.NewLine}{Environment.NewLine}{new System.IO.FileInfo(sd.FileName).FullName}" : (t.Exception?.GetBaseException() ?? m_sccmModel.LastError).Message);
 
                 messageDialog.ShowDialog();
             }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -753,6 +765,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
         {
             var gridView = (RadGridView)obj;
             var gridViewRestoreHidden = new List<Telerik.Windows.Controls.GridViewColumn>();
+            var gridViewRestoreBindings = new Dictionary<GridViewDataColumn, Binding>();
 
             // 1. unhide all hidden columns temporarily
             foreach (var column in gridView.Columns.Where(x => x.IsVisible == false))
@@ -765,6 +778,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             var collectionColumn = gridView.Columns.OfType<GridViewDataColumn>().FirstOrDefault(x => x.Header.ToString().Equals("CollectionID"));
             if (collectionColumn != null)
             {
+                gridViewRestoreBindings.Add(collectionColumn, collectionColumn.DataMemberBinding);
                 collectionColumn.DataMemberBinding = new Binding("SCCMObject.CollectionID");
                 
                 foreach (var selectedItem in gridView.SelectedItems)
@@ -775,6 +789,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             var packageColumn = gridView.Columns.OfType<GridViewDataColumn>().FirstOrDefault(x => x.Header.ToString().Equals("PackageID") || x.Header.ToString().Equals("PackageId"));
             if (packageColumn != null)
             {
+                gridViewRestoreBindings.Add(packageColumn, packageColumn.DataMemberBinding);
                 packageColumn.DataMemberBinding = new Binding("SCCMObject.PackageID");
 
                 foreach (var selectedItem in gridView.SelectedItems)
@@ -785,6 +800,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             var modelColumn = gridView.Columns.OfType<GridViewDataColumn>().FirstOrDefault(x => x.Header.ToString().Equals("ModelName"));
             if (modelColumn != null)
             {
+                gridViewRestoreBindings.Add(modelColumn, modelColumn.DataMemberBinding);
                 modelColumn.DataMemberBinding = new Binding("SCCMObject.ModelName");
 
                 foreach (var selectedItem in gridView.SelectedItems)
@@ -805,6 +821,13 @@ namespace weldeDor.sccmTeleporter.View.Controls
             // 5. unhide all hidden columns that were hidden before we started.
             foreach (var column in gridViewRestoreHidden)
                 column.IsVisible = false;
+
+            // 6. remove the filters of the selection and restore the bindings changed above, so the grid shows all lines again.
+            foreach (var column in new Telerik.Windows.Controls.GridViewColumn[] { collectionColumn, packageColumn, modelColumn, contentColumn }.Where(x => x != null))
+                foreach (var selectedItem in gridView.SelectedItems)
+                    ((IColumnFilterDescriptor)column.ColumnFilterDescriptor).DistinctFilter.RemoveDistinctValue(column.GetValueForItem(selectedItem));
+            foreach (var binding in gridViewRestoreBindings)
+                binding.Key.DataMemberBinding = binding.Value;
         }
         
 
@@ -841,7 +864,8 @@ namespace weldeDor.sccmTeleporter.View.Controls
                         {
                             filter = new Filter();
                             filter.Connector = line == 0 ? Connector.None : Connector.And;
-                            filter.PropertyName =
+                            // a property without "=" is the name
+                            filter.PropertyName = contentProperty.ContentName.IndexOf('=') < 0 ? $"{Strings.Name}" :
                                 contentProperty.ContentName
                                     .Substring(0, contentProperty.ContentName.IndexOf('=')).Trim();
                             filter.TestValue =
