@@ -42,5 +42,10 @@ namespace weldeDor.sccmTeleporerr.DataContainer
             
             return this.SccmServer == secondSccmConnectionData.SccmServer && this.SccmUser == secondSccmConnectionData.SccmUser;
         }
+
+        public override int GetHashCode()
+        {
+            return (this.SccmServer?.GetHashCode() ?? 0) ^ (this.SccmUser?.GetHashCode() ?? 0);
+        }
     }
 }

@@ -1457,7 +1457,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
     public bool IsOkEnabled
     {
-      get { return PathSummary.Any(p => !p.IsRead) == false && m_validationErrorList.Count == 0 && HasItems; }
+      get { return PathSummary.Any(p => p.IsAccessible != true) == false && m_validationErrorList.Count == 0 && HasItems; }
     }
 
     #region Constructor(s)
@@ -2253,11 +2253,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         {
           foreach (var item in args.OldItems)
           {
-            ((SummaryData)item).PropertyChanged -= (s, e) =>
-                {
-                  if (e.PropertyName == "IsValid" || e.PropertyName == "ErrorCount" ||
-                    e.PropertyName == "DependencyCount") OnPropertyChanged(e.PropertyName);
-                };
+            ((SummaryData)item).PropertyChanged -= OnDependencyPropertyChanged;
           }
         }
 
@@ -2265,13 +2261,15 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         {
           foreach (var item in args.NewItems)
           {
-            ((SummaryData)item).PropertyChanged += (s, e) =>
-                {
-                  if (e.PropertyName == "IsValid" || e.PropertyName == "ErrorCount" ||
-                    e.PropertyName == "DependencyCount") OnPropertyChanged(e.PropertyName);
-                };
+            ((SummaryData)item).PropertyChanged += OnDependencyPropertyChanged;
           }
         }
+      }
+
+      private void OnDependencyPropertyChanged(object sender, PropertyChangedEventArgs e)
+      {
+        if (e.PropertyName == "IsValid" || e.PropertyName == "ErrorCount" ||
+          e.PropertyName == "DependencyCount") OnPropertyChanged(e.PropertyName);
       }
     }
 

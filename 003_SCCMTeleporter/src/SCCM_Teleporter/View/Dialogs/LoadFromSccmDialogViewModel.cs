@@ -310,10 +310,10 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         /// </summary>
         private void OnAddFilter(object o)
         {
-            if (SelectedFilter != null)
-                AddFilter(new SCCM.Automation.Filter.Filter { SccmType = new SccmType(SelectedFilter.SccmType.SccmType), PropertyName = SelectedFilter.PropertyName });
             if (SelectedTreeViewItem is IList selectedItems && selectedItems.Count > 1)
                 throw new Exception("Please select one filter to use!");
+            if (SelectedFilter != null)
+                AddFilter(new SCCM.Automation.Filter.Filter { SccmType = new SccmType(SelectedFilter.SccmType.SccmType), PropertyName = SelectedFilter.PropertyName });
         }
 
         /// <summary>
