@@ -117,6 +117,7 @@ namespace FuncLib
 
                 var mObject = new ManagementObject(new ManagementPath() { Server = ComputerName, NamespacePath = @"root\cimv2", RelativePath = "Win32_Service.Name='" + ServiceName + "'" });
                 string sState = System.Convert.ToString(mObject.GetPropertyValue("State"));
+                mObject.Dispose();
                 m_flibProvider.Logging.LogInfo(sf, new object[] { ComputerName }, sState);
                 if (sState == "Stop Pending")
                 {
@@ -265,9 +266,10 @@ namespace FuncLib
                     MethodParam = "Automatic";
                 }
 
+                uint ReturnValue;
                 if (fLibServiceAction == FLibServiceActions.ChangeStartMode)
                 {
-                    mObject.InvokeMethod(Method, new object[] { MethodParam });
+                    ReturnValue = System.Convert.ToUInt32(mObject.InvokeMethod(Method, new object[] { MethodParam }));
                 }
                 else
                 {
@@ -329,7 +331,11 @@ namespace FuncLib
                             }
                         }
                     }
-                    mObject.InvokeMethod(Method, null, null);
+                    ReturnValue = System.Convert.ToUInt32(mObject.InvokeMethod(Method, null, null)["ReturnValue"]);
+                }
+                if (ReturnValue != 0)
+                {
+                    throw new Exception("The action '" + Method + "' on the service '" + ServiceName + "' on computer '" + ComputerName + "' failed with return code " + ReturnValue + ".");
                 }
                 m_flibProvider.Logging.LogInfo(sf, new string[] { ComputerName, ServiceName, fLibServiceAction.ToString(), StartMode.ToString() }, true);
                 return SuccessText;
