@@ -17,11 +17,12 @@ namespace FuncLib.Tests
             statement.AddColumn("Created", new DateTime(2024, 3, 5, 7, 8, 9));
             statement.AddColumn("Active", true);
             statement.AddColumn("Comment");
+            statement.AddColumn("Price", 12.5m);
             statement.IfNotExists("Code", "P01");
 
             Assert.Equal("IF NOT EXISTS ( SELECT Code FROM Sites WHERE Code = 'P01' )\nBEGIN\nINSERT INTO\n\t[Sites]\n"
-                + "(\n\t[Code],\n\t[Name],\n\t[Created],\n\t[Active],\n\t[Comment])\n"
-                + "VALUES\n(\n\t'P01',\n\t'O''Brien''s site',\n\t'20240305070809',\n\tCONVERT(BIT, 1),\n\tNULL\n)\nEND\n",
+                + "(\n\t[Code],\n\t[Name],\n\t[Created],\n\t[Active],\n\t[Comment],\n\t[Price])\n"
+                + "VALUES\n(\n\t'P01',\n\t'O''Brien''s site',\n\t'20240305070809',\n\tCONVERT(BIT, 1),\n\tNULL,\n\t'12.5'\n)\nEND\n",
                 statement.Get().Replace("\r\n", "\n"));
         }
 

@@ -263,7 +263,7 @@ namespace FuncLib
 
                         sqlConnection.InfoMessage -= SqlConnection_InfoMessage;
                         sqlConnection.InfoMessage += SqlConnection_InfoMessage;
-                        sqlConnection.FireInfoMessageEventOnUserErrors = true;
+                        sqlConnection.FireInfoMessageEventOnUserErrors = false;
 
                         var sqlTransaction = sqlConnection.BeginTransaction();
                         try
@@ -297,6 +297,7 @@ namespace FuncLib
                     {
                         using (SqlCommand sqlCommand = new SqlCommand(SqlCmd, sqlConnection))
                         {
+                            sqlConnection.InfoMessage += SqlConnection_InfoMessage;
                             sqlConnection.Open();
                             sqlCommand.CommandTimeout = SqlTimeout;
                             rowsAffected = sqlCommand.ExecuteNonQuery();
@@ -482,6 +483,11 @@ namespace FuncLib
             {
                 DataColumn dataColumn = new DataColumn();
                 dataColumn.ColumnName = dataRow["ColumnName"].ToString();
+                for (int counter = 1; resultTable.Columns.Contains(dataColumn.ColumnName); counter++)
+                {
+                    // a query may return the same column name twice (e.g. a join), number the repeats as a data adapter does
+                    dataColumn.ColumnName = dataRow["ColumnName"].ToString() + counter;
+                }
                 dataColumn.DataType = Type.GetType(dataRow["DataType"].ToString());
                 dataColumn.ReadOnly = false;
                 dataColumn.AutoIncrement = (bool)dataRow["IsAutoIncrement"];
@@ -873,29 +879,31 @@ namespace FuncLib
                 }
                 if (FLibValidation.IsString(this.Where))
                 {
-                    if (!this.Where.ToUpper().StartsWith("WHERE"))
+                    string where = this.Where;
+                    if (!where.ToUpper().StartsWith("WHERE"))
                     {
-                        this.Where = @"WHERE " + Where;
+                        where = @"WHERE " + where;
                     }
                     else
                     {
-                        this.Where = this.Where.Replace(@"WHERE", @"WHERE ");
+                        where = @"WHERE " + where.Substring(5);
                     }
 
-                    query.AppendLine(this.Where);
+                    query.AppendLine(where);
                 }
                 if (FLibValidation.IsString(this.OrderBy))
                 {
-                    if (!this.OrderBy.ToUpper().StartsWith("ORDER BY"))
+                    string orderBy = this.OrderBy;
+                    if (!orderBy.ToUpper().StartsWith("ORDER BY"))
                     {
-                        this.OrderBy = @"ORDER BY " + OrderBy;
+                        orderBy = @"ORDER BY " + orderBy;
                     }
                     else
                     {
-                        this.OrderBy = this.OrderBy.Replace(@"ORDER BY", @"ORDER BY ");
+                        orderBy = @"ORDER BY " + orderBy.Substring(8);
                     }
 
-                    query.AppendLine(this.OrderBy);
+                    query.AppendLine(orderBy);
                 }
                 if (m_type == Types.Insert)
                 {
@@ -950,9 +958,9 @@ namespace FuncLib
                         return "CONVERT(BIT, 0)";
                     }
                 }
-                if (Value is decimal)
+                if (Value is decimal || Value is double || Value is float)
                 {
-                    return $"'{Value.ToString().Replace(".", ",")}'";
+                    return $"'{((IFormattable)Value).ToString(null, System.Globalization.CultureInfo.InvariantCulture)}'";
                 }
                 return $"'{Value.ToString().Replace("'", "''")}'";
             }
