@@ -263,9 +263,9 @@ namespace FuncLib
                     args += " /f";
                 }
 
-                if (!this.m_usePSExecExe)
+                if (!this.m_usePSExecExe && FLibValidation.IsString(this.m_ComputerName))
                 {
-                    args += " /M " + ToSafeArgument(this.m_ComputerName);
+                    args += " /M \\\\" + ToSafeArgument(this.m_ComputerName);
                 }
 
                 // Timeout 
@@ -282,7 +282,7 @@ namespace FuncLib
                 }
                 
 
-                if (m_usePSExecExe)
+                if (m_usePSExecExe && FLibValidation.IsString(this.m_ComputerName))
                 {
                     string PSExecExe = "\\\\" + ToSafeArgument(this.m_ComputerName) + "\\Modules\\FuncLib\\PsTools\\psexec.exe";
                     if (!System.IO.File.Exists(PSExecExe))
@@ -323,15 +323,17 @@ namespace FuncLib
                     processStartInfo.RedirectStandardError = true;
 
                     Process process = Process.Start(processStartInfo);
-                    string errout = process.StandardError.ReadToEnd();
+                    process.BeginOutputReadLine();
+                    System.Threading.Tasks.Task<string> errout = process.StandardError.ReadToEndAsync();
                     if (!process.WaitForExit(m_processTimeoutSeconds * 1000))
                     {
                         process.Kill();
+                        process.WaitForExit();
                         m_flibProvider.Logging.LogEvent(currentMethod, "The process for shutting down " + m_ComputerName + " didnt finish within timeout of " + m_processTimeoutSeconds.ToString() + " seconds and has been KILLED", FLibErrorLevels.Error);
                     }
 
                     string success = this.PSExecSuccessStatusMessage.Replace("[ComputerName]", m_ComputerName);
-                    exitCode = errout.Contains(success) ? 0 : process.ExitCode;
+                    exitCode = errout.Result.Contains(success) ? 0 : process.ExitCode;
 
                     m_flibProvider.Logging.LogEvent(currentMethod, "The process for shutting down " + m_ComputerName + " completed with exitcode: " + exitCode.ToString() + ".", exitCode == 0 ? FLibErrorLevels.Information : FLibErrorLevels.Error);
                 }
@@ -351,6 +353,7 @@ namespace FuncLib
                         if (!process.WaitForExit(m_processTimeoutSeconds * 1000))
                         {
                             process.Kill();
+                            process.WaitForExit();
                             m_flibProvider.Logging.LogEvent(currentMethod, "The process for shutting down " + m_ComputerName + " didnt finish within timeout of " + m_processTimeoutSeconds.ToString() + " seconds and has been KILLED", FLibErrorLevels.Error);
                         }
                         exitCode = process.ExitCode;
