@@ -47,9 +47,9 @@ namespace FuncLib
                 string adPath = string.Empty;
                 for (int i = 0; i < memberOf.Length; i++)
                 {
-                    if (memberOf[i].StartsWith("OU="))
+                    if (memberOf[i].StartsWith("DC="))
                     {
-                        adPath += memberOf[i].Replace("OU=", null) + ".";
+                        adPath += memberOf[i].Replace("DC=", null) + ".";
                     }
                 }
                 if (adPath.EndsWith("."))

@@ -169,9 +169,9 @@ namespace FuncLib
                 grp.Properties["samAccountName"].Value = GroupName;
 
                 if (Type == FLibLDAPGroupTypes.ADS_GROUP_TYPE_DOMAIN_LOCAL_GROUP)
-                    grp.Properties["groupType"].Add((0x00000004u + 0x80000000u).ToString()); // 'ADS_GROUP_TYPE_DOMAIN_LOCAL_GROUP' + 'ADS_GROUP_TYPE_SECURITY_ENABLED'
+                    grp.Properties["groupType"].Add(unchecked((int)(0x00000004u + 0x80000000u))); // 'ADS_GROUP_TYPE_DOMAIN_LOCAL_GROUP' + 'ADS_GROUP_TYPE_SECURITY_ENABLED'
                 else if (Type == FLibLDAPGroupTypes.ADS_GROUP_TYPE_GLOBAL_GROUP)
-                    grp.Properties["groupType"].Add((0x00000002u + 0x80000000u).ToString()); // 'ADS_GROUP_TYPE_GLOBAL_GROUP' + 'ADS_GROUP_TYPE_SECURITY_ENABLED'
+                    grp.Properties["groupType"].Add(unchecked((int)(0x00000002u + 0x80000000u))); // 'ADS_GROUP_TYPE_GLOBAL_GROUP' + 'ADS_GROUP_TYPE_SECURITY_ENABLED'
                 else return false;
 
                 grp.Properties["description"].Value = Description;
@@ -342,8 +342,8 @@ namespace FuncLib
 
                 var dirAd = new DirectoryEntry("LDAP://RootDSE");
                 var domain = dirAd.Invoke("Get", new object[] { "DefaultNamingContext" }).ToString();
-                var partitionsDirAd = new DirectoryEntry("LDAP://" + domain);
-                netbios = partitionsDirAd.Invoke("Get", new object[] { "nETBIOSName" }).ToString().ToUpper();
+                var partitionsDirAd = new DirectoryEntry("LDAP://CN=Partitions," + dirAd.Invoke("Get", new object[] { "configurationNamingContext" }));
+                netbios = new DirectorySearcher(partitionsDirAd, "(nCName=" + domain + ")", new[] { "nETBIOSName" }).FindOne().Properties["nETBIOSName"][0].ToString().ToUpper();
 
                 m_flibProvider.Logging.LogInfo(methodBase, new string[] { "" }, netbios);
 
@@ -427,21 +427,22 @@ namespace FuncLib
                 {
                     case FLibOUTypes.Groups:
                         if (CN.Trim().Length > 0) ouPath = "CN=" + CN + ",OU=Groups," + ouPath;
-                        else ouPath = "CN=Groups," + ouPath;
+                        else ouPath = "OU=Groups," + ouPath;
                         break;
                     case FLibOUTypes.GroupsAdministrative:
                         if (CN.Trim().Length > 0) ouPath = "CN=" + CN + ",OU=Groups,OU=Administrative," + ouPath;
-                        else ouPath = "CN=Groups,OU=Administrative," + ouPath;
+                        else ouPath = "OU=Groups,OU=Administrative," + ouPath;
                         break;
                     case FLibOUTypes.Users:
                         if (CN.Trim().Length > 0) ouPath = "CN=" + CN + ",OU=Users," + ouPath;
-                        else ouPath = "CN=Users," + ouPath;
+                        else ouPath = "OU=Users," + ouPath;
                         break;
                     case FLibOUTypes.UsersAdministrative:
                         if (CN.Trim().Length > 0) ouPath = "CN=" + CN + ",OU=Users,OU=Administrative," + ouPath;
-                        else ouPath = "CN=Users,OU=Administrative," + ouPath;
+                        else ouPath = "OU=Users,OU=Administrative," + ouPath;
                         break;
                 }
+                ouPath = "LDAP://" + ouPath;
 
                 m_flibProvider.Logging.LogInfo(methodBase, new string[] { CN, FLibOUType.ToString() }, ouPath);
 
