@@ -752,13 +752,13 @@ namespace FuncLib
 					{
 						case FLibErrorLevels.Information:
 							{
-								if (m_LoggingLevel == FLibLoggingLevels.Full)
+								if (m_EventLoggingLevel == FLibLoggingLevels.Full)
 									el.WriteEntry(Message, EventLogEntryType.Information);
 								break;
 							}
 						case FLibErrorLevels.Warning:
 							{
-								if (m_LoggingLevel == FLibLoggingLevels.ErrorsAndWarnings || m_LoggingLevel == FLibLoggingLevels.Full)
+								if (m_EventLoggingLevel == FLibLoggingLevels.ErrorsAndWarnings || m_EventLoggingLevel == FLibLoggingLevels.Full)
 									el.WriteEntry(Message, EventLogEntryType.Warning);
 								break;
 							}
@@ -774,6 +774,7 @@ namespace FuncLib
 								break;
 							}
 					}
+					el.Dispose();
 				}
 			}
 			catch
@@ -903,13 +904,15 @@ namespace FuncLib
 					}
 					else if (m_Log2Sql && FLibValidation.IsString(m_LogDBConnectionString))
 					{
-						SqlConnection Cnn = new SqlConnection(m_LogDBConnectionString);
-						SqlCommand Cmd = new SqlCommand(SP, Cnn);
-						Cnn.Open();
-						Cmd.ExecuteNonQuery();
-						if (Cnn.State == ConnectionState.Open)
+						using (SqlConnection Cnn = new SqlConnection(m_LogDBConnectionString))
+						using (SqlCommand Cmd = new SqlCommand(SP, Cnn))
 						{
-							Cnn.Close();
+							Cnn.Open();
+							Cmd.ExecuteNonQuery();
+							if (Cnn.State == ConnectionState.Open)
+							{
+								Cnn.Close();
+							}
 						}
 					}
 				}
