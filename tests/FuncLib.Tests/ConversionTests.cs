@@ -131,6 +131,18 @@ namespace FuncLib.Tests
             Assert.False(File.Exists(target));
         }
 
+        [Fact(Timeout = 10000)]
+        public async Task MoveOfAFileHeldOpenReturns()
+        {
+            string source = Write("a.txt", "content"), target = Path.Combine(m_folder, "moved.txt");
+            using (new FileStream(source, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                await Task.Run(() => FLibFile.Move(source, target));
+            }
+
+            Assert.Equal("content", File.ReadAllText(target));
+        }
+
         [Fact]
         public void MoveCreatesTheTargetFolderAndDeleteRemoves()
         {

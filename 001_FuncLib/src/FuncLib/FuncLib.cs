@@ -494,6 +494,8 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool Compare(string file1, string file2)
         {
+            FileStream fs1 = null;
+            FileStream fs2 = null;
             try
             {
                 // check local variables for passed value as string
@@ -505,8 +507,8 @@ namespace FuncLib
                 int file1byte;
                 int file2byte;
 
-                FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read);
-                FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read);
+                fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read);
+                fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read);
 
                 // Check the file sizes. If they are not the same, the files are not the same.
                 if (fs1.Length != fs2.Length)
@@ -537,6 +539,9 @@ namespace FuncLib
             }
             catch
             {
+                // Close what was opened before the failure
+                fs1?.Close();
+                fs2?.Close();
                 return false;
             }
         }
@@ -581,12 +586,13 @@ namespace FuncLib
                 }
 
                 Stream stream = null;
+                int retryCount = 1;
 
-                while (stream == null && System.IO.File.Exists(Source))
+                while (stream == null && System.IO.File.Exists(Source) && retryCount <= 10)
                 {
                     try
                     {
-                        stream = System.IO.File.Open(Source, FileMode.Open, FileAccess.Write, FileShare.None);
+                        stream = System.IO.File.Open(Source, FileMode.Open, FileAccess.Read, FileShare.None);
                     }
                     catch
                     {
@@ -599,6 +605,7 @@ namespace FuncLib
                     else
                     {
                         System.Threading.Thread.Sleep(100);
+                        retryCount++;
                     }
                 }
 
