@@ -63,7 +63,10 @@ namespace FuncLib
                 // GET HANDLE TO REGISTRY
                 RegistryKey key = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ComputerName);
                 RegistryKey subKey = key.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Nls\Language", false);
-                ouput = subKey.GetValue("Default").ToString().ToUpper();
+                // CULTURE NAME OF THE HEXADECIMAL LOCALE IDENTIFIER (0409 -> EN-US)
+                ouput = new System.Globalization.CultureInfo(Convert.ToInt32(subKey.GetValue("Default").ToString(), 16)).Name.ToUpper();
+                subKey.Close();
+                key.Close();
                 return ouput;
             }
             catch (Exception ex)
@@ -103,7 +106,11 @@ namespace FuncLib
                 }
                 else
                 {
-                    output = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ComputerName).OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\Winlogon", false).GetValue("DefaultUserName").ToString();
+                    RegistryKey key = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ComputerName);
+                    RegistryKey subKey = key.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\Winlogon", false);
+                    output = subKey.GetValue("DefaultUserName").ToString();
+                    subKey.Close();
+                    key.Close();
                     m_flibProvider.Logging.LogInfo(currentMethod, new[] { ComputerName }, output);
                     return output;
                 }

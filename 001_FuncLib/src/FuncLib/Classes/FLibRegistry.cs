@@ -48,10 +48,15 @@ namespace FuncLib
                 if (targetRegistryKey == null)
                     throw new Exception("Couldn't open target Registry Key");
 
-                RecurseCopyRegistryKey(sourceRegistryKey, targetRegistryKey);
-
-                targetRegistryKey.Close();
-                sourceRegistryKey.Close();
+                try
+                {
+                    RecurseCopyRegistryKey(sourceRegistryKey, targetRegistryKey);
+                }
+                finally
+                {
+                    targetRegistryKey.Close();
+                    sourceRegistryKey.Close();
+                }
                 return true;
             }
             catch (Exception e)
@@ -260,6 +265,7 @@ namespace FuncLib
                 RegistryKey destSubKey = destinationKey.CreateSubKey(sourceSubKeyName);
                 RecurseCopyRegistryKey(sourceSubKey, destSubKey);
                 sourceSubKey.Close();
+                destSubKey.Close();
             }
         }
 

@@ -366,8 +366,8 @@ namespace FuncLib
 
             var proc = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
             {
-                FileName = "winrm",
-                Arguments = "set winrm/config/client @{TrustedHosts=\"" + this.ComputerName + "\"}",
+                FileName = "powershell",
+                Arguments = "-NoProfile -Command \"if (((Get-Item WSMan:\\localhost\\Client\\TrustedHosts).Value -split ',') -notcontains '" + this.ComputerName + "') { Set-Item WSMan:\\localhost\\Client\\TrustedHosts -Value '" + this.ComputerName + "' -Concatenate -Force }\"",
                 WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden
             });
             proc.WaitForExit();
