@@ -401,6 +401,7 @@ namespace FuncLib
 					}
 					if (CData && xNodeValue != null)
 					{
+						((XmlElement)xmlNode).IsEmpty = true;
 						xmlNode.AppendChild(xDoc.CreateCDataSection(xNodeValue));
 					}
 					result = true;

@@ -42,6 +42,8 @@ namespace FuncLib.Tests
             Assert.Equal("<site code=\"P03\" server=\"sccm 01\">Primary</site>", site.OuterXml);
             Assert.True(FLibXML.XMLNodeAttributeAdd(ref doc, "/sites/note", site.DocumentElement.Attributes));
             Assert.Equal("P03", FLibXML.XMLNodeGetAttributeValue(ref doc, "/sites/note", "code"));
+            Assert.True(FLibXML.XMLNodeModify(ref doc, "/sites/site", "<lab>", true));
+            Assert.Equal("<site code=\"P03\" server=\"sccm 01\"><![CDATA[<lab>]]></site>", doc.SelectSingleNode("/sites/site").OuterXml);
 
             Assert.True(FLibXML.XMLNodeDelete(ref doc, "/sites", "note"));
             Assert.False(FLibXML.XMLNodeExist(ref doc, "/sites/note"));
