@@ -63,6 +63,7 @@ namespace FuncLib.Tests
         {
             Assert.Matches("^{[0-9A-F]{8}-[0-9A-F]{4}-[0-9A-F]{4}-[0-9A-F]{4}-[0-9A-F]{12}}$", FLibHelper.CreateGUID());
             Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", FLibHelper.GetSHA1Hash("abc"));
+            Assert.Equal("cd2562f4b5ecc3e02e669737fde72b4ca6f2039f", FLibHelper.GetSHA1Hash("Müller"));
             Assert.Equal("O%2527Brien", FLibHelper.EscapeQuotes("O'Brien"));
             Assert.Equal(3, FLibHelper.OccurencesOfChar("BanAna", 'a'));
             Assert.Equal("FuncLib", FLibHelper.GetApplicationName());

@@ -237,7 +237,7 @@ namespace FuncLib
             SHA1CryptoServiceProvider cryptoServiceProvider = new SHA1CryptoServiceProvider();
             String result = null;
             String hashData;
-            byte[] arrbytHashValue = cryptoServiceProvider.ComputeHash(System.Text.Encoding.ASCII.GetBytes(text));
+            byte[] arrbytHashValue = cryptoServiceProvider.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text));
 
             foreach (byte b in arrbytHashValue)
             {
