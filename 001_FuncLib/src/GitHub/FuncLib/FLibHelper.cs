@@ -85,7 +85,8 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static String GetApplicationName()
         {
-            return ((AssemblyTitleAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyTitleAttribute))).Title;
+            var asm = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
+            return ((AssemblyTitleAttribute)Attribute.GetCustomAttribute(asm, typeof(AssemblyTitleAttribute)))?.Title ?? asm.GetName().Name;
         }
         /// <summary>
         /// Gets a current application's name and version.
@@ -95,8 +96,8 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static String GetApplicationInfo()
         {
-            var asm = Assembly.GetExecutingAssembly();
-            return ((AssemblyTitleAttribute)Attribute.GetCustomAttribute(asm, typeof(AssemblyTitleAttribute))).Title + " " + asm.GetName().Version?.ToString();
+            var asm = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
+            return (((AssemblyTitleAttribute)Attribute.GetCustomAttribute(asm, typeof(AssemblyTitleAttribute)))?.Title ?? asm.GetName().Name) + " " + asm.GetName().Version?.ToString();
         }
         /// <summary>
         /// Gets a ManagementScope connection options.
@@ -129,7 +130,7 @@ namespace FuncLib
             }
 
             // Local machine
-            if (remoteComputerName == "." || remoteComputerName == Environment.MachineName.ToUpper()) return result;
+            if (remoteComputerName == "." || remoteComputerName.ToUpper() == Environment.MachineName.ToUpper()) return result;
 
             // Remove the domain portion if provided.
             if (remoteComputerName.Contains("."))
