@@ -57,6 +57,11 @@ namespace FuncLib
                 case "17": return "SDRAM.";
                 case "18": return "SGRAM.";
                 case "19": return "RDRAM (Extreme DDR Memory).";
+                case "20": return "DDR.";
+                case "21": return "DDR2.";
+                case "22": return "DDR2 FB-DIMM.";
+                case "24": return "DDR3.";
+                case "25": return "FBD2.";
             }
 
             return "Unknown.";
@@ -148,7 +153,7 @@ namespace FuncLib
                         break;
                 }
 
-                if (FLibValidation.IsString(formatUnit) && formatUnit.Trim().Length > 0)
+                if (FLibValidation.IsString(result) && FLibValidation.IsString(formatUnit) && formatUnit.Trim().Length > 0)
                     result = String.Format("{0} {1}", result, formatUnit.Trim());
             }
             catch
