@@ -42,7 +42,7 @@ namespace FuncLib
             T item = new T();
             foreach (var property in properties)
             {
-                if (row[property.Name] != System.DBNull.Value)
+                if (row.Table.Columns.Contains(property.Name) && row[property.Name] != System.DBNull.Value)
                 {
                     property.SetValue(item, row[property.Name], null);
                 }

@@ -69,7 +69,7 @@ namespace FuncLib
             {
                 FLibXML.XMLNodeAdd(ref xmldocument, "Settings", "Source" + index.ToString(), FLibXMLModes.Append);
                 FLibXML.XMLNodeAdd(ref xmldocument, "Settings/Source" + index.ToString(), "SettingKey", pair.Key, false, FLibXMLModes.Append);
-                FLibXML.XMLNodeAdd(ref xmldocument, "Settings/Source" + index.ToString(), "SettingValue", pair.Value.ToString(), false, FLibXMLModes.Append);
+                FLibXML.XMLNodeAdd(ref xmldocument, "Settings/Source" + index.ToString(), "SettingValue", pair.Value?.ToString() ?? string.Empty, false, FLibXMLModes.Append);
                 index++;
             }
 
