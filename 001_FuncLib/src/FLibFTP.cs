@@ -37,12 +37,12 @@ namespace FuncLib
                 request.UseBinary = true;
                 request.KeepAlive = false;
 
-                FileStream stream = File.OpenRead(FilePath);
+                using FileStream stream = File.OpenRead(FilePath);
                 byte[] buffer = new byte[stream.Length];
                 stream.Read(buffer, 0, buffer.Length);
                 stream.Close();
 
-                Stream reqStream = request.GetRequestStream();
+                using Stream reqStream = request.GetRequestStream();
                 reqStream.Write(buffer, 0, buffer.Length);
                 reqStream.Close();
                 return true;

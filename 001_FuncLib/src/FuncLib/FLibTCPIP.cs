@@ -140,10 +140,11 @@ namespace FuncLib
                 {
                     Retries = 1;
                 }
-                var sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                using var sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, 1000);
                 sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, true);
                 var ep = new IPEndPoint(ipAddress, Port);
+                string macAddressHex = MACAddress.Replace("-", string.Empty).Replace(":", string.Empty);
                 sock.Connect(ep);
                 for (var s = 0; s < 6; s++)
                 {
@@ -154,7 +155,7 @@ namespace FuncLib
                     var s = 0;
                     for (var t = 0; t < 6; t++)
                     {
-                        packageBytes[i++] = byte.Parse(MACAddress.Substring(s, 2), System.Globalization.NumberStyles.HexNumber);
+                        packageBytes[i++] = byte.Parse(macAddressHex.Substring(s, 2), System.Globalization.NumberStyles.HexNumber);
                         s += 2;
                     }
                 }

@@ -122,7 +122,7 @@ namespace FuncLib
         {
             try
             {
-                var regEx = new Regex(@"((([a-zA-Z0-9]{2}[-:]){5}([a-zA-Z0-9]{2}))|(([a-zA-Z0-9]{2}:){5}([a-zA-Z0-9]{2})))");
+                var regEx = new Regex(@"^((([a-fA-F0-9]{2}[-:]){5}([a-fA-F0-9]{2}))|(([a-fA-F0-9]{2}:){5}([a-fA-F0-9]{2})))$");
                 return regEx.Match(MACAddress).Success;
             }
             catch

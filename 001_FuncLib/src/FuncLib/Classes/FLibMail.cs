@@ -230,7 +230,7 @@ namespace FuncLib
             MethodBase methodBase = MethodInfo.GetCurrentMethod();
             try
             {
-                SmtpClient client = new SmtpClient(this.Server);
+                using SmtpClient client = new SmtpClient(this.Server);
 
                 if (FLibValidation.IsString(this.Username))
                     client.Credentials = new NetworkCredential(this.Username, this.Password);
