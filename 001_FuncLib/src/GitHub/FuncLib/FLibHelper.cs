@@ -97,7 +97,7 @@ namespace FuncLib
         public static String GetApplicationInfo()
         {
             var asm = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-            return (((AssemblyTitleAttribute)Attribute.GetCustomAttribute(asm, typeof(AssemblyTitleAttribute)))?.Title ?? asm.GetName().Name) + " " + asm.GetName().Version?.ToString();
+            return GetApplicationName() + " " + asm.GetName().Version?.ToString();
         }
         /// <summary>
         /// Gets a ManagementScope connection options.

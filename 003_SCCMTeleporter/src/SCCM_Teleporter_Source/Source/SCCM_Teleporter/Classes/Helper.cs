@@ -539,8 +539,7 @@ namespace weldeDor.sccmTeleporter
                         if (Directory.Exists(sb.ToString())) { return sb.ToString(); }
                     }
                 }
-
-                if (Directory.Exists(sb.ToString())) { return sb.ToString(); }
+                else if (Directory.Exists(sb.ToString())) { return sb.ToString(); }
             }
 
             return null;
