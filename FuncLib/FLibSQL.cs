@@ -548,8 +548,8 @@ namespace FuncLib
                     {
                         sqlCommand.CommandTimeout = SqlTimeout;
                         sqlConnection.Open();
-                        var reader = sqlCommand.ExecuteScalar();
-                        if (reader != null) { value = reader.ToString(); }
+                        var scalarValue = sqlCommand.ExecuteScalar();
+                        if (scalarValue != null) { value = scalarValue.ToString(); }
                     }
                 }
             }
