@@ -19,7 +19,7 @@ namespace FuncLib
 	{
 		#region " Public Events "
 
-		private LoggedEventHandler ay;
+		private LoggedEventHandler m_Logged;
 		/// <summary>
 		/// Raised when an event is logged.
 		/// </summary>
@@ -28,28 +28,28 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
-				LoggedEventHandler loggedEventHandler = ay;
-				LoggedEventHandler loggedEventHandler2;
+				LoggedEventHandler currentHandler = m_Logged;
+				LoggedEventHandler expectedHandler;
 				do
 				{
-					loggedEventHandler2 = loggedEventHandler;
-					LoggedEventHandler loggedEventHandler3 = (LoggedEventHandler)Delegate.Combine(loggedEventHandler2, value);
-					loggedEventHandler = Interlocked.CompareExchange(ref ay, loggedEventHandler3, loggedEventHandler2);
+					expectedHandler = currentHandler;
+					LoggedEventHandler combinedHandler = (LoggedEventHandler)Delegate.Combine(expectedHandler, value);
+					currentHandler = Interlocked.CompareExchange(ref m_Logged, combinedHandler, expectedHandler);
 				}
-				while ((object)loggedEventHandler != loggedEventHandler2);
+				while ((object)currentHandler != expectedHandler);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
-				LoggedEventHandler loggedEventHandler = ay;
-				LoggedEventHandler loggedEventHandler2;
+				LoggedEventHandler currentHandler = m_Logged;
+				LoggedEventHandler expectedHandler;
 				do
 				{
-					loggedEventHandler2 = loggedEventHandler;
-					LoggedEventHandler value2 = (LoggedEventHandler)Delegate.Remove(loggedEventHandler2, value);
-					loggedEventHandler = Interlocked.CompareExchange(ref ay, value2, loggedEventHandler2);
+					expectedHandler = currentHandler;
+					LoggedEventHandler remainingHandler = (LoggedEventHandler)Delegate.Remove(expectedHandler, value);
+					currentHandler = Interlocked.CompareExchange(ref m_Logged, remainingHandler, expectedHandler);
 				}
-				while ((object)loggedEventHandler != loggedEventHandler2);
+				while ((object)currentHandler != expectedHandler);
 			}
 		}
 
@@ -58,17 +58,17 @@ namespace FuncLib
 		#region " Private Fields "
 
 		// used by the mailing functionality
-		private bool az = false;
-		private string ba;
-		private string bb;
-		private string bc;
-		private string bd;
-		private string be;
-		private string bf;
-		private string bg;
+		private bool m_SendMailOnError = false;
+		private string m_MailSender;
+		private string m_MailServer;
+		private string m_MailUsername;
+		private string m_MailPassword;
+		private string m_MailSubject;
+		private string m_MailBody;
+		private string m_MailRecipients;
 
 		// logging
-		private bool bh = false;
+		private bool m_DisableLogging = false;
 
 		private readonly FLibProvider m_flibProvider;
 
@@ -360,12 +360,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return az;
+				return m_SendMailOnError;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				az = value;
+				m_SendMailOnError = value;
 			}
 		}
 
@@ -377,12 +377,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return ba;
+				return m_MailSender;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				ba = value;
+				m_MailSender = value;
 			}
 		}
 
@@ -394,12 +394,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return bb;
+				return m_MailServer;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bb = value;
+				m_MailServer = value;
 			}
 		}
 
@@ -412,12 +412,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return bc;
+				return m_MailUsername;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bc = value;
+				m_MailUsername = value;
 			}
 		}
 
@@ -430,12 +430,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return bd;
+				return m_MailPassword;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bd = value;
+				m_MailPassword = value;
 			}
 		}
 
@@ -449,12 +449,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return be;
+				return m_MailSubject;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				be = value;
+				m_MailSubject = value;
 			}
 		}
 
@@ -468,12 +468,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return bf;
+				return m_MailBody;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bf = value;
+				m_MailBody = value;
 			}
 		}
 
@@ -486,12 +486,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return bg;
+				return m_MailRecipients;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bg = value;
+				m_MailRecipients = value;
 			}
 		}
 
@@ -504,12 +504,12 @@ namespace FuncLib
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return bh;
+				return m_DisableLogging;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bh = value;
+				m_DisableLogging = value;
 			}
 		}
 
@@ -964,7 +964,7 @@ namespace FuncLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnLogged(string message, string stacktrace, FLibErrorLevels level)
 		{
-			LoggedEventHandler LoggedEvent = ay;
+			LoggedEventHandler LoggedEvent = m_Logged;
 			if (LoggedEvent != null)
 			{
 				LoggedEvent(message, stacktrace, level);
