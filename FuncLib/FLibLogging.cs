@@ -587,7 +587,7 @@ namespace FuncLib
 				}
 			}
 
-			LogEvent(string.Empty, FunctionName + " Parameters: " + ReturnString + " returned " + Convert.ToInt32(ReturnCode).ToString(), FLibErrorLevels.Information);
+			LogEvent(string.Empty, FunctionName + " Parameters: " + ReturnString + " returned " + ReturnCode.ToString(), FLibErrorLevels.Information);
 		}
 
 		/// <summary>
@@ -631,7 +631,7 @@ namespace FuncLib
 				}
 			}
 
-			LogEvent(string.Empty, FunctionName + " Parameters: " + ReturnString + " returned " + Convert.ToString(ReturnValue), FLibErrorLevels.Information);
+			LogEvent(string.Empty, FunctionName + " Parameters: " + ReturnString + " returned " + ReturnValue, FLibErrorLevels.Information);
 		}
 
 		#endregion
@@ -835,13 +835,13 @@ namespace FuncLib
 				}
 
 				// Build up date strings
-				DateTime d = System.DateTime.Now;
-				string hours = d.Hour.ToString().PadLeft(2, '0');
-				string minutes = d.Minute.ToString().PadLeft(2, '0');
-				string seconds = d.Second.ToString().PadLeft(2, '0');
-				string month = d.Month.ToString().PadLeft(2, '0');
-				string day = d.Day.ToString().PadLeft(2, '0');
-				string year = d.Year.ToString().PadLeft(4, '0');
+				DateTime now = System.DateTime.Now;
+				string hours = now.Hour.ToString().PadLeft(2, '0');
+				string minutes = now.Minute.ToString().PadLeft(2, '0');
+				string seconds = now.Second.ToString().PadLeft(2, '0');
+				string month = now.Month.ToString().PadLeft(2, '0');
+				string day = now.Day.ToString().PadLeft(2, '0');
+				string year = now.Year.ToString().PadLeft(4, '0');
 
 				m_RequestingUser = FLibHelper.GetRequestingUser();
 				switch (Level)
@@ -942,10 +942,10 @@ namespace FuncLib
 						if (FLibValidation.IsMailAddress(recipient))
 							Mail.To.Add(recipient);
 					}
-					Mail.Subject = MailSubject.Replace("%1", FLibHelper.GetApplicationInfo()).Replace("%2", Message).Replace("%3", StackTrace).Replace("%4", d.ToString());
+					Mail.Subject = MailSubject.Replace("%1", FLibHelper.GetApplicationInfo()).Replace("%2", Message).Replace("%3", StackTrace).Replace("%4", now.ToString());
 					Mail.IsBodyHtml = false;
 					Mail.BodyEncoding = System.Text.Encoding.UTF8;
-					Mail.Body = MailBody.Replace("%1", FLibHelper.GetApplicationInfo()).Replace("%2", Message).Replace("%3", StackTrace).Replace("%4", d.ToString());
+					Mail.Body = MailBody.Replace("%1", FLibHelper.GetApplicationInfo()).Replace("%2", Message).Replace("%3", StackTrace).Replace("%4", now.ToString());
 					smtpClient.Send(Mail);
 				}
 
