@@ -77,43 +77,43 @@ namespace FuncLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string[] SplitXPath(ref XmlDocument xDoc, string xpath)
 		{
-			string[] array = null;
+			string[] pathAndValue = null;
 			if (xpath.IndexOf("/@") == -1)
 			{
-				return array;
+				return pathAndValue;
 			}
-			string[] array2 = xpath.Split(new char[]
+			string[] parts = xpath.Split(new char[]
 			{
 				'='
 			});
-			if (array2.Length < 2)
+			if (parts.Length < 2)
 			{
-				return array;
+				return pathAndValue;
 			}
-			array = new string[2];
-			bool flag = false;
+			pathAndValue = new string[2];
+			bool pathFound = false;
 			int i = 0;
-			for (; !flag && i <= array2.GetUpperBound(0); i++)
+			for (; !pathFound && i <= parts.GetUpperBound(0); i++)
 			{
-				array[0] += array2[i];
-				flag = FLibXML.CheckXPath(ref xDoc, array[0]);
-				if (!flag && i < array2.GetUpperBound(0) - 1)
+				pathAndValue[0] += parts[i];
+				pathFound = FLibXML.CheckXPath(ref xDoc, pathAndValue[0]);
+				if (!pathFound && i < parts.GetUpperBound(0) - 1)
 				{
-					array[0] += "=";
+					pathAndValue[0] += "=";
 				}
 			}
-			if (flag)
+			if (pathFound)
 			{
-				for (int j = i; j <= array2.GetUpperBound(0); j++)
+				for (int j = i; j <= parts.GetUpperBound(0); j++)
 				{
-					array[1] += array2[j];
-					if (j < array2.GetUpperBound(0))
+					pathAndValue[1] += parts[j];
+					if (j < parts.GetUpperBound(0))
 					{
-						array[1] += "=";
+						pathAndValue[1] += "=";
 					}
 				}
 			}
-			return array;
+			return pathAndValue;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -191,9 +191,9 @@ namespace FuncLib
 			{
 				if (FLibXML.XMLNodeExist(ref xDoc, xPath))
 				{
-					XmlNode oldChild = xDoc.SelectSingleNode(xPath);
+					XmlNode selectedNode = xDoc.SelectSingleNode(xPath);
 					XmlDocument xmlDocument = new XmlDocument();
-					xmlDocument.LoadXml(xDoc.ImportNode(oldChild, true).OuterXml);
+					xmlDocument.LoadXml(xDoc.ImportNode(selectedNode, true).OuterXml);
 					return xmlDocument;
 				}
 				return new XmlDocument();
@@ -242,7 +242,7 @@ namespace FuncLib
 			{
 				XmlElement xmlElement = null;
 				XmlNode xmlNode = null;
-				char c = '=';
+				char separator = '=';
 				try
 				{
 					xmlNode = xDoc.SelectSingleNode(xPath);
@@ -257,7 +257,7 @@ namespace FuncLib
 					result = false;
 					return result;
 				}
-				c = '=';
+				separator = '=';
 				xmlElement = xDoc.CreateElement(xNodeName);
 				if (!CData)
 				{
@@ -267,15 +267,15 @@ namespace FuncLib
 				{
 					for (int i = 0; i <= xNodeAttributes.GetUpperBound(0); i++)
 					{
-						string[] array;
-						if ((array = xNodeAttributes[i].Split(new char[]
+						string[] nameAndValue;
+						if ((nameAndValue = xNodeAttributes[i].Split(new char[]
 						{
-							c
+							separator
 						}, 2)) != null)
 						{
 							XmlAttribute xmlAttribute;
-							xmlAttribute = xDoc.CreateAttribute(array[0]);
-							xmlAttribute.Value = FLibXML.UnEscapeAttributeValue(array[1]);
+							xmlAttribute = xDoc.CreateAttribute(nameAndValue[0]);
+							xmlAttribute.Value = FLibXML.UnEscapeAttributeValue(nameAndValue[1]);
 							xmlElement.Attributes.Append(xmlAttribute);
 						}
 					}
@@ -340,7 +340,7 @@ namespace FuncLib
 			try
 			{
 				XmlNode xmlNode = null;
-				char c = '=';
+				char separator = '=';
 				if (!FLibXML.XMLNodeExist(ref xDoc, xPath))
 				{
 					result = false;
@@ -361,7 +361,7 @@ namespace FuncLib
 						result = false;
 						return result;
 					}
-					c = '=';
+					separator = '=';
 					if (!CData)
 					{
 						try
@@ -386,15 +386,15 @@ namespace FuncLib
 						xmlNode.Attributes.RemoveAll();
 						for (int i = 0; i <= xNodeAttributes.GetUpperBound(0); i++)
 						{
-							string[] array;
-							if ((array = xNodeAttributes[i].Split(new char[]
+							string[] nameAndValue;
+							if ((nameAndValue = xNodeAttributes[i].Split(new char[]
 							{
-								c
+								separator
 							}, 2)) != null)
 							{
 								XmlAttribute xmlAttribute;
-								xmlAttribute = xDoc.CreateAttribute(array[0]);
-								xmlAttribute.Value = FLibXML.UnEscapeAttributeValue(array[1]);
+								xmlAttribute = xDoc.CreateAttribute(nameAndValue[0]);
+								xmlAttribute.Value = FLibXML.UnEscapeAttributeValue(nameAndValue[1]);
 								xmlNode.Attributes.Append(xmlAttribute);
 							}
 						}
@@ -445,10 +445,10 @@ namespace FuncLib
 					{
 						foreach (XmlAttribute xmlAttribute in xNodeAttributes)
 						{
-							XmlNode xmlNode2 = xmlAttribute.Clone();
-							XmlAttribute xmlAttribute2 = xDoc.CreateAttribute(xmlNode2.Name);
-							xmlAttribute2.Value = xmlNode2.Value;
-							xmlNode.Attributes.Append(xmlAttribute2);
+							XmlNode clonedAttribute = xmlAttribute.Clone();
+							XmlAttribute newAttribute = xDoc.CreateAttribute(clonedAttribute.Name);
+							newAttribute.Value = clonedAttribute.Value;
+							xmlNode.Attributes.Append(newAttribute);
 						}
 					}
 					result = true;
@@ -468,7 +468,7 @@ namespace FuncLib
 			try
 			{
 				XmlNode xmlNode = null;
-				char c = '=';
+				char separator = '=';
 				if (!FLibXML.XMLNodeExist(ref xDoc, xPath))
 				{
 					result = false;
@@ -489,31 +489,31 @@ namespace FuncLib
 						result = false;
 						return result;
 					}
-					c = '=';
+					separator = '=';
 					if (xNodeAttributes != null && xNodeAttributes.Length != 0)
 					{
 						for (int i = 0; i <= xNodeAttributes.GetUpperBound(0); i++)
 						{
-							string[] array;
-							if ((array = xNodeAttributes[i].Split(new char[]
+							string[] nameAndValue;
+							if ((nameAndValue = xNodeAttributes[i].Split(new char[]
 							{
-								c
+								separator
 							}, 2)) != null)
 							{
 								XmlAttribute xmlAttribute;
-								xmlAttribute = xDoc.CreateAttribute(array[0]);
-								xmlAttribute.Value = FLibXML.UnEscapeAttributeValue(array[1]);
-								bool flag = false;
+								xmlAttribute = xDoc.CreateAttribute(nameAndValue[0]);
+								xmlAttribute.Value = FLibXML.UnEscapeAttributeValue(nameAndValue[1]);
+								bool attributeExists = false;
 								for (int j = 0; j < xmlNode.Attributes.Count; j++)
 								{
 									if (xmlNode.Attributes[j].Name == xmlAttribute.Name)
 									{
 										xmlNode.Attributes[j].Value = xmlAttribute.Value;
-										flag = true;
+										attributeExists = true;
 										break;
 									}
 								}
-								if (!flag)
+								if (!attributeExists)
 								{
 									xmlNode.Attributes.Append(xmlAttribute);
 								}
