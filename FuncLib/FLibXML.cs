@@ -24,13 +24,13 @@ namespace FuncLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string EscapeAttributeValue(string AttributeValue)
 		{
-			return AttributeValue.Replace(" ", "\u00a0");
+			return AttributeValue.Replace(" ", AttributeValueEscapeSequence);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string UnEscapeAttributeValue(string AttributeValue)
 		{
-			return AttributeValue.Replace("\u00a0", " ");
+			return AttributeValue.Replace(AttributeValueEscapeSequence, " ");
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
