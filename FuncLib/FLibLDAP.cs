@@ -54,14 +54,14 @@ namespace FuncLib
                 searcherRoot.Filter = "(&(objectClass=user)(SAMAccountName=" + EscapeLdapFilterValue(UserName) + "))";
                 searcherRoot.SearchScope = SearchScope.Subtree;
 
-                var defaultNamingContext = searcherRoot.FindOne().GetDirectoryEntry().Invoke("Get", new object[] { "distinguishedName" }).ToString();
+                var userDistinguishedName = searcherRoot.FindOne().GetDirectoryEntry().Invoke("Get", new object[] { "distinguishedName" }).ToString();
 
                 var searcherGroup = new DirectorySearcher(searchRoot);
                 searcherGroup.Filter = "(&(objectClass=group)(SAMAccountName=" + EscapeLdapFilterValue(GroupName) + "))";
                 searcherGroup.SearchScope = SearchScope.Subtree;
 
                 var adsGroup = searcherGroup.FindOne().GetDirectoryEntry();
-                adsGroup.Properties["member"].Add(defaultNamingContext);
+                adsGroup.Properties["member"].Add(userDistinguishedName);
                 adsGroup.CommitChanges();
 
                 m_flibProvider.Logging.LogInfo(methodBase, new string[] { UserName, GroupName }, true);
@@ -132,7 +132,7 @@ namespace FuncLib
                 usr.CommitChanges();
 
                 valueFlags = (int)usr.Properties["userAccountControl"].Value;
-                usr.Properties["userAccountControl"].Value = valueFlags ^ (int)0x00010000; // 'ADS_UF_DONT_EXPIRE_PASSWD'
+                usr.Properties["userAccountControl"].Value = valueFlags ^ 0x00010000; // 'ADS_UF_DONT_EXPIRE_PASSWD'
                 usr.CommitChanges();
 
                 usr.Invoke("SetPassword", new object[] { Password });
