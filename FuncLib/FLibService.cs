@@ -91,7 +91,7 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FLibServiceStates State(string ComputerName, string ServiceName)
         {
-            var sf = MethodBase.GetCurrentMethod().MethodHandle;
+            var currentMethod = MethodBase.GetCurrentMethod().MethodHandle;
             try
             {
                 new FLibComputer(m_flibProvider);
@@ -118,7 +118,7 @@ namespace FuncLib
                 var mObject = new ManagementObject(new ManagementPath() { Server = ComputerName, NamespacePath = @"root\cimv2", RelativePath = "Win32_Service.Name='" + ServiceName + "'" });
                 string sState = System.Convert.ToString(mObject.GetPropertyValue("State"));
                 mObject.Dispose();
-                m_flibProvider.Logging.LogInfo(sf, new object[] { ComputerName }, sState);
+                m_flibProvider.Logging.LogInfo(currentMethod, new object[] { ComputerName }, sState);
                 if (sState == "Stop Pending")
                 {
                     return FLibServiceStates.StopPending;
@@ -132,7 +132,7 @@ namespace FuncLib
             }
             catch (Exception ex)
             {
-                m_flibProvider.Logging.LogEvent(sf, ex.Message, ex.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(currentMethod, ex.Message, ex.StackTrace, FLibErrorLevels.Error);
                 return FLibServiceStates.UNDEFINED;
             }
 
@@ -150,10 +150,10 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Start(string ComputerName, string ServiceName)
         {
-            var c = ManageService(ComputerName, ServiceName, FLibServiceActions.StartService, FLibServiceStartModes.UNDEFINED);
-            if (c != SuccessText)
+            var result = ManageService(ComputerName, ServiceName, FLibServiceActions.StartService, FLibServiceStartModes.UNDEFINED);
+            if (result != SuccessText)
             {
-                return c;
+                return result;
             }
 
             for (int i = 1; i <= 10; i++)
@@ -165,11 +165,11 @@ namespace FuncLib
 
                 if (i == 10)
                 {
-                    c = "The service '" + ServiceName + "' on computer '" + ComputerName + "' did not start within 10 seconds.";
+                    result = "The service '" + ServiceName + "' on computer '" + ComputerName + "' did not start within 10 seconds.";
                 }
                 Thread.Sleep(1000);
             }
-            return c;
+            return result;
         }
 
 
@@ -183,10 +183,10 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Stop(string ComputerName, string ServiceName)
         {
-            var c = ManageService(ComputerName, ServiceName, FLibServiceActions.StopService, FLibServiceStartModes.UNDEFINED);
-            if (c != SuccessText)
+            var result = ManageService(ComputerName, ServiceName, FLibServiceActions.StopService, FLibServiceStartModes.UNDEFINED);
+            if (result != SuccessText)
             {
-                return c;
+                return result;
             }
 
             for (int i = 1; i <= 10; i++)
@@ -198,11 +198,11 @@ namespace FuncLib
 
                 if (i == 10)
                 {
-                    c = "The service '" + ServiceName + "' on computer '" + ComputerName + "' did not stop within 10 seconds.";
+                    result = "The service '" + ServiceName + "' on computer '" + ComputerName + "' did not stop within 10 seconds.";
                 }
                 Thread.Sleep(1000);
             }
-            return c;
+            return result;
         }
 
 
@@ -218,7 +218,7 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string ManageService(string ComputerName, string ServiceName, FLibServiceActions fLibServiceAction, FLibServiceStartModes StartMode)
         {
-            var sf = MethodBase.GetCurrentMethod().MethodHandle;
+            var currentMethod = MethodBase.GetCurrentMethod().MethodHandle;
             try
             {
                 var cm = new FLibComputer(m_flibProvider);
@@ -337,12 +337,12 @@ namespace FuncLib
                 {
                     throw new Exception("The action '" + Method + "' on the service '" + ServiceName + "' on computer '" + ComputerName + "' failed with return code " + ReturnValue + ".");
                 }
-                m_flibProvider.Logging.LogInfo(sf, new string[] { ComputerName, ServiceName, fLibServiceAction.ToString(), StartMode.ToString() }, true);
+                m_flibProvider.Logging.LogInfo(currentMethod, new string[] { ComputerName, ServiceName, fLibServiceAction.ToString(), StartMode.ToString() }, true);
                 return SuccessText;
             }
             catch (Exception ex)
             {
-                m_flibProvider.Logging.LogEvent(sf, ex.Message, ex.StackTrace, FLibErrorLevels.Error);
+                m_flibProvider.Logging.LogEvent(currentMethod, ex.Message, ex.StackTrace, FLibErrorLevels.Error);
                 return ex.Message;
             }
         }
