@@ -94,7 +94,6 @@ namespace FuncLib
             var currentMethod = MethodBase.GetCurrentMethod().MethodHandle;
             try
             {
-                new FLibComputer(m_flibProvider);
                 var wmimgr = new FLibWMIProvider(m_flibProvider);
 
                 if (ComputerName?.StartsWith(@"\\") is true)
