@@ -8,7 +8,7 @@ namespace FuncLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool CheckForCommandLineKey(string[] args, string Key, bool CheckValue)
 		{
-			bool lObject = false;
+			bool keyFound = false;
 			if (!Key.StartsWith("/"))
 				Key = "/" + Key;
 			Key = Key.ToUpper();
@@ -19,7 +19,7 @@ namespace FuncLib
 				{
 					if (CheckValue == false)
 					{
-						lObject = true;
+						keyFound = true;
 						break;
 					}
 					else
@@ -28,13 +28,13 @@ namespace FuncLib
 						if (values.Length < 2)
 							break;
 
-						lObject = true;
+						keyFound = true;
 						break;
 					}
 				}
 			}
 
-			return lObject;
+			return keyFound;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -65,7 +65,7 @@ namespace FuncLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetCommandLineValue(string[] args, string Key)
 		{
-			string lObject = string.Empty;
+			string commandLineValue = string.Empty;
 			if (!Key.StartsWith("/"))
 				Key = "/" + Key;
 			Key = Key.ToUpper();
@@ -78,17 +78,17 @@ namespace FuncLib
 				{
 					for (int x = 1; x < values.Length; x++)
 					{
-						lObject += values[x].Trim();
+						commandLineValue += values[x].Trim();
 						if (x < values.Length - 1)            // only if not last part
 						{
-							lObject += "=";
+							commandLineValue += "=";
 						}
 					}
 					break;
 				}
 			}
 
-			return lObject;
+			return commandLineValue;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
