@@ -230,8 +230,8 @@ namespace FuncLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DataSet DecompressDataSet7zip(byte[] compressedDataSet)
         {
-            byte[] objToDecompress = Decompress7zip(compressedDataSet);
-            MemoryStream ms = new MemoryStream(objToDecompress);
+            byte[] decompressedBytes = Decompress7zip(compressedDataSet);
+            MemoryStream ms = new MemoryStream(decompressedBytes);
             ms.Seek(0, SeekOrigin.Begin);
             DataSet dsOut = new DataSet();
             dsOut.RemotingFormat = SerializationFormat.Binary;
