@@ -15,7 +15,7 @@ namespace FuncLib
 
             foreach (DataRow row in table.Rows)
             {
-                var item = CreateItemFromRow<T>((DataRow)row, properties);
+                var item = CreateItemFromRow<T>(row, properties);
                 result.Add(item);
             }
 
