@@ -137,9 +137,9 @@ namespace FuncLib
                 return string.Empty;
             }
 
-            MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
+            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             byte[] bs = System.Text.Encoding.Default.GetBytes(stringValue);
-            return BitConverter.ToString(x.ComputeHash(bs)).Replace("-", null);
+            return BitConverter.ToString(md5.ComputeHash(bs)).Replace("-", null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
