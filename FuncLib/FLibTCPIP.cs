@@ -152,19 +152,19 @@ namespace FuncLib
                 }
                 for (var v = 0; v < 16; v++)
                 {
-                    var s = 0;
+                    var hexIndex = 0;
                     for (var t = 0; t < 6; t++)
                     {
-                        packageBytes[i++] = byte.Parse(macAddressHex.Substring(s, 2), System.Globalization.NumberStyles.HexNumber);
-                        s += 2;
+                        packageBytes[i++] = byte.Parse(macAddressHex.Substring(hexIndex, 2), System.Globalization.NumberStyles.HexNumber);
+                        hexIndex += 2;
                     }
                 }
-                int retval = 0;
+                int bytesSent = 0;
                 for (var s = 1; s <= Retries; s++)
                 {
-                    retval = sock.Send(packageBytes);
+                    bytesSent = sock.Send(packageBytes);
                 }
-                m_flibProvider.Logging.LogInfo(methodHandle, new string[] { MACAddress, ipAddress.ToString(), Port.ToString(), Retries.ToString() }, retval);
+                m_flibProvider.Logging.LogInfo(methodHandle, new string[] { MACAddress, ipAddress.ToString(), Port.ToString(), Retries.ToString() }, bytesSent);
                 return true;
             }
             catch (Exception exp)
