@@ -156,8 +156,7 @@ namespace FuncLib
         public static bool IsNumeric(object Expression)
         {
             double retNum;
-            bool isNum = double.TryParse(Convert.ToString(Expression), System.Globalization.NumberStyles.Any, NumberFormatInfo.InvariantInfo, out retNum);
-            return isNum;
+            return double.TryParse(Convert.ToString(Expression), System.Globalization.NumberStyles.Any, NumberFormatInfo.InvariantInfo, out retNum);
         }
 
         /// <summary>
