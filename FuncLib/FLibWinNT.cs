@@ -43,13 +43,13 @@ namespace FuncLib
                 };
                 SearchResult getUserResult = ADSearch.FindOne();
                 getValue = getUserResult.GetDirectoryEntry().Invoke("Get", new object[] { "distinguishedName" });
-                var memberOf = getValue.ToString().Split(',');
+                var dnParts = getValue.ToString().Split(',');
                 string adPath = string.Empty;
-                for (int i = 0; i < memberOf.Length; i++)
+                for (int i = 0; i < dnParts.Length; i++)
                 {
-                    if (memberOf[i].StartsWith("DC="))
+                    if (dnParts[i].StartsWith("DC="))
                     {
-                        adPath += memberOf[i].Replace("DC=", null) + ".";
+                        adPath += dnParts[i].Replace("DC=", null) + ".";
                     }
                 }
                 if (adPath.EndsWith("."))
