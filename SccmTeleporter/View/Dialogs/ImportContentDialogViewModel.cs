@@ -27,7 +27,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
     private bool m_isSummary = true;
     private List<string> m_validationErrorList = new List<string>();
 
-    private RadWindow m_collectionCDialog;
+    private RadWindow m_collectionDialog;
 
     #region duration consts
     private int m_applicationSccmImportDuration = 25;
@@ -1544,7 +1544,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       var isUser = contentType == SCCM.Automation.SCCMObjectContainerTypes.UserCollection || picks.Count == 1;
       var viewModel = new CollectionDialogViewModel { SccmModel = SccmModel, SccmObjectContainerType = isUser ? SCCM.Automation.SCCMObjectContainerTypes.UserCollection : SCCM.Automation.SCCMObjectContainerTypes.DeviceCollection };
       viewModel.LoadFolders();
-      var collectionDialog = m_collectionCDialog = new CollectionDialog { DataContext = viewModel, Header = isUser ? "User collection" : "Device collection" };
+      var collectionDialog = m_collectionDialog = new CollectionDialog { DataContext = viewModel, Header = isUser ? "User collection" : "Device collection" };
       viewModel.Closed += (s, e) =>
       {
         picks.Add(viewModel.AppliedCollection);
@@ -1559,35 +1559,35 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
       collectionDialog.ShowDialog();
     }
 
-    private void OnApplicationShowCollectionDialog(object obj)
+    private void OnApplicationShowCollectionDialog(object picks)
     {
-      OnShowCollectionDialog(obj, SCCM.Automation.SCCMObjectContainerTypes.Application);
+      OnShowCollectionDialog(picks, SCCM.Automation.SCCMObjectContainerTypes.Application);
     }
 
-    private void OnPackageShowCollectionDialog(object obj)
+    private void OnPackageShowCollectionDialog(object picks)
     {
-      OnShowCollectionDialog(obj, SCCM.Automation.SCCMObjectContainerTypes.Package);
+      OnShowCollectionDialog(picks, SCCM.Automation.SCCMObjectContainerTypes.Package);
     }
 
-    private void OnTaskSequenceShowCollectionDialog(object obj)
+    private void OnTaskSequenceShowCollectionDialog(object picks)
     {
-      OnShowCollectionDialog(obj, SCCM.Automation.SCCMObjectContainerTypes.TaskSequence);
+      OnShowCollectionDialog(picks, SCCM.Automation.SCCMObjectContainerTypes.TaskSequence);
     }
 
-    private void OnDeviceCollectionShowCollectionDialog(object obj)
+    private void OnDeviceCollectionShowCollectionDialog(object picks)
     {
-      OnShowCollectionDialog(obj, SCCM.Automation.SCCMObjectContainerTypes.DeviceCollection);
+      OnShowCollectionDialog(picks, SCCM.Automation.SCCMObjectContainerTypes.DeviceCollection);
     }
 
-    private void OnUserCollectionShowCollectionDialog(object obj)
+    private void OnUserCollectionShowCollectionDialog(object picks)
     {
-      OnShowCollectionDialog(obj, SCCM.Automation.SCCMObjectContainerTypes.UserCollection);
+      OnShowCollectionDialog(picks, SCCM.Automation.SCCMObjectContainerTypes.UserCollection);
     }
 
-    private void OnShowCollectionDialog(object obj, SCCM.Automation.SCCMObjectContainerTypes contentType)
+    private void OnShowCollectionDialog(object picks, SCCM.Automation.SCCMObjectContainerTypes contentType)
     {
       // the picks: the device collection, then the user collection (no pick keeps the collection)
-      var items = (from object item in (System.Collections.IList)obj
+      var items = (from object item in (System.Collections.IList)picks
                    select ((item as ComboBoxItem)?.Content ?? item) as SccmCollection).ToList();
       var device = items.FirstOrDefault();
       var user = items.Skip(1).FirstOrDefault();
@@ -1612,7 +1612,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
           SelectedUserCollectionLimitToCollection = device ?? SelectedUserCollectionLimitToCollection;
           break;
       }
-      m_collectionCDialog.Close();
+      m_collectionDialog.Close();
     }
 
     /// <summary>
@@ -1693,9 +1693,9 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 
     #region Events
 
-    public void OnOpenSccmFolderBrowserDialog(object o)
+    public void OnOpenSccmFolderBrowserDialog(object identifier)
     {
-      OpenSccmFolderBrowserDialog((string)o);
+      OpenSccmFolderBrowserDialog((string)identifier);
     }
 
     /// <summary>
