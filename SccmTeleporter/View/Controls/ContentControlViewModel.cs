@@ -637,7 +637,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             var sd = new SaveFileDialog() { FileName = "my-content.smc", Filter = @"SCCMTeleporter files (*.smc)|*.smc", FilterIndex = 1, RestoreDirectory = true, };
 
             // At this point Windows is in charge and our app will pause.
-            if (sd.ShowDialog((Window)m_exportContentDialog ?? Application.Current?.MainWindow) != true)
+            if (sd.ShowDialog(m_exportContentDialog ?? Application.Current?.MainWindow) != true)
                 return;
             var progressViewModel = new ProgressViewModel(Strings.Saving, $"{Strings.PreparingContent}...");
             ProgressDialog progressDialog = new ProgressDialog(progressViewModel);
@@ -782,7 +782,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 collectionColumn.DataMemberBinding = new Binding("SCCMObject.CollectionID");
                 
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)collectionColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(collectionColumn.GetValueForItem(selectedItem));
+                    collectionColumn.ColumnFilterDescriptor.DistinctFilter.AddDistinctValue(collectionColumn.GetValueForItem(selectedItem));
             }
 
             // 2.1 seek PackageId and/or PackageID and filter it to the selected Ones. ( gridView.ExportToExcelML() will export only filtered lines.
@@ -793,7 +793,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 packageColumn.DataMemberBinding = new Binding("SCCMObject.PackageID");
 
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)packageColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(packageColumn.GetValueForItem(selectedItem));
+                    packageColumn.ColumnFilterDescriptor.DistinctFilter.AddDistinctValue(packageColumn.GetValueForItem(selectedItem));
             }
 
             // 2.2 seek for ModelName and filter it to the selected Ones. ( gridView.ExportToExcelML() will export only filtered lines.
@@ -804,7 +804,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
                 modelColumn.DataMemberBinding = new Binding("SCCMObject.ModelName");
 
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)modelColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(modelColumn.GetValueForItem(selectedItem));
+                    modelColumn.ColumnFilterDescriptor.DistinctFilter.AddDistinctValue(modelColumn.GetValueForItem(selectedItem));
             }
 
             // 3. seek ContentId and filter it to the selected Ones. ( gridView.ExportToExcelML() will export only filtered lines.
@@ -812,7 +812,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             if (contentColumn != null)
             {
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)contentColumn.ColumnFilterDescriptor).DistinctFilter.AddDistinctValue(contentColumn.GetValueForItem(selectedItem));
+                    contentColumn.ColumnFilterDescriptor.DistinctFilter.AddDistinctValue(contentColumn.GetValueForItem(selectedItem));
             }
 
             // 4. export the filtered items. This way Only the Items selected in the GridView will be exported and extracted!
@@ -825,7 +825,7 @@ namespace weldeDor.sccmTeleporter.View.Controls
             // 6. remove the filters of the selection and restore the bindings changed above, so the grid shows all lines again.
             foreach (var column in new Telerik.Windows.Controls.GridViewColumn[] { collectionColumn, packageColumn, modelColumn, contentColumn }.Where(x => x != null))
                 foreach (var selectedItem in gridView.SelectedItems)
-                    ((IColumnFilterDescriptor)column.ColumnFilterDescriptor).DistinctFilter.RemoveDistinctValue(column.GetValueForItem(selectedItem));
+                    column.ColumnFilterDescriptor.DistinctFilter.RemoveDistinctValue(column.GetValueForItem(selectedItem));
             foreach (var binding in gridViewRestoreBindings)
                 binding.Key.DataMemberBinding = binding.Value;
         }
