@@ -212,18 +212,18 @@ namespace weldeDor.sccmTeleporter
             // Content can be stored under Shared Content
             var offset = Math.Abs(additionalPathDepth);
             start = tmpContentPath.Length - offset;
-            var count2 = 1;
+            var additionalPathCount = 1;
 
             // In some cases appName can have a sub structure
             // of $APPNAME$\$SUBDIR$ before $REV$
             // In some cases it doesn't even have a $REV$
             // we have to search for it 
-            if (!tmpContentPath.Contains(offset + @"\")) return new string[] { displayName, string.Join(@"\", tmpContentPath.Skip(start).Take(count2)) };
+            if (!tmpContentPath.Contains(offset + @"\")) return new string[] { displayName, string.Join(@"\", tmpContentPath.Skip(start).Take(additionalPathCount)) };
 
             start = Array.IndexOf(tmpContentPath, @"\" + offset);
-            count2 = tmpContentPath.Length - offset - start;
+            additionalPathCount = tmpContentPath.Length - offset - start;
 
-            return new string[] { displayName, string.Join(@"\", tmpContentPath.Skip(start).Take(count2)) };
+            return new string[] { displayName, string.Join(@"\", tmpContentPath.Skip(start).Take(additionalPathCount)) };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -293,9 +293,7 @@ namespace weldeDor.sccmTeleporter
                 dirNames.Add(path);
             }
 
-            paths = Helper.GetContentRootPaths(dirPathSplitted);
-
-            return paths;
+            return Helper.GetContentRootPaths(dirPathSplitted);
         }
 
         /// <summary>
@@ -327,14 +325,13 @@ namespace weldeDor.sccmTeleporter
             {
                 var tmpPathList = new List<string>();
 
-                var index = pathLevel;
                 for (var i = 0; i < contentList.Count; i++)
                 {
                     var tmpPath = contentList[i].Split('\\');
 
-                    if (index > tmpPath.Length) continue;
+                    if (pathLevel > tmpPath.Length) continue;
 
-                    tmpPathList.Add(tmpPath[index - 1]);
+                    tmpPathList.Add(tmpPath[pathLevel - 1]);
                 }
 
                 dirPathSplitted.Add(pathLevel, tmpPathList);
@@ -514,9 +511,9 @@ namespace weldeDor.sccmTeleporter
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetExistingPathFromPath(string path, NetworkCredential netCreds)
         {
-            var hostnamearr = path.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+            var pathParts = path.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
 
-            if (hostnamearr.Length == 0)
+            if (pathParts.Length == 0)
             {
                 return null;
             }
@@ -524,7 +521,7 @@ namespace weldeDor.sccmTeleporter
             // a share path keeps its leading double backslash, a drive path starts with its drive
             var sb = new StringBuilder(path.StartsWith(@"\\") ? @"\" : string.Empty);
 
-            foreach (var val in hostnamearr)
+            foreach (var val in pathParts)
             {
                 sb.Append(sb.Length == 0 && !path.StartsWith(@"\") ? val : @"\" + val);
 
