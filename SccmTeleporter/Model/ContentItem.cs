@@ -159,8 +159,7 @@ namespace weldeDor.sccmTeleporter.Model
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                bool actionsEnabled = SelectedContentCount > 0 || IsFiltered;
-                return actionsEnabled;
+                return SelectedContentCount > 0 || IsFiltered;
             }
         }
 
