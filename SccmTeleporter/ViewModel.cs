@@ -266,7 +266,7 @@ namespace weldeDor.sccmTeleporter
             }
             catch (Exception e)
             {
-                FileLogger.Instance.WriteException($"Connecting to {connectionData.SccmServer} failed: {e.Message}", 2);
+                FileLogger.Instance.WriteException($"Connecting to {connectionData.SccmServer} failed: {e.Message}", (int)FLibErrorLevels.Error);
             }
         }
 

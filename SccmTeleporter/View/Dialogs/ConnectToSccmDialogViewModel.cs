@@ -322,7 +322,7 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
 			catch (Exception e)
 			{
 					//---- Write Log files
-					FileLogger.Instance.WriteException(e.Message + "\n\n" + e.StackTrace, 2);
+					FileLogger.Instance.WriteException(e.Message + "\n\n" + e.StackTrace, (int)FuncLib.FLibErrorLevels.Error);
 			}
 		}
 
