@@ -261,10 +261,10 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
         {
             m_availableFilterList.Clear();
             // Offer a filter on each simple property of the site's objects of the types in the selected list
-            foreach (var s in m_selectedFilterList)
-                foreach (var p in (SccmModel.GetSccmContent(s.SccmType.SccmType).FirstOrDefault()?.SCCMObject.GetType() ?? typeof(SccmObject)).GetProperties()
+            foreach (var wrapper in m_selectedFilterList)
+                foreach (var property in (SccmModel.GetSccmContent(wrapper.SccmType.SccmType).FirstOrDefault()?.SCCMObject.GetType() ?? typeof(SccmObject)).GetProperties()
                     .Where(p => p.PropertyType == typeof(string) || p.PropertyType.IsValueType || p.PropertyType == typeof(List<string>)))
-                    m_availableFilterList.Add(new SCCM.Automation.Filter.Filter { SccmType = s.SccmType, PropertyName = p.Name });
+                    m_availableFilterList.Add(new SCCM.Automation.Filter.Filter { SccmType = wrapper.SccmType, PropertyName = property.Name });
         }
 
         /// <summary>
