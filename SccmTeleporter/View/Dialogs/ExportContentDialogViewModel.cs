@@ -128,12 +128,12 @@ namespace weldeDor.sccmTeleporter.View.Dialogs
             sd.DefaultExt = ".ini";
             sd.Filter = "Project File (*.ini)|*.ini|All File (*.*)|*.*";
             sd.OverwritePrompt = true;
-            var ph = "";
+            var fileName = "";
             if (sd.ShowDialog() == true)
             {
-                ph = sd.FileName;
+                fileName = sd.FileName;
                 UpdateContentSettings();
-                if (!SccmModel.SaveSettings(ph, WriteSettingsMode.Project))
+                if (!SccmModel.SaveSettings(fileName, WriteSettingsMode.Project))
                     MessageStatus = SccmModel.LastError.Message;
             }
         }
