@@ -91,6 +91,6 @@ namespace Telerik.Windows.Controls
 
 namespace Telerik.Windows.Controls.RibbonView
 {
-	/// <summary>No ribbon is used; this only keeps the namespace that content.cs imports.</summary>
+	/// <summary>No ribbon is used; this only keeps the namespace that ContentItem.cs imports.</summary>
 	internal static class NamespaceHolder { }
 }
