@@ -63,8 +63,8 @@ namespace FuncLib.Tests
         internal string WaitForMail()
         {
             string mail = WaitForOutput("END MESSAGE");
-            int body = mail.IndexOf("\n\n", mail.IndexOf("MESSAGE FOLLOWS")) + 2;
-            return mail.Substring(0, body) + Encoding.UTF8.GetString(Convert.FromBase64String(mail.Substring(body, mail.IndexOf("---", body) - body)));
+            int bodyStart = mail.IndexOf("\n\n", mail.IndexOf("MESSAGE FOLLOWS")) + 2;
+            return mail.Substring(0, bodyStart) + Encoding.UTF8.GetString(Convert.FromBase64String(mail.Substring(bodyStart, mail.IndexOf("---", bodyStart) - bodyStart)));
         }
 
         private string Output { get { lock (m_output) return m_output.ToString(); } }
