@@ -257,7 +257,6 @@ namespace FuncLib
 					result = false;
 					return result;
 				}
-				separator = '=';
 				xmlElement = xDoc.CreateElement(xNodeName);
 				if (!CData)
 				{
@@ -361,7 +360,6 @@ namespace FuncLib
 						result = false;
 						return result;
 					}
-					separator = '=';
 					if (!CData)
 					{
 						try
@@ -489,7 +487,6 @@ namespace FuncLib
 						result = false;
 						return result;
 					}
-					separator = '=';
 					if (xNodeAttributes != null && xNodeAttributes.Length != 0)
 					{
 						for (int i = 0; i <= xNodeAttributes.GetUpperBound(0); i++)
