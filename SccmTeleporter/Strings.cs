@@ -19,8 +19,8 @@ namespace weldeDor.sccmTeleporter
         public const string LoadingdataFromSCCM = "Loading data from SCCM...";
         public const string UnableToLoadDataFromSCCM = "Unable to load data from SCCM.";
         public const string NoContentAvailableSccm = "No content available in SCCM.";
-        public const string ConnectionLifestyleMustBe = "The connection must be";
-        public const string LifestyleContentItem = "made for this content tab";
+        public const string ConnectionMustBe = "The connection must be";
+        public const string MadeForContentTab = "made for this content tab";
         public const string Saving = "Saving";
         public const string PreparingContent = "Preparing content";
         public const string Save = "Save";

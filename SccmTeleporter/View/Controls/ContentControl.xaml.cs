@@ -21,10 +21,10 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
     static ContentControl()
     {
-      ControlModeProperty = DependencyProperty.Register("ControlMode2", typeof(ContentControlMode), typeof(ContentControl), new PropertyMetadata(PropertyChangedCallback));
+      ControlModeProperty = DependencyProperty.Register("ControlMode", typeof(ContentControlMode), typeof(ContentControl), new PropertyMetadata(OnControlModeChanged));
     }
 
-    static void PropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
+    static void OnControlModeChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
     {
       //---- the control's mode is the mode of its view model
       if ((dependencyObject as ContentControl)?.DataContext is ContentControlViewModel viewModel)
@@ -34,14 +34,6 @@ namespace weldeDor.sccmTeleporter.View.Controls
 
 
     public ContentControlMode ControlMode
-    {
-      set
-      {
-        SetValue(ControlModeProperty, value);
-      }
-    }
-
-    public ContentControlMode ControlMode2
     {
       get
       {

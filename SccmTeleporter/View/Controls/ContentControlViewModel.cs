@@ -620,9 +620,9 @@ namespace weldeDor.sccmTeleporter.View.Controls
             else
             {
                 if (SelectedContentItem != null)
-                    SelectedContentItem.ImportMessage.ErrorMessage = $"{Strings.ConnectionLifestyleMustBe}: {Strings.LifestyleContentItem}";
+                    SelectedContentItem.ImportMessage.ErrorMessage = $"{Strings.ConnectionMustBe}: {Strings.MadeForContentTab}";
                 else
-                    InfoPanelErrorText = $"{Strings.ConnectionLifestyleMustBe}: {Strings.LifestyleContentItem}";
+                    InfoPanelErrorText = $"{Strings.ConnectionMustBe}: {Strings.MadeForContentTab}";
             }
         }
         /// <summary>
